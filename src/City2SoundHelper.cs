@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class City2SoundHelper : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Train state machine: registers the path, rail reset, tunnel and station exit states with the
+/// base FSM.
+/// </summary>
+public class City2TrainFSMHelper : City2CharactorFSMHelper
+{
+    private FSMStateTrain_FollowingPath stateFollowPath;
+    private FSMStateTrain_ResetPositionOnRail stateResetPositionOnRail;
+    private FSMStateTrain_TunnelEnter stateTunnelEnter;
+    private FSMStateTrain_TunnelIn stateTunnelIn;
+    private FSMStateTrain_TunnelExit stateTunnelExit;
+    private FSMStateTrain_TrainStationExit stateTrainStationExit;
+
+    public City2TrainFSMHelper(City2Train traffic) : base(traffic)
+    {
+        stateFollowPath = new FSMStateTrain_FollowingPath(traffic);
+        stateResetPositionOnRail = new FSMStateTrain_ResetPositionOnRail(traffic);
+        stateTunnelEnter = new FSMStateTrain_TunnelEnter(traffic);
+        stateTunnelIn = new FSMStateTrain_TunnelIn(traffic);
+        stateTunnelExit = new FSMStateTrain_TunnelExit(traffic);
+        stateTrainStationExit = new FSMStateTrain_TrainStationExit(traffic);
+
+        fsmSystem.AddState(stateFollowPath);
+        fsmSystem.AddState(stateResetPositionOnRail);
+        fsmSystem.AddState(stateTunnelEnter);
+        fsmSystem.AddState(stateTunnelIn);
+        fsmSystem.AddState(stateTunnelExit);
+        fsmSystem.AddState(stateTrainStationExit);
+    }
+
+    public override void OnUpdateFSM()
+    {
+        base.OnUpdateFSM();
+    }
+    public override void OnFixedUpdateFSM()
+    {
+        base.OnFixedUpdateFSM();
+    }
+    /// <summary>
+    /// Stores the id as PreviousStateID before the base switch runs.
+    /// </summary>
+    public override FSMState SetTransitionStateID(int id)
+    {
+        fsmSystem.PreviousStateID = id;
+        return base.SetTransitionStateID(id);
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Touchable clock with no touch response.
+/// </summary>
+public class Clock : RPMTouchInteract
+{
+    protected override void DoTouchInteract()
+    {
+    }
+}

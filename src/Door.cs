@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Opens or closes all linked door parts together; touch is re-enabled right away.
+/// </summary>
+public class Door : RPMToggleTouchInteract
+{
+    [SerializeField]
+    DoorTransform[] doors;
+    
+    protected override void  DoInitialize()
+    {}
+    
+    protected override void  DoToggleOnInteract()
+    {
+        foreach (var item in doors)
+        {
+            item.Open ();
+        }
+        EnableInteract ();
+        Debug.Log ("dev-------------09");
+    
+    }
+    
+    protected override void  DoToggleOffInteract()
+    {
+        foreach (var item in doors)
+        {
+            item.Close ();
+        }
+        EnableInteract ();
+        Debug.Log ("dev-------------08");
+    
+    }
+    
+}

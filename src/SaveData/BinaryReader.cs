@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace SaveData
+{
+	/// <summary>
+	/// Writes with BinaryFormatter. Reads may only create types allowed by SaveDataBinder.
+	/// </summary>
+	public class BinaryReader : DataReader
+	{
+		public override void WriteData<T>(T t, string path)
+		{
+			StoreObjectToFile(t, path);
+		}
+
+		public override bool ReadData<T>(string path, out T t)
+		{
+			return LoadObjectFromFile(path, out t);
+		}
+
+		public override void DeleteData(string path)
+		{
+			DeleteObjectFile(path);
+		}
+
+		void StoreObjectToFile(object objToStore, string storageLocation)
+		{
+			BinaryFormatter binaryFormatter = new BinaryFormatter();
+			// FileMode.Create overwrites an existing file. The folder must already exist, because
+			// this path does not go through CreateFile.
+			using (Stream stream = new FileStream(storageLocation,
+													FileMode.Create,
+													FileAccess.Write))
+			{
+				binaryFormatter.Serialize(stream, objToStore);
+				stream.Close();
+				stream.Dispose();
+			}
+		}
+
+		bool LoadObjectFromFile<T>(string storageLocation, out T t)
+		{
+			bool ret = false;
+
+			// Any failure (missing file, bad data, disallowed type) is logged and returns false,
+			// with t left at its default.
+			t = default(T);
+			try
+			{
+				BinaryFormatter binaryFormatter = new BinaryFormatter();
+				// Allowed types come from the assembly defining T and the one defining object.
+				binaryFormatter.Binder = new SaveDataBinder(typeof(T).Assembly, typeof(object).Assembly);
+				using (Stream stream = new FileStream(storageLocation,
+														FileMode.Open,
+														FileAccess.Read,
+														FileShare.Read))
+				{
+					t = (T)binaryFormatter.Deserialize(stream);
+					stream.Close();
+					stream.Dispose();
+					ret = true;
+				}
+			}
+			catch (System.Exception e)
+			{
+				Debug.LogWarning("File loading error: " + e);
+			}
+
+			return ret;
+		}
+
+		void		DeleteObjectFile(string storageLocation)
+		{
+			try
+			{
+				// Errors are logged, not thrown.
+				File.Delete(storageLocation);
+			}
+			catch (System.Exception e)
+			{
+				Debug.LogWarning("File deleting error: " + e);
+			}
+		}
+
+		/// <summary>
+		/// Only lets the formatter create types from the save data's own assemblies.
+		/// </summary>
+		sealed class SaveDataBinder : SerializationBinder
+		{
+			readonly Assembly[] allowedAssemblies;
+
+			public SaveDataBinder(params Assembly[] assemblies)
+			{
+				allowedAssemblies = assemblies;
+			}
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				// Only simple names are compared, so a stored assembly name with a different
+				// version still binds.
+				string name = new AssemblyName(assemblyName).Name;
+				foreach (Assembly assembly in allowedAssemblies)
+				{
+					if (assembly.GetName().Name == name)
+					{
+						Type type = assembly.GetType(typeName);
+						if (type != null)
+						{
+							return type;
+						}
+					}
+				}
+
+				// The throw is caught in LoadObjectFromFile and reported as a failed load.
+				throw new SerializationException("Type not allowed in save data: " + typeName);
+			}
+		}
+	}
+}
