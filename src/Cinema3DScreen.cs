@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using DPTools;
 
 /// <summary>
 /// Switches the 3D state whenever a seat changes or the screen is touched.

@@ -34,7 +34,7 @@ public class SplashScreenCar : MonoBehaviour
         forwordList = new Queue<Transform>();
         backwardList = new Queue<Transform>();
         if (shuffleCars)
-            cars.RandomArray();
+            City2Utils.RandomArray(cars);
         for (int i = 0; i < cars.Length; i++)
         {
             // Even indices start forward and odd ones backward, so with one car the backward queue

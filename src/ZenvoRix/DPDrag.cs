@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using EasyEditor;
-using Comment = EasyEditor.CommentAttribute;
 
 namespace ZenvoRix
 {

@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine (UnityEngine): Behaviour, a component that can be enabled and disabled.
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool engineEnabled = true;
+
+		public bool enabled
+		{
+			get { return engineEnabled; }
+			set
+			{
+				if (engineEnabled == value)
+				{
+					return;
+				}
+				engineEnabled = value;
+				MonoBehaviour mb = this as MonoBehaviour;
+				if (mb != null)
+				{
+					mb.EngineSync();
+				}
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return engineEnabled && !engineDestroyed && gameObject.EngineLive; }
+		}
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (UnityEngine): Random.
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		private static System.Random generator = new System.Random();
+
+		// Both bounds included.
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * (float)generator.NextDouble();
+		}
+
+		// The upper bound is excluded; min when the range is empty.
+		public static int Range(int min, int max)
+		{
+			if (max <= min)
+				return min;
+			return generator.Next(min, max);
+		}
+	}
+}

@@ -1,0 +1,118 @@
+// Stand-in for the Unity engine (UnityEngine): Vector2, with the implicit conversions to and from Vector3.
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[System.Serializable]
+	public struct Vector2
+	{
+		public const float kEpsilon = 0.00001f;
+
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+		public static Vector2 right { get { return new Vector2(1f, 0f); } }
+
+		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
+		public float sqrMagnitude { get { return x * x + y * y; } }
+
+		public Vector2 normalized
+		{
+			get
+			{
+				Vector2 v = new Vector2(x, y);
+				v.Normalize();
+				return v;
+			}
+		}
+
+		public void Normalize()
+		{
+			float mag = magnitude;
+			if (mag > kEpsilon)
+				this = this / mag;
+			else
+				this = zero;
+		}
+
+		public static float Dot(Vector2 lhs, Vector2 rhs)
+		{
+			return lhs.x * rhs.x + lhs.y * rhs.y;
+		}
+
+		public static float Distance(Vector2 a, Vector2 b)
+		{
+			return (a - b).magnitude;
+		}
+
+		public static float Angle(Vector2 from, Vector2 to)
+		{
+			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < 1e-15f)
+				return 0f;
+			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+			return Mathf.Acos(dot) * Mathf.Rad2Deg;
+		}
+
+		public static float SignedAngle(Vector2 from, Vector2 to)
+		{
+			float unsignedAngle = Angle(from, to);
+			float sign = Mathf.Sign(from.x * to.y - from.y * to.x);
+			return unsignedAngle * sign;
+		}
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+
+		public static bool operator ==(Vector2 lhs, Vector2 rhs)
+		{
+			float dx = lhs.x - rhs.x;
+			float dy = lhs.y - rhs.y;
+			return dx * dx + dy * dy < kEpsilon * kEpsilon;
+		}
+
+		public static bool operator !=(Vector2 lhs, Vector2 rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public static implicit operator Vector2(Vector3 v)
+		{
+			return new Vector2(v.x, v.y);
+		}
+
+		public static implicit operator Vector3(Vector2 v)
+		{
+			return new Vector3(v.x, v.y, 0f);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector2))
+				return false;
+			Vector2 v = (Vector2)other;
+			return x.Equals(v.x) && y.Equals(v.y);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+		}
+	}
+}
