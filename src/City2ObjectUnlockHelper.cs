@@ -129,7 +129,7 @@ public class City2ObjectUnlockHelper : MonoBehaviour
         }
     }
 
-    public void UnlockSpecificAnimalTypeByBuildingType(BuildingType buildingType, Transform trans)
+    public void UnlockSpecificAnimalTypeByBuildingType(BuildingType buildingType, Transform trans = null)
     {
         if (UnlockAnimalInfoDictionary.ContainsKey(buildingType))
         {

@@ -247,7 +247,7 @@ public class City2UI : MonoBehaviour
 		}
 	}
 	
-	public void SortingAllUIAnimalOnBar(City2Animal animal)
+	public void SortingAllUIAnimalOnBar(City2Animal animal = null)
 	{
 		if (animalsPanel != null && animalsPanel.UIAnimalBar != null)
 		{

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of slot an AttachPoint offers and an item can go on.
+/// </summary>
+public enum AttachPointType
+{
+	Hat,
+	Glasses
+}

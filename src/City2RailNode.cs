@@ -1,0 +1,3 @@
+public class City2RailNode : City2PathNode
+{
+}

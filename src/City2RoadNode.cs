@@ -1,0 +1,3 @@
+public class City2RoadNode : City2PathNode
+{
+}

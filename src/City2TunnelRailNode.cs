@@ -1,0 +1,4 @@
+public class City2TunnelRailNode : City2RailNode
+{
+	public bool IsExitTunnelNode;
+}

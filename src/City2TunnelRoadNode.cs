@@ -1,0 +1,4 @@
+public class City2TunnelRoadNode : City2RoadNode
+{
+	public bool IsExitTunnelNode;
+}

@@ -1,0 +1,6 @@
+public enum ColorMode
+{
+	Normal,
+	InHouse,
+	Grey
+}

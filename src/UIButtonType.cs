@@ -1,0 +1,8 @@
+public enum UIButtonType
+{
+	Back,
+	Home,
+	LeftRotate,
+	RightRotate,
+	Time
+}

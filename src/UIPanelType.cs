@@ -1,0 +1,6 @@
+public enum UIPanelType
+{
+	Main,
+	Element,
+	Animal
+}

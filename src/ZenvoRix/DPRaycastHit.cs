@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZenvoRix
+{
+	public struct DPRaycastHit
+	{
+		public Camera camera;
+		public DPTouch touch;
+		public Vector3 worldPosition;
+	}
+}
