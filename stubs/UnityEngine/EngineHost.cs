@@ -52,6 +52,12 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		/// <summary>The root objects kept with DontDestroyOnLoad (Unity lists them as a scene of their own).</summary>
+		public static GameObject[] KeptRoots()
+		{
+			return SceneManager.RootsOf(SceneManager.dontDestroyOnLoadScene).ToArray();
+		}
+
 		public static void SetScreenSize(int width, int height)
 		{
 			Screen.EngineSetSize(width, height);

@@ -145,6 +145,16 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
+		public static int sceneCount
+		{
+			get { return loaded.Count; }
+		}
+
+		public static Scene GetSceneAt(int index)
+		{
+			return new Scene(loaded[index]);
+		}
+
 		/// <summary>A loaded scene by name; an invalid scene (buildIndex -1) when none is loaded.</summary>
 		public static Scene GetSceneByName(string name)
 		{

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class InteriorScenes
+	{
+		public static void Register()
+		{
+		}
+	}
+}

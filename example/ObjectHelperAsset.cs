@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class ObjectHelperAsset
+	{
+		public static void Register()
+		{
+		}
+	}
+}

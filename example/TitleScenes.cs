@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class TitleScenes
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class TownScene
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Example
+{
+	public static class UIScene
+	{
+		public static void Register()
+		{
+		}
+	}
+}
