@@ -1,9 +1,22 @@
+using UnityEngine;
+
 namespace Example
 {
+	/// <summary>
+	/// The asset "Prefabs/ObjectHelper": City2ObjectHelper with the prefabs of buildings, characters,
+	/// items and attachable vehicles. Each kind is filled by its own file.
+	/// </summary>
 	public static class ObjectHelperAsset
 	{
 		public static void Register()
 		{
+			GameObject root = EngineHost.CreatePrefab("ObjectHelper");
+			City2ObjectHelper helper = root.AddComponent<City2ObjectHelper>();
+			BuildingPrefabs.Fill(helper, root.transform);
+			VehiclePrefabs.Fill(helper, root.transform);
+			AnimalPrefabs.Fill(helper, root.transform);
+			ItemPrefabs.Fill(helper, root.transform);
+			EngineHost.RegisterAsset("Prefabs/ObjectHelper", root);
 		}
 	}
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Example
+{
+	public static class BuildingPrefabs
+	{
+		public static void Fill(City2ObjectHelper helper, Transform prefabs)
+		{
+		}
+	}
+}
