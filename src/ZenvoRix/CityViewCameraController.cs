@@ -173,7 +173,7 @@ namespace ZenvoRix
 
         private void PinchZoom(float deltaMagnitudeDiff)
         {
-            if (deltaMagnitudeDiff < pinchDeltaSensitivity || deltaMagnitudeDiff > pinchDeltaSensitivity)
+            if (Mathf.Abs(deltaMagnitudeDiff) > pinchDeltaSensitivity)
             {
 
                 switch (pinchZoomType)

@@ -150,6 +150,25 @@ namespace ZenvoRix
             myRigidbody = GetComponent<Rigidbody>();
         }
 
+        /// <summary>
+        /// While dragged, the move events drive the object; otherwise the subclass glides it on
+        /// here.
+        /// </summary>
+        private void Update()
+        {
+            if (!userDragging)
+                ApplySpecificBehaviourOnUpdateWhenNotDragged();
+            ApplyClamping();
+        }
+
+        private void FixedUpdate()
+        {
+            if (userDragging)
+                ApplySpecificBehaviourOnFixedUpdateWhileDragging();
+            else
+                ApplySpecificBehaviourOnFixedUpdateWhenNotDragged();
+        }
+
         protected void OnDestroy()
         {
             DisableAutomaticDrag();

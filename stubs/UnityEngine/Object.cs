@@ -163,13 +163,13 @@ namespace UnityEngine
 			return result;
 		}
 
-		/// <summary>Components on active objects (enabled ones where they can be disabled) or active GameObjects.</summary>
+		/// <summary>Components on active objects (enabled ones where they can be disabled) or active GameObjects; prefab assets are not searched.</summary>
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
 			List<Object> result = new List<Object>();
 			foreach (GameObject go in GameObject.all)
 			{
-				if (!go.activeInHierarchy || go.engineDestroyed)
+				if (!go.activeInHierarchy || go.engineDestroyed || go.transform.root.gameObject.engineScene == SceneManager.assetStore)
 				{
 					continue;
 				}

@@ -230,20 +230,29 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		/// <summary>Frame step: carries out LoadScene requests and the async loads asked on an earlier frame.</summary>
+		/// <summary>
+		/// Frame step: carries out LoadScene requests and the async loads asked on an earlier frame. A
+		/// LoadScene asked by the Awake of a scene built here is carried out in the same pass: Unity has
+		/// it loaded before the next frame's coroutines resume.
+		/// </summary>
 		internal static void EngineProcessLoads()
 		{
-			foreach (PendingLoad load in pending.ToArray())
+			for (bool built = true; built; )
 			{
-				if (load.operation != null && load.requestFrame >= Time.frameCount)
+				built = false;
+				foreach (PendingLoad load in pending.ToArray())
 				{
-					continue;
-				}
-				pending.Remove(load);
-				Build(load.name, load.mode);
-				if (load.operation != null)
-				{
-					load.operation.isDone = true;
+					if (load.operation != null && load.requestFrame >= Time.frameCount)
+					{
+						continue;
+					}
+					pending.Remove(load);
+					Build(load.name, load.mode);
+					if (load.operation != null)
+					{
+						load.operation.isDone = true;
+					}
+					built = true;
 				}
 			}
 		}

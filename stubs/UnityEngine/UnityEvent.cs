@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction, listeners added at run time.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction, listeners added at run time and persistent calls (target and method name, copied with the object as Unity's serialized ones).
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,16 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized]
 		List<UnityAction> listeners;
+		[SerializeField]
+		List<Object> persistentTargets = new List<Object>();
+		[SerializeField]
+		List<string> persistentMethods = new List<string>();
+
+		internal void EngineAddPersistentListener(Object target, string methodName)
+		{
+			persistentTargets.Add(target);
+			persistentMethods.Add(methodName);
+		}
 
 		public void AddListener(UnityAction call)
 		{
@@ -36,6 +46,13 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			for (int i = 0; i < persistentTargets.Count; i++)
+			{
+				if (persistentTargets[i] != null)
+				{
+					((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), persistentTargets[i], persistentMethods[i]))();
+				}
+			}
 			if (listeners == null)
 			{
 				return;

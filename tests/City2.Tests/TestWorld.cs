@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Example;
@@ -20,9 +21,40 @@ namespace City2.Tests
 		protected TestWorld()
 		{
 			Directory.CreateDirectory(dataPath);
-			// A new process starts with the game's gesture singleton not made yet.
-			typeof(ZenvoRix.DPGestureReceiver).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			ResetGameStatics();
 			EngineHost.ThrowOnException = true;
+		}
+
+		static Dictionary<FieldInfo, object> initialStatics;
+
+		/// <summary>
+		/// The game's static flags, counters and names (value types and strings) back to what a new
+		/// process starts with; they are read once, before any test runs the game.
+		/// </summary>
+		static void ResetGameStatics()
+		{
+			if (initialStatics == null)
+			{
+				initialStatics = new Dictionary<FieldInfo, object>();
+				foreach (Type type in typeof(GameLevel).Assembly.GetTypes())
+				{
+					if (type.IsGenericTypeDefinition)
+					{
+						continue;
+					}
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!field.IsLiteral && !field.IsInitOnly && (field.FieldType.IsValueType || field.FieldType == typeof(string)))
+						{
+							initialStatics[field] = field.GetValue(null);
+						}
+					}
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> pair in initialStatics)
+			{
+				pair.Key.SetValue(null, pair.Value);
+			}
 		}
 
 		/// <summary>The program's start: the title scene.</summary>

@@ -1,0 +1,270 @@
+using System;
+using Example;
+using UnityEngine;
+using Xunit;
+using ZenvoRix;
+
+namespace City2.Tests
+{
+	public class Issue4InputTests : TestWorld
+	{
+		/// <summary>The title, then the demo scene through ExampleLoader as the `load` command does.</summary>
+		void LoadDemo()
+		{
+			StartGame();
+			DemoScenes.Load("allexamples");
+			HostCommands.Wait(3);
+		}
+
+		static Transform Find(string name)
+		{
+			return HostCommands.Find(name).transform;
+		}
+
+		static Vector2 OnScreen(Vector3 world)
+		{
+			return Camera.main.WorldToScreenPoint(world);
+		}
+
+		static void AssertNear(float expected, float actual, float tolerance)
+		{
+			Assert.True(Mathf.Abs(expected - actual) <= tolerance, "expected " + expected + ", got " + actual);
+		}
+
+		[Fact]
+		public void DragMovesTheObjectAcrossItsFloorAndAFlingGlidesOn()
+		{
+			LoadDemo();
+			Transform dragged = Find("PlaneDragged");
+			DPPlaneController floor = Find("Floor").GetComponent<DPPlaneController>();
+
+			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
+			Vector2 target = OnScreen(new Vector3(0, 0, -1));
+			HostCommands.Touch(start.x, start.y);
+			HostCommands.Move(target.x, target.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			HostCommands.Wait(1);
+			AssertNear(0, dragged.position.x, 0.05f);
+			AssertNear(-1, dragged.position.z, 0.05f);
+			Assert.True(floor.CheckPointIntoPlaneBounds(dragged.position, null));
+
+			// Released while moving, it glides past the finger's last point, then comes to rest.
+			HostCommands.Drag("PlaneDragged", target.x + 100, target.y);
+			Vector3 releasePoint = (Vector3)floor.RaycastTouchPointOnSurface(new Vector2(target.x + 100, target.y), Camera.main, null, false);
+			HostCommands.Wait(4);
+			Vector3 rest = dragged.position;
+			HostCommands.Wait(1);
+			Assert.True(rest.x > releasePoint.x + 0.5f);
+			AssertNear(rest.x, dragged.position.x, 0.01f);
+			Assert.True(floor.CheckPointIntoPlaneBounds(rest, null));
+		}
+
+		[Fact]
+		public void TheMouseDragsAsFingerZeroWhenNoFingerTouches()
+		{
+			LoadDemo();
+			Transform dragged = Find("PlaneDragged");
+			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
+			Vector2 target = OnScreen(new Vector3(-2, 0, -1));
+			EngineHost.SetMouse(start, true);
+			EngineHost.Step();
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineHost.SetMouse(start + (target - start) * (i / 10f), true);
+				EngineHost.Step();
+			}
+			HostCommands.Wait(0.5f);
+			EngineHost.SetMouse(target, false);
+			HostCommands.Wait(1);
+			AssertNear(-2, dragged.position.x, 0.05f);
+			AssertNear(-1, dragged.position.z, 0.05f);
+		}
+
+		[Fact]
+		public void DragOverCollidersFollowsTheirSurface()
+		{
+			LoadDemo();
+			Transform dragged = Find("ColliderDragged");
+			Transform dome = Find("Dome");
+			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
+			Vector2 side = OnScreen(dome.position + new Vector3(-1.3f, 0.75f, 0));
+			HostCommands.Touch(start.x, start.y);
+			HostCommands.Move(side.x, side.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+
+			// On the dome where the finger points, down its side.
+			RaycastHit pointed;
+			Assert.True(dome.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(side), out pointed, 100));
+			Assert.True(Vector3.Distance(pointed.point, dragged.position) < 0.02f);
+			AssertNear(1.5f, Vector3.Distance(dome.position, dragged.position), 0.02f);
+			Assert.True(dragged.position.y < 1);
+		}
+
+		[Fact]
+		public void LeverTurnsByTheAngleTheFingerCircles()
+		{
+			LoadDemo();
+			Transform lever = Find("Lever");
+			// On the handle's top, straight ahead of the axis, then a quarter turn clockwise seen from above.
+			Vector2 grab = OnScreen(lever.position + new Vector3(0, 0.2f, 0.8f));
+			HostCommands.Touch(grab.x, grab.y);
+			foreach (float degrees in new[] { 30f, 60f, 90f })
+			{
+				Vector2 p = OnScreen(lever.position + Quaternion.Euler(0, degrees, 0) * new Vector3(0, 0.2f, 0.8f));
+				HostCommands.Move(p.x, p.y);
+			}
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			HostCommands.Wait(0.5f);
+			AssertNear(90, lever.eulerAngles.y, 2);
+		}
+
+		[Fact]
+		public void DragToSpinSpinsBySwipedPixels()
+		{
+			LoadDemo();
+			Transform spinner = Find("Spinner");
+			Vector2 start = HostCommands.ScreenPointOf(spinner.gameObject);
+			HostCommands.Drag("Spinner", start.x + 100, start.y);
+			// Half a degree per pixel, turning against the finger.
+			AssertNear(310, spinner.eulerAngles.y, 0.5f);
+		}
+
+		[Fact]
+		public void QuickFlickSwipesLeftOrRightAndASlowOneDoesNot()
+		{
+			LoadDemo();
+			GameObject left = HostCommands.Find("SwipedLeft");
+			GameObject right = HostCommands.Find("SwipedRight");
+			Vector2 pad = HostCommands.ScreenPointOf(HostCommands.Find("SwipePad"));
+
+			HostCommands.Touch(pad.x, pad.y);
+			HostCommands.Wait(2.5f);
+			HostCommands.Move(pad.x + 200, pad.y);
+			HostCommands.Release();
+			Assert.False(left.activeSelf || right.activeSelf);
+
+			HostCommands.Drag("SwipePad", pad.x + 200, pad.y);
+			Assert.True(right.activeSelf);
+			HostCommands.Drag("SwipePad", pad.x - 200, pad.y + 100);
+			Assert.True(left.activeSelf);
+			Assert.False(right.activeSelf);
+		}
+
+		[Fact]
+		public void ScrollViewDragsGlidesAndSpringsBackWithTheBarFollowing()
+		{
+			LoadDemo();
+			DPScrollView scrollView = Find("ScrollView").GetComponent<DPScrollView>();
+			Transform content = Find("Content");
+			Transform handle = Find("Handle");
+			Vector2 item = HostCommands.ScreenPointOf(HostCommands.Find("Item3"));
+
+			// Lifted while still moving left.
+			HostCommands.Touch(item.x, item.y);
+			HostCommands.Move(item.x - 270, item.y);
+			EngineHost.SetTouches(Finger(0, new Vector2(item.x - 300, item.y), new Vector2(-30, 0), TouchPhase.Ended));
+			EngineHost.Step();
+			float released = content.position.x;
+			HostCommands.Wait(2);
+			Assert.True(released < 100 - 3);
+			Assert.True(content.position.x < released - 0.5f);
+			AssertNear(95 + 10 * scrollView.ScrollPercent, handle.position.x, 0.01f);
+			Assert.True(scrollView.ScrollPercent > 0.3f);
+
+			// Past its start it springs back to the first bound, the bar to its start.
+			HostCommands.Drag("Item3", item.x + 700, item.y);
+			HostCommands.Wait(2);
+			AssertNear(scrollView.bound1.position.x, scrollView.contentBorder1.position.x, 0.01f);
+			AssertNear(95, handle.position.x, 0.01f);
+		}
+
+		[Fact]
+		public void TapRaisesTouchAndReleaseOnlyWhenReleasedOverTheSameObject()
+		{
+			LoadDemo();
+			int touches = 0;
+			int taps = 0;
+			DPRaycastReceiver pad = HostCommands.Find("SwipePad").GetComponent<DPRaycastReceiver>();
+			pad.OnTouch += hit => touches++;
+			pad.OnTouchAndRelease += hit => taps++;
+
+			HostCommands.Tap("SwipePad");
+			Assert.Equal(1, touches);
+			Assert.Equal(1, taps);
+
+			HostCommands.Drag("SwipePad", 100, 100);
+			Assert.Equal(2, touches);
+			Assert.Equal(1, taps);
+		}
+
+		[Fact]
+		public void TheCameraOnTopTakesTheTouchAndADisabledOneNone()
+		{
+			LoadDemo();
+			int touches = 0;
+			DPRaycastReceiver item = HostCommands.Find("Item0").GetComponent<DPRaycastReceiver>();
+			item.OnTouch += hit => touches++;
+			Vector2 point = HostCommands.ScreenPointOf(item.gameObject);
+			// The floor lies under the item on the screen, seen by the main camera drawn below.
+			RaycastHit below;
+			Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(point), out below, 100, Camera.main.cullingMask));
+
+			HostCommands.Tap("Item0");
+			Assert.Equal(1, touches);
+
+			HostCommands.Find("UICamera").GetComponent<DPRaycastCamera>().enabled = false;
+			HostCommands.Tap("Item0");
+			Assert.Equal(1, touches);
+		}
+
+		[Fact]
+		public void PinchZoomsWithinItsLimitsAndTwistOrbits()
+		{
+			LoadDemo();
+			CityViewCameraController city = HostCommands.Find("CityViewCamera").GetComponent<CityViewCameraController>();
+			float startDistance = city.distance;
+
+			HostCommands.Pinch(1.5f);
+			Assert.True(city.distance < startDistance - 1);
+			HostCommands.Pinch(3);
+			Assert.Equal(4, city.distance);
+			HostCommands.Pinch(0.1f);
+			Assert.Equal(13, city.distance);
+			HostCommands.Wait(5);
+			AssertNear(13, Vector3.Distance(city.transform.position, new Vector3(200, 0.05f, 0)), 1);
+
+			// Two fingers turning a quarter turn about the screen's centre orbit the camera about world up.
+			Vector3 before = city.PointToReach.transform.position;
+			Vector2 centre = new Vector2(512, 384);
+			Vector2[] last = { centre + new Vector2(-100, 0), centre + new Vector2(100, 0) };
+			EngineHost.SetTouches(Finger(0, last[0], Vector2.zero, TouchPhase.Began), Finger(1, last[1], Vector2.zero, TouchPhase.Began));
+			EngineHost.Step();
+			for (int i = 1; i <= 10; i++)
+			{
+				Vector2 offset = (Vector2)(Quaternion.Euler(0, 0, 9 * i) * new Vector3(100, 0, 0));
+				EngineHost.SetTouches(Finger(0, centre - offset, centre - offset - last[0], TouchPhase.Moved), Finger(1, centre + offset, centre + offset - last[1], TouchPhase.Moved));
+				last[0] = centre - offset;
+				last[1] = centre + offset;
+				EngineHost.Step();
+			}
+			Vector3 after = city.PointToReach.transform.position;
+			AssertNear(before.y, after.y, 0.01f);
+			Assert.True(Vector3.Distance(before, after) > 1);
+		}
+
+		[Fact]
+		public void LoadTakesOnlyTheDemoScenes()
+		{
+			StartGame();
+			Assert.Throws<ArgumentException>(() => DemoScenes.Load("BuildLevel"));
+		}
+
+		static UnityEngine.Touch Finger(int id, Vector2 position, Vector2 delta, TouchPhase phase)
+		{
+			return new UnityEngine.Touch { fingerId = id, position = position, deltaPosition = delta, phase = phase };
+		}
+	}
+}
