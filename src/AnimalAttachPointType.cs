@@ -5,5 +5,6 @@ public enum AnimalAttachPointType
 {
 	Head,
 	Hat,
-	Eye
+	Eye,
+	Hand
 }

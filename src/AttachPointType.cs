@@ -4,5 +4,11 @@
 public enum AttachPointType
 {
 	Hat,
-	Glasses
+	Glasses,
+	Mouth,
+	Hand,
+	Trash,
+	Seat,
+	Stand,
+	Bulb
 }

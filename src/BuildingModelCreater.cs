@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,32 +14,54 @@ public class BuildingModelCreater
 	public static Action<BuildingType, Transform, bool, bool> OnFinshReplaceAndBuildBuilding;
 
 	/// <summary>
-	/// Puts a building of newType on the tiles of oldBuilding, in its place and pose, and refreshes
-	/// the road and rail pieces around it.
+	/// Puts a building of newType on the tiles of oldBuilding, in its place.
 	/// </summary>
 	public void ReplaceBuildings(City2Building oldBuilding, BuildingType newType)
 	{
+		BuildBuilding(newType, oldBuilding.Tiles, oldBuilding.buildingOrientation, false);
+	}
+
+	/// <summary>
+	/// Takes the buildings standing on the tiles away and puts one building of newType on all of
+	/// them, at their centre. The road and rail pieces around take their new shapes, and the
+	/// sidewalks relink. Returns null, changing nothing, when the type has no prefab.
+	/// </summary>
+	public City2Building BuildBuilding(BuildingType newType, City2Tile[] tiles, BuildingOrientation orientation, bool isFromSaveData)
+	{
 		GameObject newObject;
 		if (!City2ObjectHelper.TryGetMapSceneBuildingByType(newType, out newObject))
-			return;
+			return null;
+
+		List<City2Building> oldBuildings = new List<City2Building>();
+		Vector3 centre = Vector3.zero;
+		foreach (City2Tile tile in tiles)
+		{
+			if (tile.Building != null && !oldBuildings.Contains(tile.Building))
+				oldBuildings.Add(tile.Building);
+			centre += tile.Position / tiles.Length;
+		}
 
 		City2Building newBuilding = newObject.GetComponent<City2Building>();
-		newObject.transform.parent = oldBuilding.transform.parent;
-		newObject.transform.position = oldBuilding.transform.position;
-		newObject.transform.rotation = oldBuilding.transform.rotation;
-		newBuilding.Tiles = oldBuilding.Tiles;
-		newBuilding.buildingOrientation = oldBuilding.buildingOrientation;
-		foreach (City2Tile tile in newBuilding.Tiles)
+		newObject.transform.parent = City2GridManager.Root;
+		newObject.transform.position = centre;
+		newBuilding.Tiles = tiles;
+		newBuilding.buildingOrientation = orientation;
+		foreach (City2Tile tile in tiles)
 		{
 			tile.Building = newBuilding;
 		}
 		newBuilding.UpdateNodesTileIndex();
 
 		bool wasUnlocked = City2DataManager.IsBuildingUnlocked(newType);
-		City2DataManager.BuildingRecorder.TryRemoveActiveBuilding(oldBuilding);
-		UnityEngine.Object.Destroy(oldBuilding.gameObject);
-		City2DataManager.BuildingRecorder.TryAddActiveBuilding(newBuilding);
+		foreach (City2Building oldBuilding in oldBuildings)
+		{
+			City2DataManager.BuildingRecorder.TryRemoveActiveBuilding(oldBuilding);
+			UnityEngine.Object.Destroy(oldBuilding.gameObject);
+		}
 
+		ChangeModelGoldenBridge bridge = newBuilding as ChangeModelGoldenBridge;
+		if (bridge != null)
+			bridge.UpdateNeighborIndexs();
 		ChangeModelBuilding changeModelBuilding = newBuilding as ChangeModelBuilding;
 		if (changeModelBuilding != null)
 		{
@@ -48,7 +71,50 @@ public class BuildingModelCreater
 			}
 		}
 
+		List<City2Building> neighbours = TileTypeChecker.GetNeighbourBuildings(newBuilding);
+		UpdateNeighboursThatLostConnection(oldBuildings, newBuilding, neighbours);
+		neighbours.Add(newBuilding);
+		foreach (City2Building building in neighbours)
+		{
+			if (building.edgeNodesHelper != null)
+				building.edgeNodesHelper.UpdateNodesOutBuilding();
+		}
+
+		City2DataManager.BuildingRecorder.TryAddActiveBuilding(newBuilding);
+
 		if (OnFinshReplaceAndBuildBuilding != null)
-			OnFinshReplaceAndBuildBuilding(newType, newObject.transform, false, wasUnlocked);
+			OnFinshReplaceAndBuildBuilding(newType, newObject.transform, isFromSaveData, wasUnlocked);
+		return newBuilding;
+	}
+
+	/// <summary>
+	/// A piece next to a removed road or rail that the new building does not continue takes the
+	/// shape without it.
+	/// </summary>
+	private void UpdateNeighboursThatLostConnection(List<City2Building> oldBuildings, City2Building newBuilding, List<City2Building> neighbours)
+	{
+		List<BuildingSubModel> unused;
+		foreach (City2Building neighbour in neighbours)
+		{
+			ChangeModelBuilding changeModelNeighbour = neighbour as ChangeModelBuilding;
+			if (changeModelNeighbour == null)
+				continue;
+			foreach (BuildingSubModel subModel in changeModelNeighbour.GetComponents<BuildingSubModel>())
+			{
+				ChangeModelBuilding changeModelNew = newBuilding as ChangeModelBuilding;
+				if (changeModelNew != null && changeModelNew.TryGetSubModel(subModel.SubType, out unused))
+					continue;
+				foreach (City2Building oldBuilding in oldBuildings)
+				{
+					ChangeModelBuilding changeModelOld = oldBuilding as ChangeModelBuilding;
+					if (changeModelOld != null && changeModelOld.TryGetSubModel(subModel.SubType, out unused))
+					{
+						subModel.UpdateBuildingTile(changeModelNeighbour);
+						subModel.UpdateEdgeNodesForAllUpdatingTiles();
+						break;
+					}
+				}
+			}
+		}
 	}
 }

@@ -23,5 +23,6 @@ public enum BuildingType
 	Harbour,
 	BusStop,
 	House,
-	School
+	School,
+	Airport
 }

@@ -23,12 +23,12 @@ public class CameraFacingBillboard : MonoBehaviour
 		transform.LookAt(m_Camera.transform);
     }
 
-	void OnBecomeVisible()
+	void OnBecameVisible()
 	{
 		enabled = true;
 	}
 	
-	void OnBecomeInvisible()
+	void OnBecameInvisible()
 	{
 		enabled = false;
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the movie looked up by type; lookup currently always yields null.
+/// Shows the movie of a given type among its movies, and hides it again.
 /// </summary>
 public class Cinema3DMoviePlayer : MonoBehaviour
 {
@@ -16,17 +16,25 @@ public class Cinema3DMoviePlayer : MonoBehaviour
 
     public void Play3DAnimation(MovieType type) 
     {
+        Stop3DMovie();
         currentMovie = Get3DMovieByType(type);
+        if (currentMovie != null)
+        {
+            currentMovie.gameObject.SetActive(true);
+        }
     }
 
 
     public void Stop3DMovie() 
     {
-
+        if (currentMovie != null)
+        {
+            currentMovie.gameObject.SetActive(false);
+        }
     }
 
     Cinema3DMovie Get3DMovieByType(MovieType type) 
     {
-        return null; 
+        return System.Array.Find(movies, movie => movie.Type == type);
     }
 }

@@ -11,6 +11,10 @@ public class Cinema3DScreen : MonoBehaviour
     CinemaSeat[] seats;
     [SerializeField]
     RPMScreen screen;
+    [SerializeField]
+    Cinema3DMoviePlayer moviePlayer;
+    [SerializeField]
+    MovieType movie;
     
     void Start()
     {
@@ -79,9 +83,11 @@ public class Cinema3DScreen : MonoBehaviour
 
     void Start3DScreen() 
     {
+        moviePlayer.Play3DAnimation(movie);
     }
 
     void Stop3DScreen() 
     {
+        moviePlayer.Stop3DMovie();
     }
 }

@@ -36,10 +36,13 @@ public class CinemaSeat : AttachPoint
         bool canLeave = false;
         if (base.TryLeave (attachable)) {
             canLeave = true;
-            animalInSeat.OnAttachedItemUpdate -= SendOnCinemaSeatUpdateEvent;
-            // Cleared before the event so listeners see an empty seat.
-            animalInSeat = null;
-            SendOnCinemaSeatUpdateEvent();
+            // The base also says yes for a seat that was already empty.
+            if (animalInSeat != null) {
+                animalInSeat.OnAttachedItemUpdate -= SendOnCinemaSeatUpdateEvent;
+                // Cleared before the event so listeners see an empty seat.
+                animalInSeat = null;
+                SendOnCinemaSeatUpdateEvent();
+            }
         }
         return canLeave;
     }

@@ -127,7 +127,7 @@ public class City2Animal : City2Charactor
 		{
 			if (animalSpeechBubble == null)
 			{
-				animalSpeechBubble = GetComponentInChildren<AnimalSpeechBubble>();
+				animalSpeechBubble = GetComponentInChildren<AnimalSpeechBubble>(true);
 			}
 
 			return animalSpeechBubble;
@@ -143,7 +143,7 @@ public class City2Animal : City2Charactor
 		{
 			if (animalUIStateSpriteHelper == null)
 			{
-				animalUIStateSpriteHelper = GetComponentInChildren<AnimalUIStateSpriteHelper>();
+				animalUIStateSpriteHelper = GetComponentInChildren<AnimalUIStateSpriteHelper>(true);
 			}
 
 			return animalUIStateSpriteHelper;
@@ -211,7 +211,7 @@ public class City2Animal : City2Charactor
 		{
 			if (soundHelper == null)
 			{
-				soundHelper = GetComponentInChildren<AnimalSoundHelper>();
+				soundHelper = GetComponentInChildren<AnimalSoundHelper>(true);
 			}
 
 			return soundHelper;
@@ -224,7 +224,7 @@ public class City2Animal : City2Charactor
 		{
 			if (animationPlayer == null)
 			{
-				animationPlayer = GetComponentInChildren<AnimalAnimationPlayer>();
+				animationPlayer = GetComponentInChildren<AnimalAnimationPlayer>(true);
 			}
 
 			return animationPlayer;
@@ -240,7 +240,7 @@ public class City2Animal : City2Charactor
 		{
 			if (animalBoatObjectHelper == null)
 			{
-				animalBoatObjectHelper = GetComponentInChildren<AnimalBoatObjectHelper>();
+				animalBoatObjectHelper = GetComponentInChildren<AnimalBoatObjectHelper>(true);
 			}
 
 			return animalBoatObjectHelper;
@@ -307,6 +307,19 @@ public class City2Animal : City2Charactor
 		{
 			AnimalAttachPoints[i].OnAttach += SendAttachedItemUpdate;
 			AnimalAttachPoints[i].OnDettach += SendAttachedItemUpdate;
+		}
+	}
+
+	/// <summary>
+	/// Another animal's trigger reached this one: on the title screen the two meet and wave.
+	/// </summary>
+	private void OnTriggerEnter(Collider other)
+	{
+		City2CharactorTriggerHelper triggerHelper = other.GetComponent<City2CharactorTriggerHelper>();
+
+		if (triggerHelper != null && triggerHelper.Charactor != this && triggerHelper.Charactor is City2Animal)
+		{
+			SplashScreenAnimal.AnimalMeet(this, (City2Animal)triggerHelper.Charactor);
 		}
 	}
 
@@ -418,7 +431,7 @@ public class City2Animal : City2Charactor
 
 	private void ToggleTrigger(bool on)
 	{
-		City2CharactorTriggerHelper triggerHelper = GetComponentInChildren<City2CharactorTriggerHelper>();
+		City2CharactorTriggerHelper triggerHelper = GetComponentInChildren<City2CharactorTriggerHelper>(true);
 
 		if (triggerHelper != null)
 		{
@@ -486,7 +499,7 @@ public class City2Animal : City2Charactor
 	{
 		for (int i = 0; i < AnimalAttachPoints.Length; i++)
 		{
-			if (AnimalAttachPoints[i].Type == AnimalAttachPointType.Head)
+			if (AnimalAttachPoints[i] is AnimalHeadAttachPoint)
 			{
 				ToggleAttachedItem(AnimalAttachPoints[i], on);
 			}
@@ -529,10 +542,20 @@ public class City2Animal : City2Charactor
 		return items;
 	}
 
+	/// <summary>
+	/// Puts the boat of the animal's type under it, the first time it rides.
+	/// </summary>
 	public void AttachAnimalBoatObject()
 	{
-		// TODO: Animals: the animal bar, unlocking, roaming, visiting buildings, riding buses and boats, crossing roads
-		// (put the boat, with its AnimalBoatObjectHelper, under the animal)
+		GameObject boatPrefab;
+
+		if (AnimalBoatObjectHelper == null && City2ObjectHelper.TryGetAttachableVehicleByType(Type, out boatPrefab))
+		{
+			GameObject boat = Instantiate(boatPrefab);
+			boat.transform.SetParent(transform, false);
+			boat.transform.localPosition = Vector3.zero;
+			boat.transform.localRotation = Quaternion.identity;
+		}
 	}
 
 	#endregion

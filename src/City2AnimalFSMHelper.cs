@@ -4,6 +4,11 @@
 /// </summary>
 public class City2AnimalFSMHelper : City2CharactorFSMHelper
 {
+	/// <summary>
+	/// How long an animal stays in a building it does not play in.
+	/// </summary>
+	private const float buildingWaitTime = 5f;
+
 	private FSMStateAnimal_WaitZebra stateAnimalWait;
 
 	/// <summary>
@@ -41,7 +46,9 @@ public class City2AnimalFSMHelper : City2CharactorFSMHelper
 		fsmSystem.AddState(new FSMStateAnimal_Idle(animal));
 		fsmSystem.AddState(new FSMStateAnimal_EnterRPM(animal));
 		fsmSystem.AddState(new FSMStateAnimal_BuildingEnter(animal));
-		fsmSystem.AddState(new FSMStateAnimal_BuildingWait(animal));
+		FSMStateAnimal_BuildingWait buildingWait = new FSMStateAnimal_BuildingWait(animal);
+		buildingWait.SetMaxTimeForBuildingWaitting(buildingWaitTime);
+		fsmSystem.AddState(buildingWait);
 		fsmSystem.AddState(new FSMStateAnimal_BuildingExit(animal));
 		fsmSystem.AddState(new FSMStateAnimal_BuildingPlay(animal));
 		fsmSystem.AddState(new FSMStateAnimal_BusGetOn(animal));

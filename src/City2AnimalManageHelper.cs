@@ -252,6 +252,8 @@ public class City2AnimalManageHelper : MonoBehaviour
 			City2CharacterManager.Instance.CharactorObjectPool
 			.EnableOrSpawnAnimals(sceneAnimal.Type,false,sceneAnimal);
 			
+			sceneAnimal.transform.position=data.Pos;
+			
 			// Low-quality devices place the restored animal at a random position instead of its
 			// saved spot.
 			if(QualityHelper.DeviceQuality==DeviceQualityMode.Low)
@@ -259,7 +261,7 @@ public class City2AnimalManageHelper : MonoBehaviour
 				sceneAnimal.randomPositionForLowDevice=true;
 			}
 			
-			// State 1010 restores the animal directly into a role-play room from saved data.
+			// State 1010 puts the animal back on the map from its saved spot.
 			sceneAnimal
 			.AnimalFSMHelper
 			.SetTransitionStateID(AnimalSceneInRPFromDataStateID);

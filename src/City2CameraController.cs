@@ -1,18 +1,41 @@
 using System.Collections;
 using UnityEngine;
+using ZenvoRix;
 
 /// <summary>
-/// The town's camera: moves, takes a given pose over time, and measures how far it looks to the
-/// ground.
+/// The town's camera: one finger that did not start on the UI or on an animal pans it, a pinch
+/// zooms it between zoomMin and zoomMax from the ground, the rotate buttons turn it about the
+/// point it looks at, and that point stays on the town's grid. It also takes a given pose over
+/// time, measures how far it looks to the ground, and gives and takes its saved pose.
 /// </summary>
 public class City2CameraController : MonoBehaviour
 {
 	// Raised with the distance to the ground when the zoom changes. Other objects invoke it too.
 	public System.Action<float> OnCameraZoom;
 
+	[SerializeField]
+	private float zoomMin = 60.0f;
+
+	[SerializeField]
+	private float zoomMax = 200.0f;
+
+	// World units of zoom per pixel of pinch.
+	[SerializeField]
+	private float zoomSpeed = 0.1f;
+
+	// Degrees per second while a rotate button is held.
+	[SerializeField]
+	private float rotateSpeed = 90.0f;
+
 	private Camera cameraComponent;
 
 	private Coroutine settingsCoroutine;
+
+	private DPTouchEventSender touchEventSender;
+
+	private DPGestureReceiver gestureReceiver;
+
+	private int? panFingerId;
 
 	private Camera CameraComponent {
 		get {
@@ -22,6 +45,145 @@ public class City2CameraController : MonoBehaviour
 
 			return this.cameraComponent;
 		}
+	}
+
+	// Gestures wait while the camera takes a pose or looks into a building.
+	private bool IsBusy {
+		get {
+			return this.settingsCoroutine != null || RolePlayScene.IsGameInRPM;
+		}
+	}
+
+	private void OnEnable()
+	{
+		this.touchEventSender = DPTouchEventSender.Instance;
+		this.touchEventSender.OnTouchDown += HandleOnTouchDown;
+		this.touchEventSender.OnTouching += HandleOnTouching;
+		this.touchEventSender.OnTouchUp += HandleOnTouchUp;
+
+		this.gestureReceiver = DPGestureReceiver.Instance;
+		if (this.gestureReceiver != null) {
+			this.gestureReceiver.OnPinch += HandleOnPinch;
+		}
+	}
+
+	private void OnDisable()
+	{
+		this.touchEventSender.OnTouchDown -= HandleOnTouchDown;
+		this.touchEventSender.OnTouching -= HandleOnTouching;
+		this.touchEventSender.OnTouchUp -= HandleOnTouchUp;
+
+		if (this.gestureReceiver != null) {
+			this.gestureReceiver.OnPinch -= HandleOnPinch;
+		}
+
+		this.panFingerId = null;
+	}
+
+	private void HandleOnTouchDown(DPTouch touch)
+	{
+		if (this.panFingerId.HasValue) {
+			return;
+		}
+
+		if (City2UI.Instance != null && City2UI.Instance.IsOnUI(touch.touchPosition)) {
+			return;
+		}
+
+		RaycastHit hit;
+
+		if (Physics.Raycast(this.CameraComponent.ScreenPointToRay(touch.touchPosition), out hit, Mathf.Infinity, City2Layer.Character)) {
+			return;
+		}
+
+		this.panFingerId = touch.fingerId;
+	}
+
+	private void HandleOnTouchUp(DPTouch touch)
+	{
+		if (this.panFingerId == touch.fingerId) {
+			this.panFingerId = null;
+		}
+	}
+
+	/// <summary>
+	/// Moves the camera so that the ground point under the finger stays under it.
+	/// </summary>
+	private void HandleOnTouching(DPTouch touch)
+	{
+		if (this.panFingerId != touch.fingerId || DPInput.TouchCount != 1 || this.IsBusy) {
+			return;
+		}
+
+		Plane ground = new Plane(Vector3.up, GetLookPoint());
+		Ray from = this.CameraComponent.ScreenPointToRay(touch.touchPosition - touch.deltaPosition);
+		Ray to = this.CameraComponent.ScreenPointToRay(touch.touchPosition);
+		float fromDistance;
+		float toDistance;
+
+		if (ground.Raycast(from, out fromDistance) && ground.Raycast(to, out toDistance)) {
+			MoveCamera(from.GetPoint(fromDistance) - to.GetPoint(toDistance));
+		}
+	}
+
+	/// <summary>
+	/// Fingers moving together (a positive delta) take the camera away from the ground.
+	/// </summary>
+	private void HandleOnPinch(float pinchDistanceDelta)
+	{
+		if (this.IsBusy) {
+			return;
+		}
+
+		float distance = GetDistanceFromCameraToGround();
+		Vector3 lookPoint = transform.position + transform.forward * distance;
+		float newDistance = Mathf.Clamp(distance + pinchDistanceDelta * this.zoomSpeed, this.zoomMin, this.zoomMax);
+
+		transform.position = lookPoint - transform.forward * newDistance;
+
+		if (this.OnCameraZoom != null) {
+			this.OnCameraZoom(newDistance);
+		}
+	}
+
+	/// <summary>
+	/// Turns the view about the point it looks at, one frame of a held rotate button; direction 1
+	/// turns it one way, -1 the other.
+	/// </summary>
+	public void RotateCamera(float direction)
+	{
+		if (this.IsBusy) {
+			return;
+		}
+
+		transform.RotateAround(GetLookPoint(), Vector3.up, direction * this.rotateSpeed * Time.deltaTime);
+	}
+
+	private Vector3 GetLookPoint()
+	{
+		return transform.position + transform.forward * GetDistanceFromCameraToGround();
+	}
+
+	public CameraData GetCameraData()
+	{
+		CameraData data = new CameraData();
+		data.cameraPosition = transform.position;
+		data.cameraRotation = transform.eulerAngles;
+		data.cameraZoom = GetDistanceFromCameraToGround();
+		return data;
+	}
+
+	/// <summary>
+	/// Takes a saved pose; a town never saved (position zero) keeps the scene's pose.
+	/// </summary>
+	public void SetCameraData(CameraData data)
+	{
+		if (data == null || data.cameraPosition == Vector3.zero) {
+			return;
+		}
+
+		transform.position = data.cameraPosition;
+		transform.eulerAngles = data.cameraRotation;
 	}
 
 	/// <summary>
@@ -74,11 +236,27 @@ public class City2CameraController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Moves the camera by offset, along each horizontal axis only as far as its look point stays
+	/// on the town's grid.
+	/// </summary>
 	public void MoveCamera(Vector3 offset)
 	{
-		// TODO: The town's UI and camera: element palette, buttons, day and night, Home, the camera
-		// (keep the camera inside the town).
+		transform.position += new Vector3(0.0f, offset.y, 0.0f);
+
+		MoveCameraInTown(new Vector3(offset.x, 0.0f, 0.0f));
+		MoveCameraInTown(new Vector3(0.0f, 0.0f, offset.z));
+	}
+
+	private void MoveCameraInTown(Vector3 offset)
+	{
 		transform.position += offset;
+
+		City2Tile tile;
+
+		if (!City2GridManager.TryGetTileByPosition(GetLookPoint(), out tile)) {
+			transform.position -= offset;
+		}
 	}
 
 	/// <summary>

@@ -3,21 +3,38 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The town's environment: the colour that tints the registered materials, the rain and the
-/// particle effects shown by name.
+/// The town's environment: day or night, the colour that tints the registered materials with it,
+/// the rain and the particle effects shown by name. The town's EnvironmentData is kept and
+/// updated, so saving the town saves the time of day.
 /// </summary>
 public class City2EnvironmentManager : MonoBehaviour
 {
+	// Hours of EnvironmentData.startTime: from DayStartTime until NightStartTime it is day.
+	const float DayStartTime = 7.0f;
+	const float NightStartTime = 19.0f;
+
+	static readonly Color DayColor = Color.white;
+	static readonly Color NightColor = new Color(0.35f, 0.4f, 0.65f, 1.0f);
+
 	static City2EnvironmentManager instance;
 
 	static List<Material> changeColorMaterials = new List<Material>();
 
-	// TODO: The town's UI and camera: element palette, buttons, day and night, Home, the camera
-	// (day and night change this colour and tint changeColorMaterials with it).
 	static Color currentMainColor = Color.white;
+
+	static EnvironmentData environmentData;
+
+	static bool rainAllowed = true;
 
 	[SerializeField]
 	private GameObject[] particlePrefabs;
+
+	[SerializeField]
+	private GameObject rain;
+
+	private Coroutine colorCoroutine;
+
+	public static bool IsDay { get; private set; } = true;
 
 	void Awake()
 	{
@@ -31,10 +48,80 @@ public class City2EnvironmentManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Takes the town's saved environment: day or night by its start time, at once, and its rain.
+	/// </summary>
+	public static void Initialize(EnvironmentData data)
+	{
+		environmentData = data;
+		IsDay = data.startTime >= DayStartTime && data.startTime < NightStartTime;
+		rainAllowed = true;
+
+		if (instance != null && instance.colorCoroutine != null) {
+			instance.StopCoroutine(instance.colorCoroutine);
+			instance.colorCoroutine = null;
+		}
+
+		SetMainColor(IsDay ? DayColor : NightColor);
+		UpdateRain();
+	}
+
+	/// <summary>
+	/// Turns to day or night, the colour changing over duration seconds.
+	/// </summary>
+	public static void SwitchTime(bool day, float duration)
+	{
+		IsDay = day;
+
+		if (environmentData != null) {
+			environmentData.startTime = day ? DayStartTime : NightStartTime;
+		}
+
+		Color target = day ? DayColor : NightColor;
+
+		if (instance == null || duration <= 0.0f) {
+			SetMainColor(target);
+			return;
+		}
+
+		if (instance.colorCoroutine != null) {
+			instance.StopCoroutine(instance.colorCoroutine);
+		}
+
+		instance.colorCoroutine = instance.StartCoroutine(instance.ChangeColor(currentMainColor, target, duration));
+	}
+
+	IEnumerator ChangeColor(Color from, Color to, float duration)
+	{
+		float elapsed = 0.0f;
+
+		while (elapsed < duration) {
+			elapsed += Time.deltaTime;
+
+			SetMainColor(Color.Lerp(from, to, elapsed / duration));
+
+			yield return null;
+		}
+
+		this.colorCoroutine = null;
+	}
+
+	static void SetMainColor(Color color)
+	{
+		currentMainColor = color;
+
+		foreach (Material material in changeColorMaterials) {
+			if (material != null) {
+				material.SetColor("_TintColor", color);
+			}
+		}
+	}
+
 	public static void AddChangeColorMaterial(Material material)
 	{
 		if (material != null && !changeColorMaterials.Contains(material)) {
 			changeColorMaterials.Add(material);
+			material.SetColor("_TintColor", currentMainColor);
 		}
 	}
 
@@ -48,10 +135,20 @@ public class City2EnvironmentManager : MonoBehaviour
 		return currentMainColor;
 	}
 
+	/// <summary>
+	/// Lets the town's rain show while it rains (on), or hides it (off, inside a building).
+	/// </summary>
 	public static void ToggleRain(bool on)
 	{
-		// TODO: The town's UI and camera: element palette, buttons, day and night, Home, the camera
-		// (show the town's rain again, or hide it while inside a building).
+		rainAllowed = on;
+		UpdateRain();
+	}
+
+	static void UpdateRain()
+	{
+		if (instance != null && instance.rain != null) {
+			instance.rain.SetActive(rainAllowed && environmentData != null && environmentData.rainning);
+		}
 	}
 
 	/// <summary>

@@ -41,6 +41,14 @@ public class City2GridManager : MonoBehaviour
 			instance = null;
 	}
 
+	/// <summary>
+	/// The grid's object: the buildings stand under it, and its height is the ground's.
+	/// </summary>
+	public static Transform Root
+	{
+		get { return instance != null ? instance.transform : null; }
+	}
+
 	public static bool TryGetTile(TileIndex index, out City2Tile tile)
 	{
 		tile = null;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The shared materials, set on the scene's instance and read statically. Null while no instance
-/// exists.
+/// exists. The outdoor ones take the day and night colour of City2EnvironmentManager.
 /// </summary>
 public class City2MaterialManager : MonoBehaviour
 {
@@ -47,10 +47,16 @@ public class City2MaterialManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+
+		City2EnvironmentManager.AddChangeColorMaterial(this.normalTile);
+		City2EnvironmentManager.AddChangeColorMaterial(this.itemOutside);
 	}
 
 	void OnDestroy()
 	{
+		City2EnvironmentManager.RemoveChangeColorMaterial(this.normalTile);
+		City2EnvironmentManager.RemoveChangeColorMaterial(this.itemOutside);
+
 		if (instance == this) {
 			instance = null;
 		}

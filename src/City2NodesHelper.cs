@@ -2,12 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the road or rail nodes of a building: those of its current sub-model model, or, for a
-/// building without sub-models, those built into it.
+/// Holds the road or rail nodes of a building: those of its current sub-model models (one per
+/// tile, or one for a whole bridge), or, for a building without sub-models, those built into it.
 /// </summary>
 public abstract class City2NodesHelper : MonoBehaviour
 {
 	private List<City2Node> nodes = new List<City2Node>();
+	private City2Node[] newNodes = new City2Node[0];
 
 	public List<City2Node> Nodes
 	{
@@ -23,10 +24,19 @@ public abstract class City2NodesHelper : MonoBehaviour
 		GetNodesInChildren(transform);
 	}
 
+	/// <summary>
+	/// Takes in the nodes of a model just put under the building, in place of those of the model
+	/// it replaced, which has already left the building.
+	/// </summary>
 	public void GetNodesInChildren(Transform root)
 	{
-		nodes.Clear();
-		nodes.AddRange(FindNodesInChildren(root));
+		nodes.RemoveAll(node => node == null || !node.transform.IsChildOf(transform));
+		newNodes = FindNodesInChildren(root);
+		foreach (City2Node node in newNodes)
+		{
+			if (!nodes.Contains(node))
+				nodes.Add(node);
+		}
 	}
 
 	/// <summary>
@@ -38,13 +48,13 @@ public abstract class City2NodesHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Turns each node's corner by the model's rotation (a quarter turn moves it one corner
-	/// clockwise) and gives it the index of the tile it stands on.
+	/// Turns the corner of each node of the model just taken in by the model's rotation (a quarter
+	/// turn moves it one corner clockwise) and gives it the index of the tile it stands on.
 	/// </summary>
 	public void ResetBuildingNodes(Vector3 eularAngle)
 	{
 		int quarterTurns = ((Mathf.RoundToInt(eularAngle.y / 90f) % 4) + 4) % 4;
-		foreach (City2Node node in nodes)
+		foreach (City2Node node in newNodes)
 		{
 			node.type = (NodesType)(((int)node.type + quarterTurns) % 4);
 			City2GridManager.TryGetTileIndexByPosition(node.transform.position, out node.tileIndex);

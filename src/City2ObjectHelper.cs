@@ -133,7 +133,7 @@ public class City2ObjectHelper : MonoBehaviour
     /// </summary>
     public static bool TryGetAttachableVehicleByType(CharactorType type, out GameObject vehicleObject)
     {
-        return instance.GetAttachableVehicleByType(type, out vehicleObject);
+        return Instance.GetAttachableVehicleByType(type, out vehicleObject);
     }
 
     public static bool HasValideCharactorType(CharactorType type)

@@ -10,7 +10,7 @@ public class City2TrafficFSMHelper : City2CharactorFSMHelper
 		fsmSystem.AddState(new FSMStateTraffic_Stop(traffic));
 		fsmSystem.AddState(new FSMStateTraffic_Start(traffic));
 		fsmSystem.AddState(new FSMStateTraffic_WaitZebra(traffic));
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
-		// (the StateEvent.PlaySmallRodeSmoke and NoEnergy states of a bus handed back from role play)
+		fsmSystem.AddState(new FSMStateTraffic_Pause(traffic, StateEvent.PlaySmallRodeSmoke, 1f));
+		fsmSystem.AddState(new FSMStateTraffic_Pause(traffic, StateEvent.NoEnergy, 2f));
 	}
 }

@@ -37,7 +37,7 @@ public class City2Train : City2Charactor
 		{
 			if (transformHelper == null)
 			{
-				transformHelper = GetComponentInChildren<City2TrainTransformHelper>();
+				transformHelper = GetComponentInChildren<City2TrainTransformHelper>(true);
 				transformHelper.OnCannotFindRoadNode = HandleOnCannotFindRoadNode;
 
 				// Kept as made, before the spawner shrinks them; LargerTraffic grows them back.
@@ -58,6 +58,14 @@ public class City2Train : City2Charactor
 	{
 		trainFSMHelper = new City2TrainFSMHelper(this);
 		charactorFSMHelper = trainFSMHelper;
+	}
+
+	/// <summary>
+	/// A train taken from the pool runs on, whatever state it was left in.
+	/// </summary>
+	protected virtual void OnEnable()
+	{
+		TrainFSMHelper.SetTransitionStateID(2011);
 	}
 
 	public void SetFollowRoadPathMaxCount(int maxCountSameTile, int maxCountDiffTile)

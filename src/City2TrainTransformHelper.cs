@@ -242,7 +242,7 @@ public class City2TrainTransformHelper : MonoBehaviour
                         return true;
                     }
                 }
-                // Removing failed picks ensures the loop ends but changes the recorder's list.
+                // Removing failed picks ensures the loop ends; the list is the recorder's copy.
                 validTunnels.RemoveAt(index);
             }
             if (tunnel == null)
@@ -361,13 +361,15 @@ public class City2TrainTransformHelper : MonoBehaviour
 
     public void ResetCarriagePosition(Vector3 position, Vector3 rotation)
     {
+        this.transform.eulerAngles = rotation;
+        carriageTrans.eulerAngles = rotation;
         this.transform.position = position;
         carriageTrans.position = anchorTrans.position;
     }
 
     /// <summary>
     /// Tries nodes on the current tile from closest to position, keeping the first whose node two
-    /// steps ahead passes the dot test; nodes that fail are removed until none are left.
+    /// steps on lies ahead of the train; nodes that fail are removed until none are left.
     /// </summary>
     public bool SetCurrentNodeFromPosition(Vector3 position )
     {
@@ -394,10 +396,10 @@ public class City2TrainTransformHelper : MonoBehaviour
                                 City2RailNode candidate = FindNextNode(midNode, true);
                                 if (candidate != null)
                                 {
-                                    // The dot product is taken with position itself, not a
-                                    // direction from the train.
-                                    Vector3 candidateDir = (position - candidate.transform.position).normalized;
-                                    float dir = Vector3.Dot(candidateDir, position);
+                                    // The node two steps on must lie ahead of the train, in
+                                    // the way it faces.
+                                    Vector3 candidateDir = (candidate.transform.position - position).normalized;
+                                    float dir = Vector3.Dot(candidateDir, this.transform.forward);
                                     if (dir > 0)
                                     {
                                         nextNode = midNode;

@@ -215,9 +215,7 @@ public class City2UI : MonoBehaviour
 	{
 		Ray ray = this.UICamera.ScreenPointToRay(position);
 		RaycastHit hit;
-		// The third argument of this overload is maxDistance, so the layer value is used as a ray
-		// length rather than as a layer mask.
-		return Physics.Raycast(ray, out hit, (int)City2Layer.UI);
+		return Physics.Raycast(ray, out hit, Mathf.Infinity, City2Layer.UI);
 	}
 
 	public void SetUITime(bool day)

@@ -6,5 +6,6 @@ public enum ElementType
 	None,
 	Civic,
 	Transport,
-	Water
+	Water,
+	Rock
 }

@@ -68,6 +68,13 @@ public class FSMStateAnimal_BusGetOn : FSMState
     void DoSpecialLogicAterGetOn()
     {
         animal.DisableAnimalInvisibleEvent();
+
+        // Shrunk before reaching the wait point: the bus is released as on arrival.
+        if (animal.AnimalFSMHelper.FsmSystem.CurrentStateID == 1024 && animal.BoundCharactor != null && animal.BoundCharactor.gameObject.activeSelf)
+        {
+            (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(2002);
+        }
+
         animal.AnimalFSMHelper.SetTransitionStateID(1026);
     }
 }

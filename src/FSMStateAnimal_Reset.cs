@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
@@ -30,6 +31,8 @@ public class FSMStateAnimal_Reset : FSMState
 		animal.TransformHelper.ExitTrans = null;
 		animal.TransformHelper.TargetWaterNode = null;
 
+		// A boarding's shrink may still be running.
+		animal.transform.DOKill();
 		animal.IgnoreCameraDistanceScaling = false;
 		animal.TransformHelper.ScaleAnimalByCameraDistance();
 

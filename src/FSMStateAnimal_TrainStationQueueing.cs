@@ -7,6 +7,12 @@ public class FSMStateAnimal_TrainStationQueueing : FSMState
 {
 	private City2Animal animal;
 
+	/// <summary>
+	/// With no bus by then, the animal walks on.
+	/// </summary>
+	private float maxQueueTime = 30f;
+	private float elapseTime;
+
 	public FSMStateAnimal_TrainStationQueueing(City2Animal animal)
 	{
 		this.animal = animal;
@@ -14,14 +20,22 @@ public class FSMStateAnimal_TrainStationQueueing : FSMState
 		this.stateID = CharactorState.TrainStationQueueing;
 	}
 
+	/// <summary>
+	/// The trigger is off for a frame, so a bus already over the stop sees the animal come in.
+	/// </summary>
 	public override void DoBeforeEntering()
 	{
+		elapseTime = 0f;
+		animal.DisableTrigger();
 		animal.AnimationPlayer.Play(AnimalAnimationEnum.StandIdle);
-		// TODO: Animals: the animal bar, unlocking, roaming, visiting buildings, riding buses and boats, crossing roads
 	}
 
+	/// <summary>
+	/// The time is stamped so the same stop does not take the animal again at once.
+	/// </summary>
 	public override void DoBeforeLeaving()
 	{
+		animal.AnimalFSMHelper.EnterBuildingLastTime = Time.realtimeSinceStartup;
 	}
 
 	public override void Reason(GameObject npc)
@@ -30,5 +44,12 @@ public class FSMStateAnimal_TrainStationQueueing : FSMState
 
 	public override void Execute(GameObject npc)
 	{
+		animal.EnableTrigger();
+		elapseTime += Time.deltaTime;
+
+		if (elapseTime > maxQueueTime)
+		{
+			animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
+		}
 	}
 }

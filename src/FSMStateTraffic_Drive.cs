@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives from road node to road node. Reaching a bus stop other than the last one raises the
-/// transform helper's OnArrivedDiffStation.
+/// transform helper's OnArrivedDiffStation; reaching a tunnel's entry node comes out at the exit
+/// node of another tunnel (or of the same one).
 /// </summary>
 public class FSMStateTraffic_Drive : FSMState
 {
@@ -27,8 +28,6 @@ public class FSMStateTraffic_Drive : FSMState
 
 	public override void Reason(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
-		// (drive through tunnels)
 	}
 
 	public override void Execute(GameObject npc)
@@ -38,8 +37,48 @@ public class FSMStateTraffic_Drive : FSMState
 		if (transformHelper.TryMoveToNextRoadNode(transformHelper.TargetRoadNode, transformHelper.TrafficMoveSpeed, BuildingType.Road, Time.deltaTime))
 		{
 			CheckArrivedStation(transformHelper);
-			transformHelper.TargetRoadNode = transformHelper.FindNextNode(transformHelper.TargetRoadNode, false);
+			if (!TryDriveThroughTunnel(transformHelper))
+			{
+				transformHelper.TargetRoadNode = transformHelper.FindNextNode(transformHelper.TargetRoadNode, false);
+			}
 		}
+	}
+
+	/// <summary>
+	/// With no tunnel to come out of, the vehicle comes out on a random road.
+	/// </summary>
+	private bool TryDriveThroughTunnel(City2TrafficTransformHelper transformHelper)
+	{
+		City2TunnelRoadNode entryNode = transformHelper.TargetRoadNode as City2TunnelRoadNode;
+		City2Tile tile;
+		if (entryNode == null || entryNode.IsExitTunnelNode || !City2GridManager.TryGetTile(entryNode.tileIndex, out tile))
+		{
+			return false;
+		}
+
+		traffic.BoundBuilding = tile.Building;
+
+		ChangeModelTunnel tunnel;
+		City2TunnelRoadNode exitNode;
+		ChangeModelBuilding road;
+		City2RoadNode roadNode;
+		if (transformHelper.TryFindValidTunnel(traffic, out tunnel) && transformHelper.TryFindExitNodeInTunnel(tunnel, out exitNode))
+		{
+			traffic.BoundBuilding = tunnel;
+			transformHelper.TargetRoadNode = exitNode;
+		}
+		else if (transformHelper.TryFindValidRoad(traffic, out road) && transformHelper.TryFindNodeInRoad(road, out roadNode))
+		{
+			traffic.BoundBuilding = null;
+			transformHelper.TargetRoadNode = roadNode;
+		}
+		else
+		{
+			return false;
+		}
+
+		traffic.transform.position = transformHelper.TargetRoadNode.transform.position;
+		return true;
 	}
 
 	private void CheckArrivedStation(City2TrafficTransformHelper transformHelper)

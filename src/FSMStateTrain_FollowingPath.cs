@@ -22,10 +22,28 @@ public class FSMStateTrain_FollowingPath : FSMState
 	{
 	}
 
+	/// <summary>
+	/// A tunnel's entry node ahead leads into the tunnel (2013), a station's node into the station
+	/// (2016).
+	/// </summary>
 	public override void Reason(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
-		// (go to the tunnel (2013) or station (2016) states when the next node's building is one)
+		City2RailNode targetNode = train.TransformHelper.TargetRailNode;
+		if (targetNode == null)
+		{
+			return;
+		}
+
+		City2TunnelRailNode tunnelNode = targetNode as City2TunnelRailNode;
+		City2Tile tile;
+		if (tunnelNode != null && !tunnelNode.IsExitTunnelNode)
+		{
+			train.TrainFSMHelper.SetTransitionStateID(2013);
+		}
+		else if (City2GridManager.TryGetTile(targetNode.tileIndex, out tile) && tile.Building != null && tile.Building.Type == BuildingType.TrainStation)
+		{
+			train.TrainFSMHelper.SetTransitionStateID(2016);
+		}
 	}
 
 	public override void Execute(GameObject npc)

@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Leaves a train station, then runs on (FollowingPath).
+/// Stops at the first node of a train station, leaves it, then runs on (FollowingPath).
 /// </summary>
 public class FSMStateTrain_TrainStationExit : FSMState
 {
+	private const float StopTime = 2f;
+
 	private City2Train train;
+	private City2Building station;
+	private bool hasStopped;
+	private float stopTimer;
 
 	public FSMStateTrain_TrainStationExit(City2Train train)
 	{
@@ -16,6 +21,9 @@ public class FSMStateTrain_TrainStationExit : FSMState
 
 	public override void DoBeforeEntering()
 	{
+		station = GetBuildingOf(train.TransformHelper.TargetRailNode);
+		hasStopped = false;
+		stopTimer = 0;
 	}
 
 	public override void DoBeforeLeaving()
@@ -28,6 +36,39 @@ public class FSMStateTrain_TrainStationExit : FSMState
 
 	public override void Execute(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
+		if (stopTimer > 0)
+		{
+			stopTimer -= Time.deltaTime;
+			return;
+		}
+
+		City2TrainTransformHelper transformHelper = train.TransformHelper;
+
+		if (transformHelper.TryMoveToNextRoadNode(transformHelper.TargetRailNode, transformHelper.TrafficMoveSpeed, BuildingType.TrainStation, Time.deltaTime))
+		{
+			if (!hasStopped)
+			{
+				hasStopped = true;
+				stopTimer = StopTime;
+				return;
+			}
+
+			transformHelper.TargetRailNode = transformHelper.FindNextNode(transformHelper.TargetRailNode, false);
+			if (station == null || GetBuildingOf(transformHelper.TargetRailNode) != station)
+			{
+				train.TrainFSMHelper.SetTransitionStateID(2011);
+			}
+		}
+	}
+
+	private City2Building GetBuildingOf(City2RailNode node)
+	{
+		City2Tile tile;
+		if (node != null && City2GridManager.TryGetTile(node.tileIndex, out tile))
+		{
+			return tile.Building;
+		}
+
+		return null;
 	}
 }

@@ -28,6 +28,11 @@ public class FSMStateTrain_TunnelEnter : FSMState
 
 	public override void Execute(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
+		City2TrainTransformHelper transformHelper = train.TransformHelper;
+
+		if (transformHelper.TryMoveToNextRoadNode(transformHelper.TargetRailNode, transformHelper.TrafficMoveSpeed, BuildingType.RailTunnel, Time.deltaTime))
+		{
+			train.TrainFSMHelper.SetTransitionStateID(2014);
+		}
 	}
 }

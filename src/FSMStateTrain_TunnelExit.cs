@@ -28,6 +28,12 @@ public class FSMStateTrain_TunnelExit : FSMState
 
 	public override void Execute(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
+		City2TrainTransformHelper transformHelper = train.TransformHelper;
+
+		if (transformHelper.TryMoveToNextRoadNode(transformHelper.TargetRailNode, transformHelper.TrafficMoveSpeed, BuildingType.RailTunnel, Time.deltaTime))
+		{
+			transformHelper.TargetRailNode = transformHelper.FindNextNode(transformHelper.TargetRailNode, false);
+			train.TrainFSMHelper.SetTransitionStateID(2011);
+		}
 	}
 }

@@ -26,8 +26,40 @@ public class FSMStateTrain_TunnelIn : FSMState
 	{
 	}
 
+	/// <summary>
+	/// With no tunnel to come out of, the train comes out on a random rail, or else is put back on
+	/// the rails (2012).
+	/// </summary>
 	public override void Execute(GameObject npc)
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
+		City2TrainTransformHelper transformHelper = train.TransformHelper;
+		City2Tile tile;
+		if (transformHelper.TargetRailNode != null && City2GridManager.TryGetTile(transformHelper.TargetRailNode.tileIndex, out tile))
+		{
+			train.BoundBuilding = tile.Building;
+		}
+
+		ChangeModelTunnel tunnel;
+		City2TunnelRailNode exitNode;
+		ChangeModelBuilding rail;
+		City2RailNode railNode;
+		if (transformHelper.TryFindValidTunnel(train, out tunnel) && transformHelper.TryFindExitNodeInTunnel(tunnel, out exitNode))
+		{
+			train.BoundBuilding = tunnel;
+			transformHelper.TargetRailNode = exitNode;
+			transformHelper.ResetTrafficPosition();
+			train.TrainFSMHelper.SetTransitionStateID(2015);
+		}
+		else if (transformHelper.TryFindValidRoad(train, out rail) && transformHelper.TryFindNodeInRoad(rail, out railNode))
+		{
+			train.BoundBuilding = null;
+			transformHelper.TargetRailNode = railNode;
+			transformHelper.ResetTrafficPosition();
+			train.TrainFSMHelper.SetTransitionStateID(2011);
+		}
+		else
+		{
+			train.TrainFSMHelper.SetTransitionStateID(2012);
+		}
 	}
 }

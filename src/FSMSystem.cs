@@ -21,6 +21,9 @@ public class FSMSystem
 		get { return currentState != null ? currentState.ID : 0; }
 	}
 
+	/// <summary>
+	/// The id of the state left by the last switch.
+	/// </summary>
 	public int PreviousStateID { get; set; }
 
 	/// <summary>
@@ -62,6 +65,7 @@ public class FSMSystem
 
 		if (currentState != null)
 		{
+			PreviousStateID = currentState.ID;
 			currentState.DoBeforeLeaving();
 		}
 

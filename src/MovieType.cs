@@ -1,6 +1,7 @@
 /// <summary>
-/// Which 3D movie a Cinema3DMovie holds; no movie is named by the code yet.
+/// Which 3D movie a Cinema3DMovie holds.
 /// </summary>
 public enum MovieType
 {
+	Cartoon
 }

@@ -83,6 +83,15 @@ public class RPMHouse : MonoBehaviour
 	{
 		this.building = building;
 
+		foreach (AttachPoint point in GetComponentsInChildren<AttachPoint>())
+		{
+			point.TryInitializeAttachedItem(draggingPlane);
+			if (point.HasItem())
+			{
+				(point.AttachedObject as RPMItem).ResetItemCurrentAttachedPoint(point);
+			}
+		}
+
 		foreach (RPMItem item in GetComponentsInChildren<RPMItem>())
 		{
 			item.Initialize(draggingPlane);
@@ -110,8 +119,8 @@ public class RPMHouse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the building's animals off the points they are on and back to their place on the map,
-	/// before the interior is unloaded.
+	/// Takes the building's animals off the points they are on and back to the map at the building,
+	/// where they walk on, before the interior is unloaded.
 	/// </summary>
 	public void SetupAnimalsForMapScene()
 	{
@@ -120,15 +129,21 @@ public class RPMHouse : MonoBehaviour
 			return;
 		}
 
-		List<City2Animal> animals = building.AnimalsInBuildingList;
+		// A copy: an animal still bound to the building leaves the building's list as it resets.
+		List<City2Animal> animals = new List<City2Animal>(building.AnimalsInBuildingList);
 		for (int i = 0; i < animals.Count; i++)
 		{
 			if (animals[i] != null)
 			{
 				animals[i].RpmAnimal.ResetItemCurrentAttachedPoint(null);
+				animals[i].RpmAnimal.enabled = false;
 				animals[i].SetAnimalToOrignalParent();
+				animals[i].transform.position = building.transform.position;
+				animals[i].SetColorMode(ColorMode.Normal);
+				animals[i].ToggleCollider(true);
+				// The reset state unbinds the building and walks the animal on from the nearest node.
+				animals[i].AnimalFSMHelper.SetTransitionStateID(1010);
 			}
 		}
-		// TODO: Role play: entering and leaving buildings, items and slots, the props inside
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using ZenvoRix;
 
@@ -23,6 +24,8 @@ public class RPMItem : MonoBehaviour, IAttachable
 
 	private AttachPoint currentAttachPoint;
 
+	private Vector3 dragStartPosition;
+
 	public RPMItemType ItemType
 	{
 		get
@@ -43,6 +46,14 @@ public class RPMItem : MonoBehaviour, IAttachable
 	protected virtual void Awake()
 	{
 		originalScale = transform.localScale;
+
+		DPDrag drag = GetComponent<DPDrag>();
+		if (drag != null)
+		{
+			drag.OnDragStart += HandleOnDragStart;
+			drag.OnDragging += HandleOnDragging;
+			drag.OnDragStop += HandleOnDragStop;
+		}
 	}
 
 	protected virtual void OnDestroy()
@@ -63,7 +74,6 @@ public class RPMItem : MonoBehaviour, IAttachable
 		{
 			drag.planeController = plane;
 		}
-		// TODO: Role play: entering and leaving buildings, items and slots, the props inside
 	}
 
 	public void EnablePhysics()
@@ -150,6 +160,137 @@ public class RPMItem : MonoBehaviour, IAttachable
 		currentAttachPoint = point;
 	}
 
+	#region Drag
+
+	/// <summary>Items and animals go on points and heed the areas only inside a house, not on the map.</summary>
+	private bool InRolePlay
+	{
+		get
+		{
+			return enabled && RolePlayScene.CurrentHouse != null;
+		}
+	}
+
+	/// <summary>
+	/// Picking the item up takes it off its point and out of the point's parent.
+	/// </summary>
+	private void HandleOnDragStart(DPDrag drag)
+	{
+		if (!InRolePlay)
+		{
+			return;
+		}
+
+		dragStartPosition = transform.position;
+		if (currentAttachPoint != null)
+		{
+			AttachPoint point = currentAttachPoint;
+			currentAttachPoint = null;
+			point.TryLeave(this);
+		}
+		transform.parent = RolePlayScene.DraggingParent;
+	}
+
+	private void HandleOnDragging(DPDrag drag)
+	{
+		if (!InRolePlay)
+		{
+			return;
+		}
+
+		List<AttachPoint> points = AttachPointsUnder(drag.CurrentTouch.touchPosition);
+		if (points.Count > 0)
+		{
+			((IAttachPoint)points[0]).AboveAttachPoint(transform.position);
+		}
+	}
+
+	/// <summary>
+	/// Dropped on a point of a kind it fits, the item tries to attach there; otherwise the areas
+	/// below it decide: grey ground sends it back where it was picked up, water holds it at its
+	/// surface, and it takes the in-house or outside look.
+	/// </summary>
+	private void HandleOnDragStop(DPDrag drag)
+	{
+		if (!InRolePlay)
+		{
+			return;
+		}
+
+		// The kinds of point are tried in the item's order, so food in front of an animal goes to
+		// its mouth before its hand.
+		List<AttachPoint> points = AttachPointsUnder(drag.CurrentTouch.touchPosition);
+		foreach (AttachPointType type in ((IAttachable)this).GetAttachPointTypes())
+		{
+			foreach (AttachPoint point in points)
+			{
+				if (Fits(point, type) && point.TryAttach(this, transform.position))
+				{
+					ResetItemCurrentAttachedPoint(point);
+					return;
+				}
+			}
+		}
+
+		float? waterSurfaceHight;
+		bool inHouse, isGrey;
+		AreaCheckerRaycaster.CheckArea(transform.position, out waterSurfaceHight, out inHouse, out isGrey);
+		if (isGrey)
+		{
+			transform.position = dragStartPosition;
+			return;
+		}
+		if (waterSurfaceHight != null)
+		{
+			transform.position = new Vector3(transform.position.x, waterSurfaceHight.Value, transform.position.z);
+			DisablePhysics(true);
+		}
+		foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
+		{
+			if (renderer.gameObject.tag != City2Tag.IgnoreChangeColor)
+			{
+				renderer.material = inHouse ? City2MaterialManager.ItemInHouse : City2MaterialManager.ItemOutside;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The attach points under the finger, nearest first, that are not part of this item: the one
+	/// on each collider hit, then those below it (an animal's head, eyes and mouth).
+	/// </summary>
+	private List<AttachPoint> AttachPointsUnder(Vector2 screenPosition)
+	{
+		List<AttachPoint> points = new List<AttachPoint>();
+		if (Camera.main == null)
+		{
+			return points;
+		}
+
+		RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(screenPosition));
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+		foreach (RaycastHit hit in hits)
+		{
+			if (!hit.collider.transform.IsChildOf(transform))
+			{
+				foreach (AttachPoint point in hit.collider.GetComponentsInChildren<AttachPoint>())
+				{
+					if (!points.Contains(point))
+					{
+						points.Add(point);
+					}
+				}
+			}
+		}
+		return points;
+	}
+
+	private static bool Fits(AttachPoint point, AttachPointType type)
+	{
+		return type == point.AttachPointType || (point.ExtroPointTypes != null && System.Array.IndexOf(point.ExtroPointTypes, type) >= 0);
+	}
+
+	#endregion
+
 	#region IAttachable
 
 	void IAttachable.DoAttachAction()
@@ -163,7 +304,7 @@ public class RPMItem : MonoBehaviour, IAttachable
 
 	void IAttachable.DoDettachAction(Vector3 position)
 	{
-		// TODO: Role play: entering and leaving buildings, items and slots, the props inside
+		EnablePhysics();
 	}
 
 	AttachPointType[] IAttachable.GetAttachPointTypes()

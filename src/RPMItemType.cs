@@ -4,5 +4,10 @@
 public enum RPMItemType
 {
 	Helmet_01,
-	Cinema3DGlasses_01
+	Cinema3DGlasses_01,
+	Apple_01,
+	Soda_01,
+	Can_01,
+	Lightbulb_01,
+	Flower_01
 }

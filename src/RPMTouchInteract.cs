@@ -13,11 +13,15 @@ public abstract class RPMTouchInteract : MonoBehaviour
 	[SerializeField]
 	protected float touchDelay = 0;
 
+	/// <summary>Where the prop is touched; the receiver on its own object when not set.</summary>
+	[SerializeField]
+	private DPRaycastReceiver touchReceiver;
+
 	private bool interactEnabled = true;
 
 	protected void Awake()
 	{
-		DPRaycastReceiver receiver = GetComponent<DPRaycastReceiver>();
+		DPRaycastReceiver receiver = touchReceiver != null ? touchReceiver : GetComponent<DPRaycastReceiver>();
 		if (receiver != null)
 		{
 			receiver.OnTouch += HandleOnTouch;

@@ -111,8 +111,6 @@ public class RolePlayScene : MonoBehaviour
     private void LoadAdditionalLevel(City2Building city2Building,City2Animal animal,bool sync = true)
     {
         Debug.Log("jalralin--------------32");
-        // The animal field is never cleared in the shown code, so after one visit every later
-        // request returns here.
         if (currentBuilding != null || this.animal != null)
         {
             return;
@@ -365,8 +363,11 @@ public class RolePlayScene : MonoBehaviour
             // The unload uses the same name the scene was loaded by, which is the building type.
             SceneManager.UnloadScene(currentBuilding.Type.ToString());
 
-            // Clearing this ends role-play mode through IsGameInRPM.
+            // Clearing this ends role-play mode through IsGameInRPM; the animal is cleared too, so
+            // the next visit is taken.
             currentBuilding = null;
+            animal = null;
+            animalState = null;
 
             if (City2CharacterManager.Instance != null && City2CharacterManager.Instance.AnimalManagerHelper != null)
             {

@@ -188,11 +188,11 @@ public class SplashScreenManager : MonoBehaviour
 		
 		//logo
 		logo.localPosition = new Vector3(logo.localPosition.x, 7f, logo.localPosition.z);
-		logo.gameObject.SetActive(false);
+		logo.gameObject.SetActive(true);
 		logo.DOKill();
 		logo.DOLocalMove(initLogoPos, 1f).SetEase(Ease.OutBounce);
 		currentLogoLanguage.localScale = Vector3.zero;
-		currentLogoLanguage.gameObject.SetActive(false);
+		currentLogoLanguage.gameObject.SetActive(true);
 		currentLogoLanguage.DOScale(Vector3.one, 1f).SetEase(Ease.OutElastic, 0.1f, 0f);
 		btnStart.gameObject.SetActive(true);
 		btnStart.DOKill();

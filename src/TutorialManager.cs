@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,6 +20,28 @@ public class TutorialManager : MonoBehaviour
 	public RPMItem hat;
 
 	public BuildLevel mapScene;
+
+	// The element tutorial's steps, in order: each shows its elements and ends after its count of builds.
+	[SerializeField]
+	private TutorialElementStep[] elementSteps;
+
+	// The sparkle put on an element button as its step shows it.
+	[SerializeField]
+	private GameObject elementParticle;
+
+	// Seconds the hippo stands by the first building before it goes in, and in the house with its hat
+	// before it walks out.
+	[SerializeField]
+	private float goToRPMDelay = 2.0f;
+
+	[SerializeField]
+	private float walkOutDelay = 2.0f;
+
+	private UIElementPanel elementPanel;
+
+	private List<ElementType> triedElements = new List<ElementType>();
+
+	private int elementBuilds;
 
 	private TutorialBM tutorialBM;
 
@@ -83,13 +107,99 @@ public class TutorialManager : MonoBehaviour
 
 		this.tutorialAnimal = new TutorialAnimal();
 		this.tutorialAnimal.InitTutorial();
+	}
 
-		// TODO: The tutorials: the first building, the first animal, the element palette
-		// (run tutorialBM, tutorialAnimal and the element steps as the town starts and the child plays).
+	/// <summary>
+	/// Runs, as the town starts, each tutorial that is not finished: the first building, then the
+	/// first animal, then the element steps.
+	/// </summary>
+	public void StartTutorial()
+	{
+		StartCoroutine(RunTutorials());
+	}
+
+	private IEnumerator RunTutorials()
+	{
+		if (!this.tutorialBM.IsFinished) {
+			this.tutorialBM.StartTutorial();
+			yield return new WaitForSeconds(this.goToRPMDelay);
+
+			this.tutorialBM.GoToRPM();
+			while (RolePlayScene.CurrentHouse == null) {
+				yield return null;
+			}
+			yield return new WaitForSeconds(this.walkOutDelay);
+
+			this.tutorialBM.WalkOut();
+			while (!this.tutorialBM.IsFinished) {
+				yield return null;
+			}
+		}
+
+		if (!this.tutorialAnimal.IsFinished) {
+			this.tutorialAnimal.StartTutorial();
+			while (this.tutorialAnimal.IsAnimating) {
+				yield return null;
+			}
+		}
+
+		if (this.tutorialSaveData.ElementState != TutorialState.finish) {
+			yield return RunElementSteps();
+		}
+	}
+
+	/// <summary>
+	/// Each step shows only its elements; those not chosen yet pulse. Live builds count towards the
+	/// step's end. At the end every element shows again, still.
+	/// </summary>
+	private IEnumerator RunElementSteps()
+	{
+		this.elementPanel = (UIElementPanel)City2UI.Instance.GetPanel(UIPanelType.Element);
+		this.elementPanel.OnElementChosenForTutorial += HandleOnElementChosenForTutorial;
+		BuildingModelCreater.OnFinshReplaceAndBuildBuilding += CountElementBuild;
+
+		this.tutorialSaveData.ElementState = TutorialState.start;
+		this.elementPanel.TutorialHideAllButton();
+
+		for (int i = 0; i < this.elementSteps.Length; i++) {
+			this.elementPanel.TutorialShowButton(this.elementSteps[i].elementTypes, this.elementParticle);
+			this.elementPanel.TutorialSetPulse(this.triedElements.ToArray());
+
+			this.elementBuilds = 0;
+			while (this.elementBuilds < this.elementSteps[i].buildCountToFinish) {
+				yield return null;
+			}
+		}
+
+		this.elementPanel.OnElementChosenForTutorial -= HandleOnElementChosenForTutorial;
+		BuildingModelCreater.OnFinshReplaceAndBuildBuilding -= CountElementBuild;
+
+		this.elementPanel.TutorialShowButton(null);
+		this.elementPanel.TutorialSetPulse((ElementType[])System.Enum.GetValues(typeof(ElementType)));
+
+		this.tutorialSaveData.ElementState = TutorialState.finish;
+		SaveTutorialData();
+	}
+
+	private void HandleOnElementChosenForTutorial(ElementType type)
+	{
+		if (type != ElementType.None && !this.triedElements.Contains(type)) {
+			this.triedElements.Add(type);
+			this.elementPanel.TutorialSetPulse(this.triedElements.ToArray());
+		}
+	}
+
+	private void CountElementBuild(BuildingType type, Transform building, bool isFromSaveData, bool wasUnlocked)
+	{
+		if (!isFromSaveData) {
+			this.elementBuilds++;
+		}
 	}
 
 	void OnDestroy()
 	{
+		BuildingModelCreater.OnFinshReplaceAndBuildBuilding -= CountElementBuild;
+
 		if (Instance == this) {
 			Instance = null;
 		}
@@ -100,18 +210,35 @@ public class TutorialManager : MonoBehaviour
 		new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(this.tutorialSaveData, SaveFileName);
 	}
 
+	/// <summary>
+	/// The camera no longer pans, zooms or turns with the child's fingers.
+	/// </summary>
 	public void LockCamera()
 	{
-		// TODO: The tutorials: the first building, the first animal, the element palette
+		this.cameraController.enabled = false;
 	}
 
-	public void UnlockCamera(bool flag)
+	/// <summary>
+	/// The camera follows the fingers again; with showRotateButtons, the rotate buttons come back too.
+	/// </summary>
+	public void UnlockCamera(bool showRotateButtons)
 	{
-		// TODO: The tutorials: the first building, the first animal, the element palette
+		this.cameraController.enabled = true;
+
+		if (showRotateButtons) {
+			City2UI.Instance.ShowButton(UIButtonType.LeftRotate);
+			City2UI.Instance.ShowButton(UIButtonType.RightRotate);
+		}
 	}
 
+	/// <summary>
+	/// The first building's tutorial is over: the hippo lives on by itself and the buttons it hid come back.
+	/// </summary>
 	public void TutorialBMFinishCallback(City2Animal animal)
 	{
-		// TODO: The tutorials: the first building, the first animal, the element palette
+		animal.enabled = true;
+
+		UnlockCamera(true);
+		City2UI.Instance.ShowButton(UIButtonType.Time);
 	}
 }

@@ -21,6 +21,8 @@ public class UIAnimalsBar : MonoBehaviour
 	private float animalGap = 1.5f;
 
 	private Camera uiCamera;
+	private City2Animal draggedSceneAnimal;
+	private City2Animal lastDraggedUIAnimal;
 
 	public void Initilaize(Camera uiCamera)
 	{
@@ -73,24 +75,115 @@ public class UIAnimalsBar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The copy follows the finger along the bar.
+	/// The copy follows the finger along the bar; once the finger leaves the bar (or the drag is
+	/// forced) the copy goes back to its place and its map partner, brought out if it is off the map,
+	/// takes the finger: it is set under it, stops its own behaviour and follows the drag.
 	/// </summary>
 	public void TryDragUIAnimalInScene(City2Animal animal, DPTouch touch, Vector3 uiPos, bool bForceDrag, bool isSingleClick)
 	{
-		animal.transform.position = uiPos;
-		// TODO: Animals: the animal bar, unlocking, roaming, visiting buildings, riding buses and boats, crossing roads
-		// (once off the bar, hand the drag to the map partner and raise its OnDragAnimalFromUI)
+		City2Animal sceneAnimal = animal.BoundUiOrSceneAnimal;
+
+		if (sceneAnimal == null || (sceneAnimal == draggedSceneAnimal && sceneAnimal.IsBeingDragged))
+		{
+			return;
+		}
+
+		if (!bForceDrag && HasDetectedBar(touch.touchPosition))
+		{
+			animal.transform.position = uiPos;
+			return;
+		}
+
+		lastDraggedUIAnimal = animal;
+		animal.AnimalUIHelper.UpdateAnimalLocalPosition();
+
+		if (!sceneAnimal.gameObject.activeSelf)
+		{
+			sceneAnimal = City2CharacterManager.Instance.AnimalManagerHelper.SpawnAnimal(sceneAnimal.transform.position, animal.Type, animal);
+		}
+
+		Vector3? scenePos = sceneAnimal.DpDrag.planeController.RaycastTouchPointOnSurface(touch.touchPosition, Camera.main, sceneAnimal.DpDrag, false);
+
+		if (scenePos != null)
+		{
+			sceneAnimal.transform.position = (Vector3)scenePos;
+		}
+
+		draggedSceneAnimal = sceneAnimal;
+
+		// In a building the animal comes in as a role-play item, which its drop places.
+		if (RolePlayScene.IsGameInRPM)
+		{
+			sceneAnimal.InitializeAnimalInRPM();
+			RolePlayScene.CurrentBuilding.TryRecordAnimalInBuilding(sceneAnimal);
+			sceneAnimal.DpDrag.ForceStartDragging(touch, sceneAnimal.transform.position);
+		}
+		else
+		{
+			sceneAnimal.DpDrag.ForceStartDragging(touch, sceneAnimal.transform.position);
+			sceneAnimal.AnimalFSMHelper.SetTransitionStateID(1010);
+			sceneAnimal.enabled = false;
+		}
+
+		if (sceneAnimal.OnDragAnimalFromUI != null)
+		{
+			sceneAnimal.OnDragAnimalFromUI();
+		}
 	}
 
+	/// <summary>
+	/// The map partner dragged out of the bar is let go: released over the bar it goes back (off the
+	/// map), elsewhere on the map it walks on from where it was released.
+	/// </summary>
 	public void TryReleaseAnimalInScene(City2Animal animal, Vector3 uiPos, bool isSingleClick)
 	{
-		// TODO: Animals: the animal bar, unlocking, roaming, visiting buildings, riding buses and boats, crossing roads
-		// (drop the map partner where it was released)
+		City2Animal sceneAnimal = animal.BoundUiOrSceneAnimal;
+
+		if (sceneAnimal == null || sceneAnimal != draggedSceneAnimal)
+		{
+			return;
+		}
+
+		draggedSceneAnimal = null;
+		sceneAnimal.DpDrag.ForceStopDragging();
+		sceneAnimal.enabled = true;
+
+		Vector3 screenPos = uiCamera.WorldToScreenPoint(uiPos);
+
+		if (HasDetectedBar(screenPos))
+		{
+			if (RolePlayScene.IsGameInRPM)
+			{
+				RolePlayScene.CurrentBuilding.TryRemoveAnimalInBuilding(sceneAnimal);
+			}
+
+			City2CharacterManager.Instance.CharactorObjectPool.DisableCharactor(sceneAnimal.Type, sceneAnimal);
+
+			if (animal.AnimalUIStateSpriteHelper != null)
+			{
+				animal.AnimalUIStateSpriteHelper.ToggleBackgroundSpriteState(false);
+			}
+		}
+		else if (!RolePlayScene.IsGameInRPM)
+		{
+			Vector3? scenePos = sceneAnimal.DpDrag.planeController.RaycastTouchPointOnSurface(screenPos, Camera.main, sceneAnimal.DpDrag, false);
+
+			if (scenePos != null)
+			{
+				sceneAnimal.transform.position = (Vector3)scenePos;
+			}
+		}
 	}
 
+	/// <summary>
+	/// The copy dragged before goes back to its place.
+	/// </summary>
 	public void OnTouchDownAnimalBar(DPTouch touch)
 	{
-		// TODO: Animals: the animal bar, unlocking, roaming, visiting buildings, riding buses and boats, crossing roads
-		// (the copy dragged before goes back to its place)
+		if (lastDraggedUIAnimal != null)
+		{
+			lastDraggedUIAnimal.AnimalUIHelper.UpdateAnimalLocalPosition();
+			lastDraggedUIAnimal = null;
+		}
 	}
 }

@@ -4,5 +4,6 @@ public enum UIButtonType
 	Home,
 	LeftRotate,
 	RightRotate,
-	Time
+	Time,
+	Encyclopedia
 }

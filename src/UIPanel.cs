@@ -1,9 +1,11 @@
 using System.Collections;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
-/// A panel of the UI. Hidden, it is inactive; shown, it rests in Normal or is moved out to Show,
-/// from where MoveBack (or the automatic return) brings it back to Normal.
+/// A panel of the UI. Hidden, it is inactive; shown, it rests in Normal at its place in the scene
+/// or slides by moveOutOffset to Show, from where MoveBack (or the automatic return) brings it
+/// back to Normal.
 /// </summary>
 public class UIPanel : MonoBehaviour
 {
@@ -17,8 +19,16 @@ public class UIPanel : MonoBehaviour
 	// Seconds a panel shown with autoBack stays moved out.
 	private const float AutoBackTime = 3.0f;
 
+	private const float MoveTime = 0.3f;
+
 	[SerializeField]
 	private UIPanelType type;
+
+	// Local offset from the Normal place to the Show place.
+	[SerializeField]
+	private Vector3 moveOutOffset;
+
+	private Vector3 normalPosition;
 
 	private Coroutine stateCoroutine;
 
@@ -37,6 +47,7 @@ public class UIPanel : MonoBehaviour
 	public virtual void Initialize()
 	{
 		this.CurrentState = UIPanelState.Hide;
+		this.normalPosition = this.transform.localPosition;
 	}
 
 	public virtual void ShowPanel(bool moveOut, bool autoBack, float delay = 0.0f)
@@ -105,8 +116,14 @@ public class UIPanel : MonoBehaviour
 
 		this.CurrentState = state;
 
-		// TODO: The town's UI and camera: element palette, buttons, day and night, Home, the camera
-		// (slide the panel between its hidden, normal and moved-out places).
+		this.transform.DOKill();
+
+		if (state == UIPanelState.Hide) {
+			this.transform.localPosition = this.normalPosition;
+		} else {
+			this.transform.DOLocalMove(state == UIPanelState.Show ? this.normalPosition + this.moveOutOffset : this.normalPosition, MoveTime).SetEase(Ease.OutBack);
+		}
+
 		OnStateChanged(state);
 	}
 

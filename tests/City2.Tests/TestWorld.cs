@@ -57,6 +57,12 @@ namespace City2.Tests
 			}
 		}
 
+		/// <summary>The tutorials' progress saved as finished, so that a town opens without them.</summary>
+		protected static void SaveTutorialsFinished()
+		{
+			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData { BMState = TutorialState.finish, AnimalState = TutorialState.finish, ElementState = TutorialState.finish }, "Tutorial.json");
+		}
+
 		/// <summary>The program's start: the title scene.</summary>
 		protected void StartGame()
 		{
