@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Halted behind the vehicle in front until its trigger lets go (Drive); after a while it sets off
-/// again (TrafficStart), so two vehicles that hold each other (put on one node) part.
+/// Halted behind the vehicle in front until its trigger lets go (Drive); after a while, drawn for
+/// each stop so that one goes first, it sets off again (TrafficStart): two vehicles that hold each
+/// other (put on one node) part.
 /// </summary>
 public class FSMStateTraffic_Stop : FSMState
 {
-	private const float MaxStopTime = 3f;
-
 	private City2Traffic traffic;
 	private float stopTime;
+	private float maxStopTime;
 
 	public FSMStateTraffic_Stop(City2Traffic traffic)
 	{
@@ -21,6 +21,7 @@ public class FSMStateTraffic_Stop : FSMState
 	public override void DoBeforeEntering()
 	{
 		stopTime = 0;
+		maxStopTime = Random.Range(2f, 4f);
 	}
 
 	public override void DoBeforeLeaving()
@@ -34,7 +35,7 @@ public class FSMStateTraffic_Stop : FSMState
 	public override void Execute(GameObject npc)
 	{
 		stopTime += Time.deltaTime;
-		if (stopTime >= MaxStopTime)
+		if (stopTime >= maxStopTime)
 		{
 			traffic.TrafficFSMHelper.SetTransitionStateID(CharactorState.TrafficStart);
 		}
