@@ -83,30 +83,12 @@ namespace City2.Tests
 
 		/// <summary>
 		/// The town with its tutorials done, a road and a house by it; the hippos the house unlocks
-		/// walk the road. The enterable buildings and their bubbles are made touchable and every
-		/// building hideable, as the building prefabs are to give them.
+		/// walk the road.
 		/// </summary>
 		RolePlayBuilding OpenTownWithHouse()
 		{
 			StartGame();
-			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData { BMState = TutorialState.finish, AnimalState = TutorialState.finish, ElementState = TutorialState.finish }, "Tutorial.json");
-			foreach (City2Building prefab in Resources.Load<GameObject>("Prefabs/ObjectHelper").GetComponentsInChildren<City2Building>(true))
-			{
-				if (prefab.GetComponent<RPMHideFromCamera>() == null)
-				{
-					prefab.gameObject.AddComponent<RPMHideFromCamera>();
-				}
-				if (prefab is RolePlayBuilding && prefab.GetComponent<DPRaycastReceiver>() == null)
-				{
-					BoxCollider box = prefab.gameObject.AddComponent<BoxCollider>();
-					box.center = new Vector3(0, 5, 0);
-					box.size = new Vector3(10, 10, 10);
-					prefab.gameObject.AddComponent<DPRaycastReceiver>();
-					GameObject bubble = prefab.transform.Find("Bubble").gameObject;
-					bubble.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
-					bubble.AddComponent<DPRaycastReceiver>();
-				}
-			}
+			SaveTutorialsFinished();
 			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
 			SceneManager.LoadScene("BuildLevel");
 			EngineHost.Run(1);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,32 +9,16 @@ namespace City2.Tests
 	public class Issue11EncyclopediaTests : TestWorld
 	{
 		/// <summary>
-		/// The town with the tutorials' progress saved, its UI scene holding the encyclopedia (added here
-		/// while UIScene does not call EncyclopediaScene.AddTo yet), the encyclopedia button shown.
+		/// The town with the tutorials' progress saved.
 		/// </summary>
 		BuildLevel OpenTown(bool buildTutorialDone = true)
 		{
 			StartGame();
 			TutorialState state = buildTutorialDone ? TutorialState.finish : TutorialState.none;
 			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData { BMState = state, AnimalState = state, ElementState = state }, "Tutorial.json");
-			MethodInfo buildUI = typeof(UIScene).GetMethod("Build", BindingFlags.NonPublic | BindingFlags.Static);
-			EngineHost.RegisterScene(UIScene.SceneName, () =>
-			{
-				buildUI.Invoke(null, null);
-				if (Object.FindObjectOfType<EncyclopediaManager>() == null)
-				{
-					EncyclopediaScene.AddTo(Object.FindObjectOfType<City2UI>().transform);
-				}
-			});
 			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
 			SceneManager.LoadScene("BuildLevel");
 			HostCommands.Wait(1f);
-			// BuildLevel does not show the encyclopedia button yet (asked of its owner).
-			City2UIButton button = HostCommands.Find("EncyclopediaButton").GetComponent<City2UIButton>();
-			if (!button.InScreen)
-			{
-				button.Show();
-			}
 			return Object.FindObjectOfType<BuildLevel>();
 		}
 

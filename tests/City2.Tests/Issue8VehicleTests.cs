@@ -240,9 +240,9 @@ namespace City2.Tests
 			City2Traffic front = cars[0];
 			City2Traffic behind = cars[1];
 
-			// Halted on its lane, away from the turns at the road's ends and from the other car.
+			// Halted on its lane, away from the turns at the road's ends, not queued behind the other car.
 			Assert.True(RunUntil(() => Mathf.Abs(front.transform.forward.x) > 0.99f && front.transform.position.x > 40 && front.transform.position.x < 80
-				&& Vector3.Distance(front.transform.position, behind.transform.position) > 10, 60));
+				&& (Vector3.Distance(front.transform.position, behind.transform.position) > 10 || Vector3.Dot(behind.transform.position - front.transform.position, front.transform.forward) < -3), 60));
 			front.TrafficFSMHelper.SetTransitionStateID(CharactorState.TrafficIdle);
 			Assert.True(RunUntil(() => State(behind) == CharactorState.TrafficStop || State(behind) == CharactorState.TrafficIdle, 90), "never queued");
 			Vector3 held = behind.transform.position;
