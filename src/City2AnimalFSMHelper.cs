@@ -32,10 +32,8 @@ public class City2AnimalFSMHelper : City2CharactorFSMHelper
 
 		fsmSystem.AddState(new FSMStateAnimal_UI(animal));
 		fsmSystem.AddState(new FSMStateAnimal_Celebrate(animal));
-		fsmSystem.AddState(new FSMStateAnimal_PlantBerry(animal));
 		fsmSystem.AddState(new FSMStateAnimal_HideInHome(animal));
 		fsmSystem.AddState(new FSMStateAnimal_Vehiclefront(animal));
-		fsmSystem.AddState(new FSMStateAnimal_RoamingBetweenWander(animal));
 		fsmSystem.AddState(new FSMStateAnimal_TrainStationQueueing(animal));
 		fsmSystem.AddState(new FSMStateAnimal_BusWaiting(animal));
 		fsmSystem.AddState(new FSMStateAnimal_Move(animal));
