@@ -285,6 +285,8 @@ namespace UnityEngine
 				Resources.EngineReset();
 			}
 			Time.EngineReset(FrameTime);
+			// Like the simulated clock, chance repeats from one run to the next.
+			Random.InitState(0);
 			Input.EngineReset();
 			PlayerPrefs.EngineReset();
 			Screen.EngineSetSize(1024, 768);

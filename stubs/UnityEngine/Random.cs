@@ -6,6 +6,11 @@ namespace UnityEngine
 	{
 		private static System.Random generator = new System.Random();
 
+		public static void InitState(int seed)
+		{
+			generator = new System.Random(seed);
+		}
+
 		// Both bounds included.
 		public static float Range(float min, float max)
 		{
