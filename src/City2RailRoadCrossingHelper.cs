@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The barriers of a rail-road crossing.
+/// The barriers of a rail-road crossing. They are part of the crossing's model, which the sub-model
+/// has just swapped, so there is nothing more to refresh.
 /// </summary>
 public class City2RailRoadCrossingHelper : MonoBehaviour
 {
@@ -10,6 +11,5 @@ public class City2RailRoadCrossingHelper : MonoBehaviour
 	/// </summary>
 	public void UpdateRailRoadCrossingHelper()
 	{
-		// TODO: Vehicles: cars, buses and trains on the town's roads and rails, the state machine they run on
 	}
 }
