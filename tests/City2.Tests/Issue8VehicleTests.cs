@@ -60,6 +60,15 @@ namespace City2.Tests
 			return UnityEngine.Object.FindObjectsOfType<T>().Where(c => !c.IsUICopy).ToList();
 		}
 
+		/// <summary>At the corner where the eastbound lane enters the tile (x, 8), heading for its next corner.</summary>
+		static void PutOnLane(City2Traffic car, int x)
+		{
+			City2RoadNode entry = (City2RoadNode)Tile(x, 8).Building.roadNodesHelper.Nodes.Find(n => n.type == NodesType.Left_Down);
+			car.transform.position = entry.transform.position;
+			car.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			car.TransformHelper.TargetRoadNode = car.TransformHelper.FindNextNode(entry, true);
+		}
+
 		static int State(City2Traffic traffic)
 		{
 			return traffic.TrafficFSMHelper.FsmSystem.CurrentStateID;
@@ -240,11 +249,12 @@ namespace City2.Tests
 			City2Traffic front = cars[0];
 			City2Traffic behind = cars[1];
 
-			// Halted on its lane, away from the turns at the road's ends, not queued behind the other car.
-			Assert.True(RunUntil(() => Mathf.Abs(front.transform.forward.x) > 0.99f && front.transform.position.x > 40 && front.transform.position.x < 80
-				&& (Vector3.Distance(front.transform.position, behind.transform.position) > 10 || Vector3.Dot(behind.transform.position - front.transform.position, front.transform.forward) < -3), 60));
+			// On the eastbound lane: the front one halted on (6, 8) as at a stop, the other from (3, 8).
+			PutOnLane(front, 6);
 			front.TrafficFSMHelper.SetTransitionStateID(CharactorState.TrafficIdle);
-			Assert.True(RunUntil(() => State(behind) == CharactorState.TrafficStop || State(behind) == CharactorState.TrafficIdle, 90), "never queued");
+			PutOnLane(behind, 3);
+			behind.TrafficFSMHelper.SetTransitionStateID(CharactorState.Drive);
+			Assert.True(RunUntil(() => State(behind) == CharactorState.TrafficStop || State(behind) == CharactorState.TrafficIdle, 20), "never queued");
 			Vector3 held = behind.transform.position;
 			EngineHost.Run(1);
 			Assert.Equal(held, behind.transform.position);
