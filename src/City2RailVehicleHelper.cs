@@ -50,7 +50,7 @@ public class City2RailVehicleHelper : MonoBehaviour
             if (trafficObject != null)
             {
                 City2Train traffic = trafficObject.GetComponent<City2Train>();
-                City2TrainTransformHelper transHelper = trafficObject.GetComponentInChildren<City2TrainTransformHelper>();
+                City2TrainTransformHelper transHelper = trafficObject.GetComponentInChildren<City2TrainTransformHelper>(true);
                 if (transHelper != null)
                 {
                     trafficObject.transform.SetParent(this.trafficsParent);

@@ -352,6 +352,7 @@ namespace City2.Tests
 			EngineHost.Step();
 			List<City2Train> trains = Active<City2Train>();
 			Assert.Equal(2, trains.Count);
+			Assert.All(trains, train => Assert.Equal("Traffics", train.transform.parent.name));
 			// Grown to full size, the carriage sits on the anchor behind the head at every step it runs.
 			EngineHost.Run(4);
 
