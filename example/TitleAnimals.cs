@@ -35,7 +35,7 @@ namespace Example
 			SplashScreenCar splashCar = cars.AddComponent<SplashScreenCar>();
 			splashCar.cars = new Transform[] { Thing("Car1", cars.transform, -10, 0, 6), Thing("Car2", cars.transform, 10, 0, 6) };
 			splashCar.forwardPaths = new DOTweenPath[] { Path("CarPath", cars.transform, 8, new Vector3(-10, 0, 6), new Vector3(10, 0, 6)) };
-			splashCar.backwardPaths = new DOTweenPath[] { Path("CarPathBack", cars.transform, 8, new Vector3(10, 0, 6.5f), new Vector3(-10, 0, 6.5f)) };
+			splashCar.backwardPaths = new DOTweenPath[] { Path("CarPathBack", cars.transform, 8, new Vector3(-10, 0, 6.5f), new Vector3(10, 0, 6.5f)) };
 
 			// A cloud moves its first child along a path taken relative to the path's object.
 			GameObject clouds = Host.Make("SplashScreenCloud", root);
