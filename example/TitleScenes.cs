@@ -157,8 +157,8 @@ namespace Example
 			mapItem.dpScrollViewChild = scrollChild;
 
 			GameObject screenShot = Host.Make("ScreenShot", item.transform);
-			GameObject deleteDark = Host.Make("DeleteDark", item.transform);
 			GameObject removeGroup = Host.Make("RemoveGroup", item.transform, 0, 0, -0.5f);
+			GameObject deleteDark = Host.Make("DeleteDark", removeGroup.transform, 0, 0, 0.5f);
 			GameObject btnReady = Button("BtnReady", removeGroup.transform, 1.2f, 1.1f, 0.8f, 0.8f, mapItem.BtnReadyClick);
 			GameObject btnRemove = Button("BtnRemove", removeGroup.transform, 1.2f, 1.1f, 0.8f, 0.8f, mapItem.Remove);
 			deleteDark.SetActive(false);
