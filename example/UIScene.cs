@@ -71,6 +71,7 @@ namespace Example
 
 			UIElementPanel elementPanel = BottomPanel<UIElementPanel>("Element", root.transform, UIPanelType.Element, elementTab);
 			Host.Set(elementPanel, "animalPanel", animalPanel);
+			Host.Set(animalPanel, "elementPanel", elementPanel);
 			foreach (ElementType type in PaletteElements())
 			{
 				ElementButton(type, elementPanel.transform, uiCamera);

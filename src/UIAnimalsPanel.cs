@@ -15,6 +15,9 @@ public class UIAnimalsPanel : UIBottomPanel
 	[SerializeField]
 	private Sprite[] animalNumSprites = new Sprite[0];
 
+	[SerializeField]
+	private UIPanel elementPanel;
+
 	private UIAnimalsBar uiAnimalBar;
 
 	public UIAnimalsBar UIAnimalBar
@@ -26,6 +29,14 @@ public class UIAnimalsPanel : UIBottomPanel
 	{
 		uiAnimalBar = GetComponentInChildren<UIAnimalsBar>();
 		uiAnimalBar.Initilaize(uiCamera);
+	}
+
+	protected override void DoSpecialWhenMoveUp()
+	{
+		base.DoSpecialWhenMoveUp();
+
+		// Moving this panel up pushes the element panel back immediately.
+		elementPanel.MoveBack(0.0f);
 	}
 
 	public void SetSpriteByLeftSpaceInBuilding(int spaceLeft)

@@ -127,6 +127,21 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AnimalTabOverTheShownElementPanel_PushesItBack_ThenItComesUpAndBuildsAgain()
+		{
+			StartGame();
+			OpenTown();
+			HostCommands.Tap("AnimalTab");
+			HostCommands.Wait(0.4f);
+			Assert.Equal(UIPanel.UIPanelState.Normal, City2UI.Instance.GetPanel(UIPanelType.Element).CurrentState);
+
+			HostCommands.Tap("ElementTab");
+			HostCommands.Wait(0.4f);
+			HostCommands.Drag("Element_Civic", 512, 384);
+			Assert.Equal(BuildingType.House, BuildingAt(8, 8).Type);
+		}
+
+		[Fact]
 		public void Camera_PansAndZoomsWithinTheTown_TakesAPoseAndGoesBack()
 		{
 			StartGame();
