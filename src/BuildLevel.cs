@@ -197,7 +197,12 @@ public class BuildLevel : GameLevel
 		global::SaveData.SaveDataManager saveDataManager = new global::SaveData.SaveDataManager(global::SaveData.DataSaveType.JSON);
 		saveDataManager.WriteSaveData(saveData, saveData.mapInfo.ID);
 		if (withScreenshot)
-			File.WriteAllBytes(saveDataManager.RootPath + saveData.mapInfo.ID + "_Screenshot.png", new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+		{
+			Texture2D screenshot = new Texture2D(Screen.width, Screen.height);
+			screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+			screenshot.Apply();
+			File.WriteAllBytes(saveDataManager.RootPath + saveData.mapInfo.ID + "_Screenshot.png", screenshot.EncodeToPNG());
+		}
 	}
 
 	/// <summary>

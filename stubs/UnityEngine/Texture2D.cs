@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Texture2D, a size read from and written to PNG data; the pixels are blank.
+// Stand-in for the Unity engine (UnityEngine): Texture2D, a size read from and written to PNG data; the pixels are blank (nothing is drawn for ReadPixels to read).
 using System.IO;
 using System.IO.Compression;
 
@@ -36,6 +36,16 @@ namespace UnityEngine
 			engineWidth = ReadBigEndian(data, 16);
 			engineHeight = ReadBigEndian(data, 20);
 			return true;
+		}
+
+		/// <summary>Reads the screen's pixels into the texture: nothing is drawn, so they stay blank.</summary>
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		{
+		}
+
+		/// <summary>Uploads the pixels to the graphics card: there is none.</summary>
+		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+		{
 		}
 
 		/// <summary>A real PNG of the texture's size, every pixel transparent black.</summary>
