@@ -16,6 +16,10 @@ public class City2Builder
 	/// </summary>
 	public City2Building TutorialBuild(Vector3 screenPosition, ElementType elementType)
 	{
+		// A rerun of an interrupted tutorial finds its building there already (saved by Home).
+		City2Tile tile;
+		if (TryGetTileByScreenPosition(screenPosition, out tile) && tile.Building != null)
+			return tile.Building;
 		return Build(screenPosition, elementType);
 	}
 

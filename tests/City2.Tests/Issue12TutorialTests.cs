@@ -230,5 +230,21 @@ namespace City2.Tests
 			WaitUntil(() => RolePlayScene.CurrentHouse != null, 20);
 			Assert.Equal(BuildingType.House, Assert.Single(City2DataManager.BuildingRecorder.GetBuildings()).Type);
 		}
+
+		[Fact]
+		public void ABuildTutorialLeftByHome_RunsAgainOnItsSavedHouseAndFinishes()
+		{
+			StartGame();
+			HostCommands.Wait(1.5f);
+			HostCommands.Tap("BtnStart");
+			HostCommands.Wait(2.5f);
+			HostCommands.Tap("Home");
+			HostCommands.Wait(3f);
+
+			HostCommands.Tap("BtnStart");
+			WaitUntil(() => TutorialManager.IsBMFinished, 30);
+			Assert.Equal(TutorialState.finish, Saved().BMState);
+			Assert.Equal(BuildingType.House, Assert.Single(City2DataManager.BuildingRecorder.GetBuildings()).Type);
+		}
 	}
 }
