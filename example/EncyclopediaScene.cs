@@ -15,8 +15,7 @@ namespace Example
 	/// </summary>
 	public static class EncyclopediaScene
 	{
-		// The open button's type: UIButtonType has no value for it yet (asked of the enum's owner).
-		public const UIButtonType ButtonType = (UIButtonType)5;
+		public const UIButtonType ButtonType = UIButtonType.Encyclopedia;
 
 		static readonly CharactorType[] animals = { CharactorType.Panda, CharactorType.Hippo, CharactorType.Penguin };
 
