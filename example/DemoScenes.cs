@@ -5,48 +5,83 @@ using ZenvoRix;
 namespace Example
 {
 	/// <summary>
-	/// The touch-input demo scenes that ZenvoRix's ExampleLoader names: "allexamples" (every drag,
-	/// gesture and scroll object of the input code) and "backbutton" (the back button laid over a
-	/// demo), plus "loader", the loading scene the Loader adds while it changes scenes.
+	/// The touch-input demo scenes that ZenvoRix's ExampleLoader names: "allexamples" (the examples'
+	/// menu, an entry per example), one scene per example of the input code's drags, gestures and
+	/// scroll list, and "backbutton" (the back button ExampleLoader lays over each example), plus
+	/// "loader", the loading scene the Loader adds while it changes scenes.
 	/// </summary>
 	public static class DemoScenes
 	{
 		const int uiLayer = 5;
 		const int mapLayer = 11;
 
+		/// <summary>Each example's scene, as the menu lists it.</summary>
+		static readonly (string name, Action build)[] examples =
+		{
+			("dragonplane", BuildDragOnPlane),
+			("dragoncolliders", BuildDragOnColliders),
+			("dragrotate", BuildDragRotate),
+			("dragtospin", BuildDragToSpin),
+			("swapgesture", BuildSwapGesture),
+			("scrollview", BuildScrollList),
+			("cityview", BuildCityView)
+		};
+
 		public static void Register()
 		{
 			EngineHost.RegisterScene("allexamples", BuildAllExamples);
+			foreach ((string name, Action build) in examples)
+			{
+				EngineHost.RegisterScene(name, build);
+			}
 			EngineHost.RegisterScene("backbutton", BuildBackButton);
 			// The Loader's default loading scene, used until City2Loader names its own.
 			EngineHost.RegisterScene("loader", BuildLoader);
 		}
 
-		/// <summary>The `load` command: only the demo scenes, through ExampleLoader.</summary>
+		/// <summary>The `load` command: only the examples' menu, through ExampleLoader.</summary>
 		public static void Load(string name)
 		{
-			if (name != "allexamples" && name != "backbutton")
+			if (name != "allexamples")
 			{
-				throw new ArgumentException("not a demo scene: " + name + " (allexamples, backbutton)");
+				throw new ArgumentException("not the examples' menu: " + name + " (allexamples)");
 			}
 			ExampleLoader.LoadScene(name);
 		}
 
 		/// <summary>
-		/// Seen from above by the main camera: a floor with an object dragged on it, a dome with an
-		/// object dragged over it, a lever turned about its axis, a spinner and a swipe pad. Seen by
-		/// the UI camera over it: a horizontal scroll list with its bar. Aside, a city view camera
-		/// over its own ground, moved by pinch, twist and pan.
+		/// The examples' menu, seen by its UI camera: an entry per example, named as its scene, that
+		/// a tap opens through ExampleLoader (which lays the back button over it).
 		/// </summary>
 		static void BuildAllExamples()
 		{
 			Host.Make("ExampleLoader").AddComponent<ExampleLoader>();
 
+			GameObject camera = MakeCamera("MenuCamera", new Vector3(-100, 0, -10), Quaternion.identity, 1, 1 << uiLayer);
+			camera.GetComponent<Camera>().orthographic = true;
+			camera.GetComponent<Camera>().orthographicSize = 5;
+			camera.AddComponent<DPRaycastCamera>();
+			for (int i = 0; i < examples.Length; i++)
+			{
+				string scene = examples[i].name;
+				GameObject entry = Host.MakeBox(scene, null, new Vector3(-100, 1.2f * (3 - i), 0), new Vector3(4, 1, 0.2f), "UI");
+				entry.AddComponent<DPRaycastReceiver>().OnTouchAndRelease += hit => ExampleLoader.LoadScene(scene);
+			}
+		}
+
+		/// <summary>Seen from above by the main camera, as every example but the scroll list and the city view.</summary>
+		static void MakeMainCamera()
+		{
 			GameObject mainCamera = MakeCamera("Main Camera", new Vector3(0, 10, 0), Quaternion.Euler(90, 0, 0), 0, 1 << 0);
 			mainCamera.tag = "MainCamera";
 			mainCamera.GetComponent<Camera>().fieldOfView = 60;
 			mainCamera.AddComponent<DPRaycastCamera>();
+		}
 
+		/// <summary>A floor with an object dragged on it.</summary>
+		static void BuildDragOnPlane()
+		{
+			MakeMainCamera();
 			// The drag object's AddDragOnPlaneOnRunTimeTest must start before the floor's
 			// AddPlaneControllerOnRunTimeTest, which hands the floor to its DPDragOnPlane.
 			GameObject floor = Host.MakeBox("Floor", null, Vector3.zero, new Vector3(16, 0.1f, 12));
@@ -54,24 +89,44 @@ namespace Example
 			planeDragged.AddComponent<Rigidbody>();
 			planeDragged.AddComponent<AddDragOnPlaneOnRunTimeTest>().plane = floor;
 			floor.AddComponent<AddPlaneControllerOnRunTimeTest>().dragObject = planeDragged;
+		}
 
+		/// <summary>A dome with an object dragged over it.</summary>
+		static void BuildDragOnColliders()
+		{
+			MakeMainCamera();
 			GameObject dome = Host.Make("Dome", null, 4, 0, -3);
 			dome.AddComponent<SphereCollider>().radius = 1.5f;
 			GameObject colliderDragged = MakeTouchable("ColliderDragged", new Vector3(4, 1.5f, -3), new Vector3(0.5f, 0.5f, 0.5f));
 			colliderDragged.AddComponent<Rigidbody>();
 			colliderDragged.AddComponent<AddDragOnCollidersOnRunTimeTest>().colliderToDrag = dome.GetComponent<Collider>();
+		}
 
+		/// <summary>A lever turned about its axis.</summary>
+		static void BuildDragRotate()
+		{
+			MakeMainCamera();
 			// The lever's collider is its handle, off the axis it turns about.
 			GameObject lever = MakeTouchable("Lever", new Vector3(4, 0.5f, 1.5f), new Vector3(0.4f, 0.4f, 1.6f));
 			lever.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0.8f);
 			lever.AddComponent<Rigidbody>();
 			lever.AddComponent<DPDragRotate>().axis = DPDragRotate.Axis.Y;
 			Host.Make("LeverEnd", lever.transform, 0, 0, 1.6f);
+		}
 
+		/// <summary>A spinner turned by swiping over it.</summary>
+		static void BuildDragToSpin()
+		{
+			MakeMainCamera();
 			GameObject spinner = MakeTouchable("Spinner", new Vector3(-4, 0.5f, 1.5f), new Vector3(1.2f, 1, 1.2f));
 			spinner.AddComponent<DragToSpin>();
 			Host.Make("SpinnerMark", spinner.transform, 1, 0, 0);
+		}
 
+		/// <summary>A swipe pad showing which way it was flicked.</summary>
+		static void BuildSwapGesture()
+		{
+			MakeMainCamera();
 			GameObject swipe = MakeTouchable("SwipePad", new Vector3(0, 0.5f, 1.5f), new Vector3(2, 0.2f, 1));
 			GameObject swipedLeft = Host.Make("SwipedLeft", swipe.transform, -1.5f, 0, 0);
 			GameObject swipedRight = Host.Make("SwipedRight", swipe.transform, 1.5f, 0, 0);
@@ -81,14 +136,12 @@ namespace Example
 			SwapGesture swapGesture = swipe.AddComponent<SwapGesture>();
 			Host.Set(swapGesture, "swapToLeftHandler", ShowOne(swipedLeft, swipedRight));
 			Host.Set(swapGesture, "swapToRightHandler", ShowOne(swipedRight, swipedLeft));
-
-			BuildScrollList();
-			BuildCityView();
 		}
 
 		/// <summary>
-		/// Eight items in a row, wider than the view between the bounds; the items forward their
-		/// touches to the list, and the bar's handle follows the list (or scrolls it when dragged).
+		/// Seen by a UI camera, eight items in a row, wider than the view between the bounds; the items
+		/// forward their touches to the list, and the bar's handle follows the list (or scrolls it when
+		/// dragged).
 		/// </summary>
 		static void BuildScrollList()
 		{
@@ -144,14 +197,15 @@ namespace Example
 			Host.Set(controller, "onPanMoveSpeed", 0.02f);
 		}
 
-		/// <summary>The back button, on its own UI camera drawn over the demo.</summary>
+		/// <summary>The back button, on its own UI camera drawn over the example: a tap goes back to the menu.</summary>
 		static void BuildBackButton()
 		{
 			GameObject camera = MakeCamera("BackButtonCamera", new Vector3(300, 0, -10), Quaternion.identity, 2, 1 << uiLayer);
 			camera.GetComponent<Camera>().orthographic = true;
 			camera.GetComponent<Camera>().orthographicSize = 5;
 			camera.AddComponent<DPRaycastCamera>();
-			Host.MakeBox("BackButton", null, new Vector3(294, 4.3f, 0), new Vector3(1, 0.6f, 0.2f), "UI").AddComponent<DPRaycastReceiver>();
+			GameObject button = Host.MakeBox("BackButton", null, new Vector3(294, 4.3f, 0), new Vector3(1, 0.6f, 0.2f), "UI");
+			button.AddComponent<DPRaycastReceiver>().OnTouchAndRelease += hit => ExampleLoader.LoadScene("allexamples");
 		}
 
 		/// <summary>

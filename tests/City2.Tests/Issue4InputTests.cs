@@ -1,6 +1,7 @@
 using System;
 using Example;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using ZenvoRix;
 
@@ -8,11 +9,16 @@ namespace City2.Tests
 {
 	public class Issue4InputTests : TestWorld
 	{
-		/// <summary>The title, then the demo scene through ExampleLoader as the `load` command does.</summary>
-		void LoadDemo()
+		/// <summary>
+		/// The title, then the examples' menu through ExampleLoader as the `load` command does, and a
+		/// tap on the example's entry.
+		/// </summary>
+		void OpenExample(string scene)
 		{
 			StartGame();
 			DemoScenes.Load("allexamples");
+			HostCommands.Wait(3);
+			HostCommands.Tap(scene);
 			HostCommands.Wait(3);
 		}
 
@@ -34,7 +40,7 @@ namespace City2.Tests
 		[Fact]
 		public void DragMovesTheObjectAcrossItsFloorAndAFlingGlidesOn()
 		{
-			LoadDemo();
+			OpenExample("dragonplane");
 			Transform dragged = Find("PlaneDragged");
 			DPPlaneController floor = Find("Floor").GetComponent<DPPlaneController>();
 
@@ -63,7 +69,7 @@ namespace City2.Tests
 		[Fact]
 		public void TheMouseDragsAsFingerZeroWhenNoFingerTouches()
 		{
-			LoadDemo();
+			OpenExample("dragonplane");
 			Transform dragged = Find("PlaneDragged");
 			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
 			Vector2 target = OnScreen(new Vector3(-2, 0, -1));
@@ -84,7 +90,7 @@ namespace City2.Tests
 		[Fact]
 		public void DragOverCollidersFollowsTheirSurface()
 		{
-			LoadDemo();
+			OpenExample("dragoncolliders");
 			Transform dragged = Find("ColliderDragged");
 			Transform dome = Find("Dome");
 			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
@@ -105,7 +111,7 @@ namespace City2.Tests
 		[Fact]
 		public void LeverTurnsByTheAngleTheFingerCircles()
 		{
-			LoadDemo();
+			OpenExample("dragrotate");
 			Transform lever = Find("Lever");
 			// On the handle's top, straight ahead of the axis, then a quarter turn clockwise seen from above.
 			Vector2 grab = OnScreen(lever.position + new Vector3(0, 0.2f, 0.8f));
@@ -124,7 +130,7 @@ namespace City2.Tests
 		[Fact]
 		public void DragToSpinSpinsBySwipedPixels()
 		{
-			LoadDemo();
+			OpenExample("dragtospin");
 			Transform spinner = Find("Spinner");
 			Vector2 start = HostCommands.ScreenPointOf(spinner.gameObject);
 			HostCommands.Drag("Spinner", start.x + 100, start.y);
@@ -135,7 +141,7 @@ namespace City2.Tests
 		[Fact]
 		public void QuickFlickSwipesLeftOrRightAndASlowOneDoesNot()
 		{
-			LoadDemo();
+			OpenExample("swapgesture");
 			GameObject left = HostCommands.Find("SwipedLeft");
 			GameObject right = HostCommands.Find("SwipedRight");
 			Vector2 pad = HostCommands.ScreenPointOf(HostCommands.Find("SwipePad"));
@@ -156,7 +162,7 @@ namespace City2.Tests
 		[Fact]
 		public void ScrollViewDragsGlidesAndSpringsBackWithTheBarFollowing()
 		{
-			LoadDemo();
+			OpenExample("scrollview");
 			DPScrollView scrollView = Find("ScrollView").GetComponent<DPScrollView>();
 			Transform content = Find("Content");
 			Transform handle = Find("Handle");
@@ -184,7 +190,7 @@ namespace City2.Tests
 		[Fact]
 		public void TapRaisesTouchAndReleaseOnlyWhenReleasedOverTheSameObject()
 		{
-			LoadDemo();
+			OpenExample("swapgesture");
 			int touches = 0;
 			int taps = 0;
 			DPRaycastReceiver pad = HostCommands.Find("SwipePad").GetComponent<DPRaycastReceiver>();
@@ -203,27 +209,28 @@ namespace City2.Tests
 		[Fact]
 		public void TheCameraOnTopTakesTheTouchAndADisabledOneNone()
 		{
-			LoadDemo();
+			OpenExample("dragonplane");
 			int touches = 0;
-			DPRaycastReceiver item = HostCommands.Find("Item0").GetComponent<DPRaycastReceiver>();
-			item.OnTouch += hit => touches++;
-			Vector2 point = HostCommands.ScreenPointOf(item.gameObject);
-			// The floor lies under the item on the screen, seen by the main camera drawn below.
+			DPRaycastReceiver back = HostCommands.Find("BackButton").GetComponent<DPRaycastReceiver>();
+			back.OnTouch += hit => touches++;
+			Vector2 point = HostCommands.ScreenPointOf(back.gameObject);
+			// The floor lies under the back button on the screen, seen by the main camera drawn below.
 			RaycastHit below;
 			Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(point), out below, 100, Camera.main.cullingMask));
 
-			HostCommands.Tap("Item0");
-			Assert.Equal(1, touches);
+			HostCommands.Find("BackButtonCamera").GetComponent<DPRaycastCamera>().enabled = false;
+			HostCommands.Tap("BackButton");
+			Assert.Equal(0, touches);
 
-			HostCommands.Find("UICamera").GetComponent<DPRaycastCamera>().enabled = false;
-			HostCommands.Tap("Item0");
+			HostCommands.Find("BackButtonCamera").GetComponent<DPRaycastCamera>().enabled = true;
+			HostCommands.Tap("BackButton");
 			Assert.Equal(1, touches);
 		}
 
 		[Fact]
 		public void PinchZoomsWithinItsLimitsAndTwistOrbits()
 		{
-			LoadDemo();
+			OpenExample("cityview");
 			CityViewCameraController city = HostCommands.Find("CityViewCamera").GetComponent<CityViewCameraController>();
 			float startDistance = city.distance;
 
@@ -256,10 +263,35 @@ namespace City2.Tests
 		}
 
 		[Fact]
-		public void LoadTakesOnlyTheDemoScenes()
+		public void TheMenuOpensAnExampleWhoseBackButtonComesBackToTheMenu()
+		{
+			OpenExample("dragtospin");
+			Assert.Equal(new[] { "dragtospin", "backbutton" }, LoadedScenes());
+
+			HostCommands.Tap("BackButton");
+			HostCommands.Wait(3);
+			Assert.Equal(new[] { "allexamples" }, LoadedScenes());
+
+			HostCommands.Tap("swapgesture");
+			HostCommands.Wait(3);
+			Assert.Equal(new[] { "swapgesture", "backbutton" }, LoadedScenes());
+		}
+
+		[Fact]
+		public void LoadTakesOnlyTheExamplesMenu()
 		{
 			StartGame();
-			Assert.Throws<ArgumentException>(() => DemoScenes.Load("BuildLevel"));
+			Assert.Throws<ArgumentException>(() => DemoScenes.Load("backbutton"));
+		}
+
+		static string[] LoadedScenes()
+		{
+			string[] names = new string[SceneManager.sceneCount];
+			for (int i = 0; i < names.Length; i++)
+			{
+				names[i] = SceneManager.GetSceneAt(i).name;
+			}
+			return names;
 		}
 
 		static UnityEngine.Touch Finger(int id, Vector2 position, Vector2 delta, TouchPhase phase)
