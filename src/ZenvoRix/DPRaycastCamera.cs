@@ -7,7 +7,8 @@ namespace ZenvoRix
 	/// On a Camera that shows touchable objects. A finger going down is cast from the enabled
 	/// cameras in order of depth, front camera first; the first collider hit takes the touch, and
 	/// its DPRaycastReceiver, if any, gets OnTouch. When that finger comes up over the same
-	/// receiver, the receiver gets OnTouchAndRelease.
+	/// receiver, never having moved past a tap's distance from where it went down, the receiver
+	/// gets OnTouchAndRelease.
 	/// </summary>
 	[RequireComponent(typeof(Camera))]
 	public class DPRaycastCamera : MonoBehaviour
@@ -15,8 +16,13 @@ namespace ZenvoRix
 		static List<DPRaycastCamera> activeCameras = new List<DPRaycastCamera>();
 		static DPTouchEventSender subscribedSender;
 
+		// A tap's distance, a fraction of the screen's height: as far as City2UITouchingButton lets a
+		// held finger drift.
+		const float tapDistance = 0.05f;
+
 		Camera cam;
 		Dictionary<int, DPRaycastReceiver> pending = new Dictionary<int, DPRaycastReceiver>();
+		Dictionary<int, Vector2> downPositions = new Dictionary<int, Vector2>();
 
 		void OnEnable()
 		{
@@ -30,6 +36,7 @@ namespace ZenvoRix
 			if (sender != null && subscribedSender != sender)
 			{
 				sender.OnTouchDown += HandleOnTouchDown;
+				sender.OnTouching += HandleOnTouching;
 				sender.OnTouchUp += HandleOnTouchUp;
 				subscribedSender = sender;
 			}
@@ -39,10 +46,12 @@ namespace ZenvoRix
 		{
 			activeCameras.Remove(this);
 			pending.Clear();
+			downPositions.Clear();
 
 			if (activeCameras.Count == 0 && subscribedSender != null)
 			{
 				subscribedSender.OnTouchDown -= HandleOnTouchDown;
+				subscribedSender.OnTouching -= HandleOnTouching;
 				subscribedSender.OnTouchUp -= HandleOnTouchUp;
 				subscribedSender = null;
 			}
@@ -62,6 +71,7 @@ namespace ZenvoRix
 					if (receiver != null && receiver.isActiveAndEnabled)
 					{
 						raycastCamera.pending[touch.fingerId] = receiver;
+						raycastCamera.downPositions[touch.fingerId] = touch.touchPosition;
 						receiver.SendTouch(raycastCamera.MakeHit(touch, hit));
 					}
 					return;
@@ -69,14 +79,30 @@ namespace ZenvoRix
 			}
 		}
 
+		/// <summary>A finger that moved past a tap's distance is no tap any more.</summary>
+		static void HandleOnTouching(DPTouch touch)
+		{
+			foreach (DPRaycastCamera raycastCamera in activeCameras)
+			{
+				Vector2 down;
+				if (raycastCamera.downPositions.TryGetValue(touch.fingerId, out down) && Vector2.Distance(touch.touchPosition, down) / Screen.height > tapDistance)
+				{
+					raycastCamera.pending.Remove(touch.fingerId);
+					raycastCamera.downPositions.Remove(touch.fingerId);
+				}
+			}
+		}
+
 		static void HandleOnTouchUp(DPTouch touch)
 		{
+			HandleOnTouching(touch);
 			foreach (DPRaycastCamera raycastCamera in new List<DPRaycastCamera>(activeCameras))
 			{
 				DPRaycastReceiver receiver;
 				if (raycastCamera.pending.TryGetValue(touch.fingerId, out receiver))
 				{
 					raycastCamera.pending.Remove(touch.fingerId);
+					raycastCamera.downPositions.Remove(touch.fingerId);
 
 					RaycastHit hit;
 					if (receiver != null && raycastCamera.Raycast(touch, out hit) && hit.collider.GetComponent<DPRaycastReceiver>() == receiver)

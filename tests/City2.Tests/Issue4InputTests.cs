@@ -207,6 +207,27 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void ADragEndingOnItsStartObjectIsNoTapAndAStillFingerIs()
+		{
+			OpenExample("scrollview");
+			int taps = 0;
+			HostCommands.Find("Item3").GetComponent<DPRaycastReceiver>().OnTouchAndRelease += hit => taps++;
+			Vector2 item = HostCommands.ScreenPointOf(HostCommands.Find("Item3"));
+
+			// The list carries the item along under the finger, which is lifted over it.
+			HostCommands.Drag("Item3", item.x - 100, item.y);
+			AssertNear(item.x - 100, HostCommands.ScreenPointOf(HostCommands.Find("Item3")).x, 30);
+			Assert.Equal(0, taps);
+
+			HostCommands.Wait(2);
+			item = HostCommands.ScreenPointOf(HostCommands.Find("Item3"));
+			HostCommands.Touch(item.x, item.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			Assert.Equal(1, taps);
+		}
+
+		[Fact]
 		public void TheCameraOnTopTakesTheTouchAndADisabledOneNone()
 		{
 			OpenExample("dragonplane");
