@@ -66,8 +66,11 @@ namespace Example
 			EngineHost.Step();
 		}
 
-		/// <summary>Two fingers about the screen's centre, their distance multiplied by factor.</summary>
-		public static void Pinch(float factor)
+		/// <summary>
+		/// Two fingers about the screen's centre, their distance multiplied by factor while they turn
+		/// about it by degrees (counter-clockwise on the screen).
+		/// </summary>
+		public static void Pinch(float factor, float degrees = 0)
 		{
 			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			float half = Screen.height / 8f;
@@ -76,9 +79,10 @@ namespace Example
 			EngineHost.Step();
 			for (int i = 1; i <= moveFrames; i++)
 			{
-				float h = half * Mathf.Lerp(1f, factor, (float)i / moveFrames);
-				Vector2 a = centre - new Vector2(h, 0);
-				Vector2 b = centre + new Vector2(h, 0);
+				float t = (float)i / moveFrames;
+				Vector2 offset = Quaternion.Euler(0, 0, degrees * t) * new Vector3(half * Mathf.Lerp(1f, factor, t), 0, 0);
+				Vector2 a = centre - offset;
+				Vector2 b = centre + offset;
 				EngineHost.SetTouches(Finger(0, a, a - last[0], TouchPhase.Moved), Finger(1, b, b - last[1], TouchPhase.Moved));
 				last[0] = a;
 				last[1] = b;

@@ -69,7 +69,7 @@ namespace Example
 					HostCommands.Release();
 					break;
 				case "pinch":
-					HostCommands.Pinch(Number(words[1]));
+					HostCommands.Pinch(Number(words[1]), words.Length > 2 ? Number(words[2]) : 0);
 					break;
 				case "key":
 					HostCommands.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));

@@ -4,9 +4,10 @@ using ZenvoRix;
 
 /// <summary>
 /// The town's camera: one finger that did not start on the UI or on an animal pans it, a pinch
-/// zooms it between zoomMin and zoomMax from the ground, the rotate buttons turn it about the
-/// point it looks at, and that point stays on the town's grid. It also takes a given pose over
-/// time, measures how far it looks to the ground, and gives and takes its saved pose.
+/// zooms it between zoomMin and zoomMax from the ground, the rotate buttons and two fingers
+/// turning (RotateGesture's yaw) turn it about the point it looks at, and that point stays on
+/// the town's grid. It also takes a given pose over time, measures how far it looks to the
+/// ground, and gives and takes its saved pose.
 /// </summary>
 public class City2CameraController : MonoBehaviour
 {
@@ -35,6 +36,8 @@ public class City2CameraController : MonoBehaviour
 
 	private DPGestureReceiver gestureReceiver;
 
+	private RotateGesture rotateGesture;
+
 	private int? panFingerId;
 
 	private Camera CameraComponent {
@@ -61,6 +64,13 @@ public class City2CameraController : MonoBehaviour
 		this.touchEventSender.OnTouching += HandleOnTouching;
 		this.touchEventSender.OnTouchUp += HandleOnTouchUp;
 
+		// Fed the touches here rather than through its Init, so that OnDisable can stop them.
+		this.rotateGesture = new RotateGesture();
+		this.rotateGesture.OnYRotate += HandleOnYRotate;
+		this.touchEventSender.OnTouchDown += this.rotateGesture.OnTouchDown;
+		this.touchEventSender.OnTouching += this.rotateGesture.OnTouching;
+		this.touchEventSender.OnTouchUp += this.rotateGesture.OnTouchUp;
+
 		this.gestureReceiver = DPGestureReceiver.Instance;
 		if (this.gestureReceiver != null) {
 			this.gestureReceiver.OnPinch += HandleOnPinch;
@@ -72,6 +82,9 @@ public class City2CameraController : MonoBehaviour
 		this.touchEventSender.OnTouchDown -= HandleOnTouchDown;
 		this.touchEventSender.OnTouching -= HandleOnTouching;
 		this.touchEventSender.OnTouchUp -= HandleOnTouchUp;
+		this.touchEventSender.OnTouchDown -= this.rotateGesture.OnTouchDown;
+		this.touchEventSender.OnTouching -= this.rotateGesture.OnTouching;
+		this.touchEventSender.OnTouchUp -= this.rotateGesture.OnTouchUp;
 
 		if (this.gestureReceiver != null) {
 			this.gestureReceiver.OnPinch -= HandleOnPinch;
@@ -157,6 +170,19 @@ public class City2CameraController : MonoBehaviour
 		}
 
 		transform.RotateAround(GetLookPoint(), Vector3.up, direction * this.rotateSpeed * Time.deltaTime);
+	}
+
+	/// <summary>
+	/// Turns the view about the point it looks at by the degrees two fingers turned, as the rotate
+	/// buttons do.
+	/// </summary>
+	private void HandleOnYRotate(float deltaYawRotation, Vector2 otherFingerPositionScreenSpace)
+	{
+		if (this.IsBusy) {
+			return;
+		}
+
+		transform.RotateAround(GetLookPoint(), Vector3.up, deltaYawRotation);
 	}
 
 	private Vector3 GetLookPoint()

@@ -138,9 +138,9 @@ public class RotateGesture
                     // still takes this branch.
                     if (firstXChange * secondXChange >= 0 && firstYChange * secondYchange >= 0)
                     {
-                        // Tilt only when each finger moved over 10 px vertically. E.g. -15 and -30
-                        // tilt by -30/5 = -6.
-                        if (firstYChange * secondYchange >= 0 && Math.Abs(firstYChange) > 10 && Math.Abs(secondYchange) > 10)
+                        // Tilt only when listened to and each finger moved over 10 px vertically.
+                        // E.g. -15 and -30 tilt by -30/5 = -6.
+                        if (OnXRotate != null && firstYChange * secondYchange >= 0 && Math.Abs(firstYChange) > 10 && Math.Abs(secondYchange) > 10)
                         {
                             float deltaMoveX = (secondYchange > firstYChange ? firstYChange : secondYchange) / 5;
                             OnXRotate(deltaMoveX);

@@ -305,6 +305,34 @@ namespace City2.Tests
 			Assert.Throws<ArgumentException>(() => DemoScenes.Load("backbutton"));
 		}
 
+		[Fact]
+		public void TwoFingersTurningTurnTheTownsViewAboutThePointItLooksAt()
+		{
+			StartGame();
+			SaveTutorialsFinished();
+			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
+			SceneManager.LoadScene("BuildLevel");
+			HostCommands.Wait(1);
+			Transform cam = Camera.main.transform;
+			City2CameraController controller = cam.GetComponent<City2CameraController>();
+			float distance = controller.GetDistanceFromCameraToGround();
+			Vector3 look = cam.position + cam.forward * distance;
+
+			// Counter-clockwise on the screen: RotateGesture gives -45 degrees of yaw.
+			HostCommands.Pinch(1, 45);
+			AssertNear(315, cam.eulerAngles.y, 1);
+			AssertNear(distance, controller.GetDistanceFromCameraToGround(), 0.5f);
+			Assert.True(Vector3.Distance(look, cam.position + cam.forward * distance) < 0.5f);
+
+			// Moved up together, they tilt nothing: the camera listens to the turn only.
+			Vector2[] fingers = { new Vector2(400, 300), new Vector2(600, 300) };
+			EngineHost.SetTouches(Finger(0, fingers[0], Vector2.zero, TouchPhase.Began), Finger(1, fingers[1], Vector2.zero, TouchPhase.Began));
+			EngineHost.Step();
+			EngineHost.SetTouches(Finger(0, fingers[0] + new Vector2(0, 40), new Vector2(0, 40), TouchPhase.Moved), Finger(1, fingers[1] + new Vector2(0, 40), new Vector2(0, 40), TouchPhase.Moved));
+			EngineHost.Step();
+			AssertNear(315, cam.eulerAngles.y, 1);
+		}
+
 		static string[] LoadedScenes()
 		{
 			string[] names = new string[SceneManager.sceneCount];
