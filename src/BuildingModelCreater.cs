@@ -23,8 +23,9 @@ public class BuildingModelCreater
 
 	/// <summary>
 	/// Takes the buildings standing on the tiles away and puts one building of newType on all of
-	/// them, at their centre. The road and rail pieces around take their new shapes, and the
-	/// sidewalks relink. Returns null, changing nothing, when the type has no prefab.
+	/// them, at their centre, turned a quarter turn when Vertical. The road and rail pieces around
+	/// take their new shapes, and the sidewalks relink. Returns null, changing nothing, when the
+	/// type has no prefab.
 	/// </summary>
 	public City2Building BuildBuilding(BuildingType newType, City2Tile[] tiles, BuildingOrientation orientation, bool isFromSaveData)
 	{
@@ -44,6 +45,7 @@ public class BuildingModelCreater
 		City2Building newBuilding = newObject.GetComponent<City2Building>();
 		newObject.transform.parent = City2GridManager.Root;
 		newObject.transform.position = centre;
+		newObject.transform.Rotate(Vector3.up * 90f * (int)orientation);
 		newBuilding.Tiles = tiles;
 		newBuilding.buildingOrientation = orientation;
 		foreach (City2Tile tile in tiles)

@@ -22,8 +22,8 @@ public class ChangeModelBuilding : City2Building
 
 	/// <summary>
 	/// Puts the new model in place of the owner's previous one on that tile, and tells whether there
-	/// was a previous one. A model for the whole building (a bridge) stands at the building's origin
-	/// with a world angle; any other stands on its tile, turned relative to the building.
+	/// was a previous one. A model for the whole building (a bridge) stands at the building's origin,
+	/// any other on its tile; each at its world angle, the one its nodes are turned by.
 	/// </summary>
 	public bool UpdateSubModel(BuildingSubModel owner, SubModel subModel, bool isWholeBuildingModel)
 	{
@@ -49,7 +49,7 @@ public class ChangeModelBuilding : City2Building
 		else
 		{
 			model.position = subModel.Tile.Position;
-			model.localRotation = Quaternion.Euler(subModel.EularAngle);
+			model.rotation = Quaternion.Euler(subModel.EularAngle);
 		}
 
 		currentModels[(owner, subModel.Tile)] = subModel.Model;

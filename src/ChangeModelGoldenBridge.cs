@@ -10,22 +10,22 @@ public class ChangeModelGoldenBridge : ChangeModelBuilding
 	public TileIndex[] InaccessableNeighborIndexsArray = new TileIndex[0];
 
 	/// <summary>
-	/// Takes the ends and sides of the row of tiles the bridge stands on, which runs along x.
+	/// Takes the ends and sides of the row of tiles the bridge stands on, which runs from its first
+	/// tile to its last, along x or, turned, along z.
 	/// </summary>
 	public void UpdateNeighborIndexs()
 	{
-		int minX = int.MaxValue;
-		int maxX = int.MinValue;
+		TileIndex first = Tiles[0].Index;
+		TileIndex last = Tiles[Tiles.Length - 1].Index;
+		int dx = System.Math.Sign(last.x - first.x);
+		int dy = System.Math.Sign(last.y - first.y);
 		List<TileIndex> sides = new List<TileIndex>();
 		foreach (City2Tile tile in Tiles)
 		{
-			minX = System.Math.Min(minX, tile.Index.x);
-			maxX = System.Math.Max(maxX, tile.Index.x);
-			sides.Add(new TileIndex(tile.Index.x, tile.Index.y + 1));
-			sides.Add(new TileIndex(tile.Index.x, tile.Index.y - 1));
+			sides.Add(new TileIndex(tile.Index.x + dy, tile.Index.y + dx));
+			sides.Add(new TileIndex(tile.Index.x - dy, tile.Index.y - dx));
 		}
-		int y = Tiles[0].Index.y;
-		AccessableNeighborIndexsArray = new TileIndex[] { new TileIndex(minX - 1, y), new TileIndex(maxX + 1, y) };
+		AccessableNeighborIndexsArray = new TileIndex[] { new TileIndex(first.x - dx, first.y - dy), new TileIndex(last.x + dx, last.y + dy) };
 		InaccessableNeighborIndexsArray = sides.ToArray();
 	}
 }

@@ -42,50 +42,56 @@ public class City2Builder
 		foreach (CombineResult result in results.OrderByDescending(r => Width(r.combinationType) * Height(r.combinationType)))
 		{
 			City2Tile[] block;
-			if (TryFindBlock(tile, result, out block))
-				return creater.BuildBuilding(result.resultBuilding, block, tile.Building != null ? tile.Building.buildingOrientation : default(BuildingOrientation), false);
+			BuildingOrientation orientation;
+			if (TryFindBlock(tile, result, out block, out orientation))
+				return creater.BuildBuilding(result.resultBuilding, block, orientation, false);
 		}
 		return null;
 	}
 
 	/// <summary>
-	/// Combine2x1 takes the building's own tiles. A bigger recipe needs a block of its size holding
-	/// the tile, every tile of it a one-tile building of buildingToCheck (bare ground for
-	/// NONE_BUILDING).
+	/// Combine2x1 takes the building's own tiles, and its orientation. A bigger recipe needs a block
+	/// of its size holding the tile, its width along x or, turned, along z, every tile of it a
+	/// one-tile building of buildingToCheck (bare ground for NONE_BUILDING).
 	/// </summary>
-	private bool TryFindBlock(City2Tile tile, CombineResult result, out City2Tile[] block)
+	private bool TryFindBlock(City2Tile tile, CombineResult result, out City2Tile[] block, out BuildingOrientation orientation)
 	{
 		block = null;
+		orientation = tile.Building != null ? tile.Building.buildingOrientation : default(BuildingOrientation);
 		if (result.combinationType == CombinationType.Combine2x1)
 		{
 			block = tile.Building != null ? tile.Building.Tiles : new City2Tile[] { tile };
 			return true;
 		}
 
-		int width = Width(result.combinationType);
-		int height = Height(result.combinationType);
-		for (int ox = 0; ox < width; ox++)
+		foreach (BuildingOrientation turn in new BuildingOrientation[] { BuildingOrientation.Horizontal, BuildingOrientation.Vertical })
 		{
-			for (int oy = 0; oy < height; oy++)
+			int width = turn == BuildingOrientation.Horizontal ? Width(result.combinationType) : Height(result.combinationType);
+			int height = turn == BuildingOrientation.Horizontal ? Height(result.combinationType) : Width(result.combinationType);
+			for (int ox = 0; ox < width; ox++)
 			{
-				List<City2Tile> tiles = new List<City2Tile>();
-				for (int x = 0; x < width; x++)
+				for (int oy = 0; oy < height; oy++)
 				{
-					for (int y = 0; y < height; y++)
+					List<City2Tile> tiles = new List<City2Tile>();
+					for (int x = 0; x < width; x++)
 					{
-						City2Tile blockTile;
-						if (City2GridManager.TryGetTile(new TileIndex(tile.Index.x - ox + x, tile.Index.y - oy + y), out blockTile)
-							&& TypeOf(blockTile) == result.buildingToCheck
-							&& (blockTile.Building == null || blockTile.Building.Tiles.Length == 1))
+						for (int y = 0; y < height; y++)
 						{
-							tiles.Add(blockTile);
+							City2Tile blockTile;
+							if (City2GridManager.TryGetTile(new TileIndex(tile.Index.x - ox + x, tile.Index.y - oy + y), out blockTile)
+								&& TypeOf(blockTile) == result.buildingToCheck
+								&& (blockTile.Building == null || blockTile.Building.Tiles.Length == 1))
+							{
+								tiles.Add(blockTile);
+							}
 						}
 					}
-				}
-				if (tiles.Count == width * height)
-				{
-					block = tiles.ToArray();
-					return true;
+					if (tiles.Count == width * height)
+					{
+						block = tiles.ToArray();
+						orientation = turn;
+						return true;
+					}
 				}
 			}
 		}

@@ -91,13 +91,14 @@ public class City2Building : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives every node built into the building the index of the tile it stands on, once the
-	/// building is in place.
+	/// Gives every node built into the building the index of the tile it stands on, and the corner
+	/// it is turned to in a Vertical building, once the building is in place.
 	/// </summary>
 	public void UpdateNodesTileIndex()
 	{
 		foreach (City2Node node in GetComponentsInChildren<City2Node>(true))
 		{
+			node.type = (NodesType)(((int)node.type + (int)buildingOrientation) % 4);
 			City2GridManager.TryGetTileIndexByPosition(node.transform.position, out node.tileIndex);
 		}
 	}

@@ -153,6 +153,24 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void ARailRowAlongZCombinesIntoATurnedTrainBridge()
+		{
+			StartGame();
+			OpenTown();
+			for (int y = 8; y <= 11; y++)
+			{
+				Drop(13, y, ElementType.Transport);
+				Drop(13, y, ElementType.Transport);
+			}
+			City2Building bridge = Drop(13, 10, ElementType.Water);
+			Assert.Equal(BuildingType.GoldenPandaTrainBridge, bridge.Type);
+			Assert.Same(bridge, Tile(13, 9).Building);
+			Assert.Same(bridge, Tile(13, 11).Building);
+			Assert.NotNull(Node(13, 9, NodesType.Left_Down, true));
+			Assert.Equal("1000", Model(13, 8, "Rail"));
+		}
+
+		[Fact]
 		public void RegistryCountsUnlocksAndRailBundles()
 		{
 			StartGame();
