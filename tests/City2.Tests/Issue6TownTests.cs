@@ -233,6 +233,22 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void ATownIsWrittenAndReadBackAsXml()
+		{
+			StartGame();
+			OpenTown();
+			Drop(2, 2, ElementType.Transport);
+			level.SaveData(false);
+			City2SaveData town;
+			Assert.True(new global::SaveData.SaveDataManager().ReadSaveData("Map0", out town));
+
+			global::SaveData.SaveDataManager xml = new global::SaveData.SaveDataManager(global::SaveData.DataSaveType.XML);
+			xml.WriteSaveData(town, "Map0");
+			Assert.True(xml.ReadSaveData("Map0", out town));
+			Assert.Equal(new TileIndex(2, 2), Assert.Single(town.buildingDatas).tiles[0]);
+		}
+
+		[Fact]
 		public void AttachableVehicleLookupLoadsTheHelperWhenFirst()
 		{
 			StartGame();
