@@ -14,11 +14,14 @@ public class BuildingModelCreater
 	public static Action<BuildingType, Transform, bool, bool> OnFinshReplaceAndBuildBuilding;
 
 	/// <summary>
-	/// Puts a building of newType on the tiles of oldBuilding, in its place.
+	/// Puts a one-tile building of newType on each tile of oldBuilding, in its place.
 	/// </summary>
 	public void ReplaceBuildings(City2Building oldBuilding, BuildingType newType)
 	{
-		BuildBuilding(newType, oldBuilding.Tiles, oldBuilding.buildingOrientation, false);
+		foreach (City2Tile tile in oldBuilding.Tiles)
+		{
+			BuildBuilding(newType, new City2Tile[] { tile }, default(BuildingOrientation), false);
+		}
 	}
 
 	/// <summary>

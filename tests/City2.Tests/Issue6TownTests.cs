@@ -147,9 +147,10 @@ namespace City2.Tests
 			Drop(4, 6, ElementType.Transport);
 			EngineHost.Step();
 			Assert.Equal(BuildingType.Bridge, Tile(4, 5).Building.Type);
-			Assert.Equal(3, Tile(4, 5).Building.Tiles.Length);
+			Assert.Single(Tile(4, 5).Building.Tiles);
 			Assert.Equal("1101", Model(4, 5, "Road"));
 			Assert.True(bridge == null);
+			Assert.Equal(BuildingType.GoldenPandaBridge, Drop(4, 5, ElementType.Transport).Type);
 		}
 
 		[Fact]
