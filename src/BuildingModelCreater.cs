@@ -94,7 +94,7 @@ public class BuildingModelCreater
 
 	/// <summary>
 	/// A piece next to a removed road or rail that the new building does not continue takes the
-	/// shape without it.
+	/// shape without it. A golden bridge continues only the pieces at its ends.
 	/// </summary>
 	private void UpdateNeighboursThatLostConnection(List<City2Building> oldBuildings, City2Building newBuilding, List<City2Building> neighbours)
 	{
@@ -107,7 +107,7 @@ public class BuildingModelCreater
 			foreach (BuildingSubModel subModel in changeModelNeighbour.GetComponents<BuildingSubModel>())
 			{
 				ChangeModelBuilding changeModelNew = newBuilding as ChangeModelBuilding;
-				if (changeModelNew != null && changeModelNew.TryGetSubModel(subModel.SubType, out unused))
+				if (changeModelNew != null && !(changeModelNew is ChangeModelGoldenBridge) && changeModelNew.TryGetSubModel(subModel.SubType, out unused))
 					continue;
 				foreach (City2Building oldBuilding in oldBuildings)
 				{

@@ -172,6 +172,21 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void APieceAtAGoldenBridgesSideLosesItsWayIntoIt()
+		{
+			StartGame();
+			OpenTown();
+			foreach (int[] xy in new[] { new[] { 12, 14 }, new[] { 13, 14 }, new[] { 14, 14 }, new[] { 13, 13 } })
+			{
+				Drop(xy[0], xy[1], ElementType.Transport);
+				Drop(xy[0], xy[1], ElementType.Transport);
+			}
+			Assert.Equal("1000", Model(13, 13, "Rail"));
+			Drop(13, 14, ElementType.Water);
+			Assert.Equal("0000", Model(13, 13, "Rail"));
+		}
+
+		[Fact]
 		public void RegistryCountsUnlocksAndRailBundles()
 		{
 			StartGame();
