@@ -271,6 +271,7 @@ public class RolePlayScene : MonoBehaviour
         if (City2UI.Instance != null)
         {
             City2UI.Instance.ToogleLeftSpaceSpriteRenderer(true);
+            City2UI.Instance.UpdateSpaceLeftForAnimalInBuilding(currentBuilding.GetSpaceLeftInBuilding());
             if (TutorialManager.IsBMFinished)
             {
                 City2UI.Instance.ShowButton(UIButtonType.Back);
@@ -285,6 +286,8 @@ public class RolePlayScene : MonoBehaviour
         if (City2CharacterManager.Instance != null && City2CharacterManager.Instance.AnimalManagerHelper != null)
         {
             City2CharacterManager.Instance.AnimalManagerHelper.ToggleUIAnimalDragEvent(true);
+            // A building already full keeps the bar greyed and its drags off.
+            City2CharacterManager.Instance.AnimalManagerHelper.UpdateUIAnimalTriggerAndVisualOnBar(currentBuilding.GetSpaceLeftInBuilding());
         }
 
         // Puts back the timings that TutorialStartScene set to zero.

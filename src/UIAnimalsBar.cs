@@ -116,6 +116,7 @@ public class UIAnimalsBar : MonoBehaviour
 		{
 			sceneAnimal.InitializeAnimalInRPM();
 			RolePlayScene.CurrentBuilding.TryRecordAnimalInBuilding(sceneAnimal);
+			UpdateSpaceLeftInBuilding();
 			sceneAnimal.DpDrag.ForceStartDragging(touch, sceneAnimal.transform.position);
 		}
 		else
@@ -155,6 +156,7 @@ public class UIAnimalsBar : MonoBehaviour
 			if (RolePlayScene.IsGameInRPM)
 			{
 				RolePlayScene.CurrentBuilding.TryRemoveAnimalInBuilding(sceneAnimal);
+				UpdateSpaceLeftInBuilding();
 			}
 
 			City2CharacterManager.Instance.CharactorObjectPool.DisableCharactor(sceneAnimal.Type, sceneAnimal);
@@ -173,6 +175,17 @@ public class UIAnimalsBar : MonoBehaviour
 				sceneAnimal.transform.position = (Vector3)scenePos;
 			}
 		}
+	}
+
+	/// <summary>
+	/// The places left in the open building: none left greys the bar and stops its drags; the panel
+	/// shows how many.
+	/// </summary>
+	private void UpdateSpaceLeftInBuilding()
+	{
+		int spaceLeft = RolePlayScene.CurrentBuilding.GetSpaceLeftInBuilding();
+		City2CharacterManager.Instance.AnimalManagerHelper.UpdateUIAnimalTriggerAndVisualOnBar(spaceLeft);
+		City2UI.Instance.UpdateSpaceLeftForAnimalInBuilding(spaceLeft);
 	}
 
 	/// <summary>

@@ -114,6 +114,48 @@ namespace City2.Tests
 			}
 		}
 
+		/// <summary>A harbour in the town, which brings two penguins.</summary>
+		static void BuildHarbour()
+		{
+			City2Tile tile;
+			City2GridManager.TryGetTile(new TileIndex(3, 3), out tile);
+			foreach (ElementType element in new[] { ElementType.Water, ElementType.Water, ElementType.Civic })
+			{
+				Object.FindObjectOfType<BuildLevel>().city2Builder.Build(tile, element);
+			}
+		}
+
+		/// <summary>The house of that town entered through its bubble, with the walking animal nearest to it.</summary>
+		static City2Animal EnterHouse(RolePlayBuilding building)
+		{
+			WaitForAWalkingAnimal();
+			HostCommands.Tap(building.name);
+			HostCommands.Wait(0.2f);
+			HostCommands.Tap(building.name + "/Bubble");
+			HostCommands.Wait(1.1f);
+			return Get<City2Animal>(Object.FindObjectOfType<RolePlayScene>(), "animal");
+		}
+
+		/// <summary>The animal's copy pulled from the bar to the screen point, held there, then let go (back over the bar, if so).</summary>
+		static void DragFromBar(City2Animal animal, Vector2 point, bool backOverBar = false)
+		{
+			Vector2 bar = HostCommands.ScreenPointOf(animal.BoundUiOrSceneAnimal.gameObject);
+			HostCommands.Touch(bar.x, bar.y);
+			HostCommands.Move(point.x, point.y);
+			HostCommands.Wait(0.5f);
+			if (backOverBar)
+			{
+				HostCommands.Move(bar.x, bar.y);
+			}
+			HostCommands.Release();
+			HostCommands.Wait(0.5f);
+		}
+
+		static Vector2 RoomPoint(float x, float z)
+		{
+			return Camera.main.WorldToScreenPoint(RolePlayScene.CurrentHouse.transform.TransformPoint(new Vector3(x, 0, z)));
+		}
+
 		static bool Music(string track)
 		{
 			return City2MusicPlayer.Instance.GetComponentsInChildren<AudioSource>().Any(s => s.isPlaying && s.clip.name == track);
@@ -387,6 +429,28 @@ namespace City2.Tests
 			GameObject helmet = Find("Helmet_01");
 			DragToRoom("Helmet_01", 0f, -7f);
 			Assert.Same(City2MaterialManager.ItemOutside, helmet.GetComponent<Renderer>().sharedMaterial);
+		}
+
+		[Fact]
+		public void Fault_AFullBuildingGreysTheBarAndHandsEveryAnimalBack()
+		{
+			RolePlayBuilding building = OpenTownWithHouse();
+			BuildHarbour();
+			// The house here takes three animals.
+			Host.Set(building, "maxAnimalCount", 3);
+			City2Animal entered = EnterHouse(building);
+			City2Animal[] others = City2CharacterManager.Instance.CharactorObjectPool.GetAllEnableAnimalsOnMapScene().Where(a => a != entered).ToArray();
+			Assert.Equal(3, others.Length);
+
+			DragFromBar(others[0], RoomPoint(-2, 0));
+			DragFromBar(others[1], RoomPoint(2, 0));
+			Assert.Equal(0, building.GetSpaceLeftInBuilding());
+			DragFromBar(others[2], RoomPoint(0, 2));
+			Assert.NotSame(RolePlayScene.CurrentHouse.transform, others[2].transform.parent);
+
+			HostCommands.Tap("Back");
+			HostCommands.Wait(1.1f);
+			Assert.All(others.Append(entered), a => Assert.Equal("Animals", a.transform.parent.name));
 		}
 
 		[Fact]
