@@ -153,9 +153,11 @@ public class UIAnimalsBar : MonoBehaviour
 
 		if (HasDetectedBar(screenPos))
 		{
+			// Inside a building it goes back to the town's animals, not out with the interior.
 			if (RolePlayScene.IsGameInRPM)
 			{
 				RolePlayScene.CurrentBuilding.TryRemoveAnimalInBuilding(sceneAnimal);
+				sceneAnimal.SetAnimalToOrignalParent();
 				UpdateSpaceLeftInBuilding();
 			}
 

@@ -454,6 +454,23 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void Fault_AnAnimalLetGoOverTheBarInsideGoesBackToTheTown()
+		{
+			RolePlayBuilding building = OpenTownWithHouse();
+			City2Animal entered = EnterHouse(building);
+			City2Animal other = City2CharacterManager.Instance.CharactorObjectPool.GetAllEnableAnimalsOnMapScene().First(a => a != entered);
+
+			DragFromBar(other, RoomPoint(0, 0), true);
+			Assert.False(other.gameObject.activeSelf);
+			HostCommands.Tap("Back");
+			HostCommands.Wait(1.1f);
+			HostCommands.Tap("AnimalTab");
+			HostCommands.Wait(1);
+			DragFromBar(other, new Vector2(Screen.width / 2, Screen.height / 2));
+			Assert.True(other != null && other.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void Faults_EmptySeatsAndRefusedDrops()
 		{
 			Enter(BuildingType.School);
