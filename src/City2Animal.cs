@@ -364,14 +364,15 @@ public class City2Animal : City2Charactor
 	}
 
 	/// <summary>
-	/// Readies the animal for a role-play room: lit as inside, draggable as a role-play item, at
-	/// rest unless it is still walking in.
+	/// Readies the animal for a role-play room: lit as inside, at the room's size, draggable as a
+	/// role-play item, at rest unless it is still walking in.
 	/// </summary>
 	public void InitializeAnimalInRPM()
 	{
 		SetColorMode(ColorMode.InHouse);
 		AnimalSpeechBubble.StopSpeechBubble();
 		IgnoreCameraDistanceScaling = true;
+		transform.localScale = Vector3.one * RolePlayScene.CurrentHouse.ItemScale;
 
 		RpmAnimal.enabled = true;
 		RpmAnimal.Initialize(DpDrag.planeController);

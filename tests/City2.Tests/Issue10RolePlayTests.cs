@@ -471,6 +471,21 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void Fault_AnAnimalFromTheBarTakesTheRoomsSize()
+		{
+			RolePlayBuilding building = OpenTownWithHouse();
+			BuildHarbour();
+			HostCommands.Pinch(1.2f);
+			City2Animal entered = EnterHouse(building);
+			City2Animal other = City2CharacterManager.Instance.CharactorObjectPool.GetAllEnableAnimalsOnMapScene().Last(a => a != entered && a.Type == CharactorType.Penguin);
+			Assert.NotEqual(Vector3.one, other.transform.localScale);
+
+			DragFromBar(other, RoomPoint(0, 0));
+			Assert.Same(RolePlayScene.CurrentHouse.transform, other.transform.parent);
+			Assert.Equal(Vector3.one * RolePlayScene.CurrentHouse.ItemScale, other.transform.localScale);
+		}
+
+		[Fact]
 		public void Faults_EmptySeatsAndRefusedDrops()
 		{
 			Enter(BuildingType.School);
