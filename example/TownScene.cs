@@ -80,10 +80,10 @@ namespace Example
 			characters.AddComponent<City2AnimalBubbleHelper>();
 
 			// The role-play scene, its sounds, and the trigger that catches what falls out of the
-			// interiors (they stand at x 1000).
+			// interiors (they stand at the origin).
 			GameObject rolePlay = Host.Make("RolePlayScene");
 			RolePlayScene rolePlayScene = rolePlay.AddComponent<RolePlayScene>();
-			GameObject underScene = Host.MakeBox("UnderSceneCollider", rolePlay.transform, new Vector3(1000, -20, 0), new Vector3(100, 1, 100));
+			GameObject underScene = Host.MakeBox("UnderSceneCollider", rolePlay.transform, new Vector3(0, -20, 0), new Vector3(100, 1, 100));
 			underScene.GetComponent<BoxCollider>().isTrigger = true;
 			Host.Set(rolePlayScene, "underSceneCollider", underScene.AddComponent<UnderSceneCollider>());
 			InteriorScenes.MakeRolePlaySounds(rolePlay.transform);

@@ -189,7 +189,7 @@ namespace City2.Tests
 			Assert.NotNull(RolePlayScene.CurrentHouse);
 			Assert.Equal(RolePlayScene.CurrentHouse.RPMCameraSettings.position, camera.position);
 			Assert.Equal(CharactorState.RPMIdle, hippo.AnimalFSMHelper.FsmSystem.CurrentStateID);
-			Assert.InRange(hippo.transform.position.x, 999f, 1001f);
+			Assert.InRange(hippo.transform.position.x, -1f, 1f);
 			Assert.True(Music("BGM_RPM_Day"));
 			Assert.True(InScreen("Back"));
 
@@ -483,6 +483,23 @@ namespace City2.Tests
 			DragFromBar(other, RoomPoint(0, 0));
 			Assert.Same(RolePlayScene.CurrentHouse.transform, other.transform.parent);
 			Assert.Equal(Vector3.one * RolePlayScene.CurrentHouse.ItemScale, other.transform.localScale);
+		}
+
+		[Fact]
+		public void Fault_TheBuildTutorialsHippoStandsInTheHousesRoom()
+		{
+			StartGame();
+			HostCommands.Wait(1.5f);
+			HostCommands.Tap("BtnStart");
+			for (int i = 0; i < 200 && RolePlayScene.CurrentHouse == null; i++)
+			{
+				HostCommands.Wait(0.1f);
+			}
+			HostCommands.Wait(0.5f);
+			City2Animal hippo = Get<City2Animal>(Object.FindObjectOfType<RolePlayScene>(), "animal");
+			Assert.True(Vector3.Distance(Find("Point_Animal").transform.position, hippo.transform.position) < 0.01f);
+			Vector3 seen = Camera.main.WorldToViewportPoint(hippo.transform.position);
+			Assert.True(seen.z > 0 && seen.x > 0 && seen.x < 1 && seen.y > 0 && seen.y < 1);
 		}
 
 		[Fact]
