@@ -122,6 +122,29 @@ namespace City2.Tests
 			Assert.True((other.transform.position - Tile(7, 6).Position).magnitude < 3);
 		}
 
+		[Fact]
+		public void PandasComingOutOfTheSchoolWalkToTheRoadBesideIt()
+		{
+			StartGame();
+			OpenTown();
+			for (int x = 3; x <= 12; x++)
+			{
+				Build(x, 7, ElementType.Transport);
+			}
+			Build(4, 8, ElementType.Civic);
+			Build(5, 8, ElementType.Civic);
+			Build(4, 9, ElementType.Civic);
+			City2Building school = Build(5, 9, ElementType.Civic, ElementType.Civic);
+			Assert.Equal(BuildingType.School, school.Type);
+			List<City2Animal> pandas = Pool.GetAllEnableAnimalsOnMapScene().FindAll(a => a.Type == CharactorType.Panda);
+			Assert.Equal(2, pandas.Count);
+
+			// They appear at its centre, two tiles from the road, and set off for the nearest corner.
+			EngineHost.Run(3);
+			Assert.All(pandas, panda => Assert.NotNull(panda.TransformHelper.TargetEdgeNode));
+			Assert.All(pandas, panda => Assert.True((panda.transform.position - school.transform.position).magnitude > 2));
+		}
+
 		/// <summary>A ring of road on the tiles round (7, 7), a house in its middle.</summary>
 		void BuildRingWithHouse()
 		{
