@@ -302,6 +302,7 @@ public class City2Animal : City2Charactor
 		animalFSMHelper = new City2AnimalFSMHelper(this);
 		charactorFSMHelper = animalFSMHelper;
 		animalBoatPathFindingHelper = new AnimalBoatPathFindingHelper(this);
+		GetComponent<AnimalSleepMaskHelper>().InitializeSleepMaskHelper(this);
 
 		for (int i = 0; i < AnimalAttachPoints.Length; i++)
 		{

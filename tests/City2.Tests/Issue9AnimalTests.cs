@@ -145,6 +145,17 @@ namespace City2.Tests
 			Assert.All(pandas, panda => Assert.True((panda.transform.position - school.transform.position).magnitude > 2));
 		}
 
+		[Fact]
+		public void AnAnimalInTheTownShowsNoSleepMask()
+		{
+			StartGame();
+			OpenTown();
+			City2Animal hippo = BuildRoadWithHippos()[0];
+			EngineHost.Run(5);
+			Assert.Equal(CharactorState.Move, State(hippo));
+			Assert.Equal(Vector3.zero, hippo.transform.Find("AnimalModel/SleepMask").localScale);
+		}
+
 		/// <summary>A ring of road on the tiles round (7, 7), a house in its middle.</summary>
 		void BuildRingWithHouse()
 		{
