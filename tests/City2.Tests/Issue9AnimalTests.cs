@@ -279,6 +279,20 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AHippoOutOfTheHouseWalksAtTheTownsScale()
+		{
+			StartGame();
+			OpenTown();
+			City2Animal hippo = BuildRoadWithHippos()[0];
+			Build(5, 8, ElementType.Civic);
+
+			WaitFor(hippo, 1019);
+			WaitFor(hippo, CharactorState.Move);
+			float distance = Camera.main.GetComponent<City2CameraController>().GetDistanceFromCameraToGround();
+			Assert.Equal(1 + (distance - 45) * 4 / 105, hippo.transform.localScale.x, 2);
+		}
+
+		[Fact]
 		public void AnimalsRideTheBusFromStopToStop()
 		{
 			StartGame();
