@@ -45,6 +45,13 @@ public class City2TriggerZebra : City2TriggerBase {
     ResetZebraStatus(); // 避免关卡在转换过程中disable zebra出现bug
   }
 
+  /// <summary>
+  /// True from the animal's capture until it leaves the trigger.
+  /// </summary>
+  public bool HoldsAnimal( City2Animal animal ) {
+    return animalsList.Contains( animal );
+  }
+
   public void Update() {
     // While the game is in RPM the crossing is inactive and every tracked character is released
     // each frame.

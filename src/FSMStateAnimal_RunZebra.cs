@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Stands at the near end of a zebra crossing until the crossing lets it on (AboveZebra).
+/// Stands at the near end of a zebra crossing until the crossing lets it on (AboveZebra), or
+/// crosses on its own once the crossing no longer holds it.
 /// </summary>
 public class FSMStateAnimal_RunZebra : FSMState
 {
@@ -25,6 +26,10 @@ public class FSMStateAnimal_RunZebra : FSMState
 
 	public override void Reason(GameObject npc)
 	{
+		if (!animal.TransformHelper.EnterTrans.GetComponentInParent<City2TriggerZebra>().HoldsAnimal(animal))
+		{
+			animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.AboveZebra);
+		}
 	}
 
 	public override void Execute(GameObject npc)

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Walks to the near end of a zebra crossing (EnterTrans), then asks to cross (RunZebra). After
 /// maxWaitTime seconds it gives up and walks on; a negative maxWaitTime waits as long as it takes.
+/// It walks on too once the crossing no longer holds it.
 /// </summary>
 public class FSMStateAnimal_WaitZebra : FSMState
 {
@@ -30,7 +31,7 @@ public class FSMStateAnimal_WaitZebra : FSMState
 
 	public override void Reason(GameObject npc)
 	{
-		if (animal.TransformHelper.EnterTrans == null)
+		if (animal.TransformHelper.EnterTrans == null || !animal.TransformHelper.EnterTrans.GetComponentInParent<City2TriggerZebra>().HoldsAnimal(animal))
 		{
 			animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
 		}

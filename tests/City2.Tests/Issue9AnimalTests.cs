@@ -343,6 +343,23 @@ namespace City2.Tests
 			Assert.NotEqual(upperSide, hippo.transform.position.z > Tile(6, 7).Position.z);
 		}
 
+		[Fact]
+		public void AnAnimalTheZebraLetsGoOfCrossesAndWalksOn()
+		{
+			StartGame();
+			OpenTown();
+			List<City2Animal> hippos = BuildRoadWithHippos();
+			Tile(6, 7).Building.zebraHelper.UpdateZebraActiveState(true);
+
+			// Set off the crossing's trigger at its near end, it is no longer held there.
+			City2Animal hippo = WaitForAny(hippos, CharactorState.RunZebra);
+			Vector3 near = hippo.TransformHelper.EnterTrans.position;
+			bool upperSide = near.z > Tile(6, 7).Position.z;
+			hippo.transform.position = near + (near - hippo.TransformHelper.ExitTrans.position).normalized * 5;
+			WaitFor(hippo, CharactorState.Move);
+			Assert.NotEqual(upperSide, hippo.transform.position.z > Tile(6, 7).Position.z);
+		}
+
 		/// <summary>Runs frames until one of the animals is in that state (at most three minutes).</summary>
 		static City2Animal WaitForAny(List<City2Animal> animals, int state)
 		{
