@@ -18,8 +18,23 @@ public class FSMStateTraffic_Drive : FSMState
 		this.stateID = CharactorState.Drive;
 	}
 
+	/// <summary>
+	/// A stop's trigger takes its riders before the bus reaches the stop's node, so a bus going on
+	/// has reached the stop its target node is on, or else the one that node leads into.
+	/// </summary>
 	public override void DoBeforeEntering()
 	{
+		City2TrafficTransformHelper transformHelper = traffic.TransformHelper;
+		City2RoadNode target = transformHelper.TargetRoadNode;
+
+		if (target != null)
+		{
+			if (target.ValidNeighborsOutBuilding.Count > 0 && target.ValidNeighborsOutBuilding[0] != null)
+			{
+				CheckArrivedStation(transformHelper, target.ValidNeighborsOutBuilding[0].tileIndex);
+			}
+			CheckArrivedStation(transformHelper, target.tileIndex);
+		}
 	}
 
 	public override void DoBeforeLeaving()
@@ -36,7 +51,7 @@ public class FSMStateTraffic_Drive : FSMState
 
 		if (transformHelper.TryMoveToNextRoadNode(transformHelper.TargetRoadNode, transformHelper.TrafficMoveSpeed, BuildingType.Road, Time.deltaTime))
 		{
-			CheckArrivedStation(transformHelper);
+			CheckArrivedStation(transformHelper, transformHelper.TargetRoadNode.tileIndex);
 			if (!TryDriveThroughTunnel(transformHelper))
 			{
 				transformHelper.TargetRoadNode = transformHelper.FindNextNode(transformHelper.TargetRoadNode, false);
@@ -81,11 +96,11 @@ public class FSMStateTraffic_Drive : FSMState
 		return true;
 	}
 
-	private void CheckArrivedStation(City2TrafficTransformHelper transformHelper)
+	private void CheckArrivedStation(City2TrafficTransformHelper transformHelper, TileIndex tileIndex)
 	{
 		City2Tile tile;
 
-		if (City2GridManager.TryGetTile(transformHelper.TargetRoadNode.tileIndex, out tile)
+		if (City2GridManager.TryGetTile(tileIndex, out tile)
 			&& tile.Building != null && tile.Building.Type == BuildingType.BusStop && tile.Building != lastStation)
 		{
 			lastStation = tile.Building;

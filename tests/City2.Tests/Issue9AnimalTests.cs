@@ -316,6 +316,28 @@ namespace City2.Tests
 			Assert.True(hippo.transform.localScale.x > 1);
 		}
 
+		[Fact]
+		public void ABusRiderGetsOffAtAnotherStopThanTheOneItBoardedAt()
+		{
+			StartGame();
+			OpenTown();
+			List<City2Animal> hippos = BuildRoadWithHippos();
+			Build(4, 7, ElementType.Civic);
+			Build(7, 7, ElementType.Civic);
+
+			// The second rider boards at the stop on (7, 7) while the bus is still on (6, 7).
+			for (int ride = 0; ride < 2; ride++)
+			{
+				City2Animal hippo = WaitForAny(hippos, 1024);
+				TileIndex boardedAt, leftAt;
+				Assert.True(City2GridManager.TryGetTileIndexByPosition(hippo.transform.position, out boardedAt));
+				WaitFor(hippo, 1025);
+				Assert.True(City2GridManager.TryGetTileIndexByPosition(hippo.transform.position, out leftAt));
+				Assert.Equal(BuildingType.BusStop, Tile(leftAt.x, leftAt.y).Building.Type);
+				Assert.NotEqual(boardedAt, leftAt);
+			}
+		}
+
 		/// <summary>A road from x 3 to 8 on row 7 and a house off its corner, whose hippos walk it.</summary>
 		List<City2Animal> BuildRoadWithHippos()
 		{
