@@ -156,19 +156,6 @@ namespace City2.Tests
 			Assert.Equal(Vector3.zero, hippo.transform.Find("AnimalModel/SleepMask").localScale);
 		}
 
-		/// <summary>A ring of road on the tiles round (7, 7), a house in its middle.</summary>
-		void BuildRingWithHouse()
-		{
-			for (int i = 6; i <= 8; i++)
-			{
-				Build(i, 6, ElementType.Transport);
-				Build(i, 8, ElementType.Transport);
-				Build(6, i, ElementType.Transport);
-				Build(8, i, ElementType.Transport);
-			}
-			Build(7, 7, ElementType.Civic);
-		}
-
 		[Fact]
 		public void AnimalsRoamTheSidewalksScaledByTheZoomWithBubblesComingAndGoing()
 		{
