@@ -88,19 +88,12 @@ namespace City2.Tests
 		RolePlayBuilding OpenTownWithHouse()
 		{
 			StartGame();
-			SaveTutorialsFinished();
-			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
-			SceneManager.LoadScene("BuildLevel");
-			EngineHost.Run(1);
-			BuildLevel level = Object.FindObjectOfType<BuildLevel>();
-			City2Tile tile;
+			BuildLevel level = OpenFinishedTown();
 			for (int x = 5; x <= 11; x++)
 			{
-				City2GridManager.TryGetTile(new TileIndex(x, 7), out tile);
-				level.city2Builder.Build(tile, ElementType.Transport);
+				level.city2Builder.Build(Tile(x, 7), ElementType.Transport);
 			}
-			City2GridManager.TryGetTile(new TileIndex(8, 8), out tile);
-			RolePlayBuilding building = (RolePlayBuilding)level.city2Builder.Build(tile, ElementType.Civic);
+			RolePlayBuilding building = (RolePlayBuilding)level.city2Builder.Build(Tile(8, 8), ElementType.Civic);
 			HostCommands.Wait(4);
 			return building;
 		}
@@ -117,11 +110,9 @@ namespace City2.Tests
 		/// <summary>A harbour in the town, which brings two penguins.</summary>
 		static void BuildHarbour()
 		{
-			City2Tile tile;
-			City2GridManager.TryGetTile(new TileIndex(3, 3), out tile);
 			foreach (ElementType element in new[] { ElementType.Water, ElementType.Water, ElementType.Civic })
 			{
-				Object.FindObjectOfType<BuildLevel>().city2Builder.Build(tile, element);
+				Object.FindObjectOfType<BuildLevel>().city2Builder.Build(Tile(3, 3), element);
 			}
 		}
 

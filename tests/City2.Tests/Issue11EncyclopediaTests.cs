@@ -22,13 +22,6 @@ namespace City2.Tests
 			return Object.FindObjectOfType<BuildLevel>();
 		}
 
-		static City2Tile Tile(int x, int y)
-		{
-			City2Tile tile;
-			City2GridManager.TryGetTile(new TileIndex(x, y), out tile);
-			return tile;
-		}
-
 		static Transform Find(string name)
 		{
 			return HostCommands.Find(name).transform;

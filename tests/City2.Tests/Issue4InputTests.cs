@@ -309,10 +309,7 @@ namespace City2.Tests
 		public void TwoFingersTurningTurnTheTownsViewAboutThePointItLooksAt()
 		{
 			StartGame();
-			SaveTutorialsFinished();
-			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
-			SceneManager.LoadScene("BuildLevel");
-			HostCommands.Wait(1);
+			OpenFinishedTown();
 			Transform cam = Camera.main.transform;
 			City2CameraController controller = cam.GetComponent<City2CameraController>();
 			float distance = controller.GetDistanceFromCameraToGround();

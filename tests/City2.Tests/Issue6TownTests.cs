@@ -23,13 +23,6 @@ namespace City2.Tests
 			level = Object.FindObjectOfType<BuildLevel>();
 		}
 
-		static City2Tile Tile(int x, int y)
-		{
-			City2Tile tile;
-			Assert.True(City2GridManager.TryGetTile(new TileIndex(x, y), out tile));
-			return tile;
-		}
-
 		City2Building Drop(int x, int y, ElementType element)
 		{
 			return level.city2Builder.Build(Camera.main.WorldToScreenPoint(Tile(x, y).Position), element);

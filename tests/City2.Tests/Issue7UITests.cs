@@ -9,15 +9,6 @@ namespace City2.Tests
 	/// <summary>Issue 7: the town's UI (palette, panels, buttons, day and night, Home, Escape) and its camera.</summary>
 	public class Issue7UITests : TestWorld
 	{
-		BuildLevel OpenTown()
-		{
-			SaveTutorialsFinished();
-			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
-			SceneManager.LoadScene("BuildLevel");
-			HostCommands.Wait(1f);
-			return Object.FindObjectOfType<BuildLevel>();
-		}
-
 		static Vector2 At(string name)
 		{
 			return HostCommands.ScreenPointOf(HostCommands.Find(name));
@@ -25,9 +16,7 @@ namespace City2.Tests
 
 		static City2Building BuildingAt(int x, int y)
 		{
-			City2Tile tile;
-			City2GridManager.TryGetTile(new TileIndex(x, y), out tile);
-			return tile.Building;
+			return Tile(x, y).Building;
 		}
 
 		static bool Playing(Component player, string clip)
@@ -39,7 +28,7 @@ namespace City2.Tests
 		public void ElementPalette_TapSelectsAndDeselects_DropBuildsOverTheTownOnly()
 		{
 			StartGame();
-			OpenTown();
+			OpenFinishedTown();
 			Transform civic = HostCommands.Find("Element_Civic/Scale").transform;
 			SpriteRenderer tabIcon = HostCommands.Find("ElementTab").GetComponent<SpriteRenderer>();
 
@@ -76,7 +65,7 @@ namespace City2.Tests
 		public void PanelsMoveOutAndBack_RotateHoldTurnsTheView_TimeSwitchesDayAndNight()
 		{
 			StartGame();
-			OpenTown();
+			OpenFinishedTown();
 			UIPanel element = City2UI.Instance.GetPanel(UIPanelType.Element);
 			UIPanel animal = City2UI.Instance.GetPanel(UIPanelType.Animal);
 			UIPanel main = City2UI.Instance.GetPanel(UIPanelType.Main);
@@ -130,7 +119,7 @@ namespace City2.Tests
 		public void AnimalTabOverTheShownElementPanel_PushesItBack_ThenItComesUpAndBuildsAgain()
 		{
 			StartGame();
-			OpenTown();
+			OpenFinishedTown();
 			HostCommands.Tap("AnimalTab");
 			HostCommands.Wait(0.4f);
 			Assert.Equal(UIPanel.UIPanelState.Normal, City2UI.Instance.GetPanel(UIPanelType.Element).CurrentState);
@@ -145,7 +134,7 @@ namespace City2.Tests
 		public void Camera_PansAndZoomsWithinTheTown_TakesAPoseAndGoesBack()
 		{
 			StartGame();
-			OpenTown();
+			OpenFinishedTown();
 			Transform cam = Camera.main.transform;
 			City2CameraController cameraController = cam.GetComponent<City2CameraController>();
 			float zoomed = 0;
@@ -197,7 +186,7 @@ namespace City2.Tests
 		public void EscapeClosesWhatIsOpenFirst_ThenHomeSavesTheTownAndReturnsToTheTitle()
 		{
 			StartGame();
-			OpenTown();
+			OpenFinishedTown();
 			HostCommands.Drag("Element_Water", 512, 384);
 			// The new building's celebration moves the Main panel out for a while.
 			HostCommands.Wait(4f);
@@ -226,7 +215,7 @@ namespace City2.Tests
 			HostCommands.Wait(5f);
 			Assert.Equal(Host.TitleSceneName, SceneManager.GetActiveScene().name);
 
-			OpenTown();
+			OpenFinishedTown();
 			Assert.Equal(BuildingType.Pond, BuildingAt(8, 8).Type);
 			Assert.False(City2EnvironmentManager.IsDay);
 			Assert.Equal(cameraPosition, Camera.main.transform.position);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Example;
 using Xunit;
 
@@ -20,23 +19,7 @@ namespace City2.Tests
 		void LoadTown()
 		{
 			StartGame();
-			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData
-			{
-				BMState = TutorialState.finish,
-				AnimalState = TutorialState.finish,
-				ElementState = TutorialState.finish
-			}, "Tutorial.json");
-			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
-			SceneManager.LoadScene("BuildLevel");
-			EngineHost.Run(1);
-			level = UnityEngine.Object.FindObjectOfType<BuildLevel>();
-		}
-
-		static City2Tile Tile(int x, int y)
-		{
-			City2Tile tile;
-			City2GridManager.TryGetTile(new TileIndex(x, y), out tile);
-			return tile;
+			level = OpenFinishedTown();
 		}
 
 		/// <summary>Drops the elements on the tile one after the other, a frame apart, as the palette does.</summary>

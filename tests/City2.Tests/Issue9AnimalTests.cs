@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Example;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace City2.Tests
@@ -17,24 +16,7 @@ namespace City2.Tests
 		/// <summary>The town, its tutorials done (the animals' bubbles wait for them).</summary>
 		void OpenTown()
 		{
-			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData
-			{
-				BMState = TutorialState.finish,
-				AnimalState = TutorialState.finish,
-				ElementState = TutorialState.finish
-			}, "Tutorial.json");
-			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
-			SceneManager.LoadScene("BuildLevel");
-			EngineHost.Run(1);
-			level = Object.FindObjectOfType<BuildLevel>();
-
-		}
-
-		static City2Tile Tile(int x, int y)
-		{
-			City2Tile tile;
-			Assert.True(City2GridManager.TryGetTile(new TileIndex(x, y), out tile));
-			return tile;
+			level = OpenFinishedTown();
 		}
 
 		City2Building Build(int x, int y, params ElementType[] elements)

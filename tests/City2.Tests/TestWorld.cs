@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Example;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,6 +62,23 @@ namespace City2.Tests
 		protected static void SaveTutorialsFinished()
 		{
 			new SaveData.SaveDataManager(SaveData.DataSaveType.JSON).WriteSaveData(new TutorialSaveData { BMState = TutorialState.finish, AnimalState = TutorialState.finish, ElementState = TutorialState.finish }, "Tutorial.json");
+		}
+
+		/// <summary>Town Map0 opened with the tutorials saved as finished, a second run in.</summary>
+		protected static BuildLevel OpenFinishedTown()
+		{
+			SaveTutorialsFinished();
+			City2DataManager.CurrentMapInfo = new City2MapInfo { ID = "Map0" };
+			SceneManager.LoadScene("BuildLevel");
+			EngineHost.Run(1);
+			return UnityEngine.Object.FindObjectOfType<BuildLevel>();
+		}
+
+		protected static City2Tile Tile(int x, int y)
+		{
+			City2Tile tile;
+			Assert.True(City2GridManager.TryGetTile(new TileIndex(x, y), out tile));
+			return tile;
 		}
 
 		/// <summary>The program's start: the title scene.</summary>
