@@ -8,10 +8,10 @@ namespace Example
 	/// The interiors of the enterable buildings, each a scene named BuildingType.ToString(): an RPMHouse
 	/// root (drag plane, camera pose, clipping references, start points, close animation), the
 	/// RPMAreaChecker boxes under the floor and the props as placeholders with the game's components.
-	/// Only one is loaded at a time, and each stands at the same place in the town, at its origin as the
-	/// animals' parent does (RolePlayScene puts the build tutorial's hippo at its "Point_Animal" relative
-	/// to that parent), where the camera goes to look into it and under which the map's
-	/// UnderSceneCollider lies. The rooms span x and z -5..5 about their root, floor at y 0.
+	/// Only one is loaded at a time, and each stands at the same place apart from the town (x 1000),
+	/// where the camera goes to look into it, under which the map's UnderSceneCollider lies and where the
+	/// town's animals' parent stands (RolePlayScene puts the build tutorial's hippo at its "Point_Animal"
+	/// relative to that parent). The rooms span x and z -5..5 about their root, floor at y 0.
 	/// </summary>
 	public static class InteriorScenes
 	{
@@ -291,13 +291,13 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The root of an interior at the origin: RPMHouse, its drag plane on the floor, the camera pose looking
+		/// The root of an interior at x 1000: RPMHouse, its drag plane on the floor, the camera pose looking
 		/// down into the room, clipping references, start points, a close animation, the floor's House
 		/// area (beyond it is outside). Props go under "Room".
 		/// </summary>
 		static Transform House(string name)
 		{
-			const float x = 0f;
+			const float x = 1000f;
 			GameObject root = Host.Make(name, null, x, 0f, 0f);
 			GameObject model = Host.Make("HouseModel", root.transform);
 			AnimationClip closeHouse = Host.Clip("CloseHouse", 0.5f);

@@ -72,7 +72,8 @@ namespace Example
 
 			GameObject characters = Host.Make("CharacterManager");
 			City2CharacterManager characterManager = characters.AddComponent<City2CharacterManager>();
-			Host.Set(characterManager, "animalsParent", Host.Make("Animals", characters.transform).transform);
+			// The animals' parent stands where the interiors do (see InteriorScenes); animals are placed in world coordinates.
+			Host.Set(characterManager, "animalsParent", Host.Make("Animals", characters.transform, 1000f, 0f, 0f).transform);
 			Host.Set(characterManager, "trafficsParent", Host.Make("Traffics", characters.transform).transform);
 			characters.AddComponent<City2RoadVehicleHelper>();
 			characters.AddComponent<City2RailVehicleHelper>();
@@ -80,10 +81,10 @@ namespace Example
 			characters.AddComponent<City2AnimalBubbleHelper>();
 
 			// The role-play scene, its sounds, and the trigger that catches what falls out of the
-			// interiors (they stand at the origin).
+			// interiors (they stand at x 1000).
 			GameObject rolePlay = Host.Make("RolePlayScene");
 			RolePlayScene rolePlayScene = rolePlay.AddComponent<RolePlayScene>();
-			GameObject underScene = Host.MakeBox("UnderSceneCollider", rolePlay.transform, new Vector3(0, -20, 0), new Vector3(100, 1, 100));
+			GameObject underScene = Host.MakeBox("UnderSceneCollider", rolePlay.transform, new Vector3(1000, -20, 0), new Vector3(100, 1, 100));
 			underScene.GetComponent<BoxCollider>().isTrigger = true;
 			Host.Set(rolePlayScene, "underSceneCollider", underScene.AddComponent<UnderSceneCollider>());
 			InteriorScenes.MakeRolePlaySounds(rolePlay.transform);

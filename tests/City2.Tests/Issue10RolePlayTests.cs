@@ -180,7 +180,7 @@ namespace City2.Tests
 			Assert.NotNull(RolePlayScene.CurrentHouse);
 			Assert.Equal(RolePlayScene.CurrentHouse.RPMCameraSettings.position, camera.position);
 			Assert.Equal(CharactorState.RPMIdle, hippo.AnimalFSMHelper.FsmSystem.CurrentStateID);
-			Assert.InRange(hippo.transform.position.x, -1f, 1f);
+			Assert.InRange(hippo.transform.position.x, 999f, 1001f);
 			Assert.True(Music("BGM_RPM_Day"));
 			Assert.True(InScreen("Back"));
 
@@ -474,6 +474,23 @@ namespace City2.Tests
 			DragFromBar(other, RoomPoint(0, 0));
 			Assert.Same(RolePlayScene.CurrentHouse.transform, other.transform.parent);
 			Assert.Equal(Vector3.one * RolePlayScene.CurrentHouse.ItemScale, other.transform.localScale);
+		}
+
+		[Fact]
+		public void Fault_ABuildingOnTheTownsCornerTileStaysOutOfTheRoom()
+		{
+			RolePlayBuilding building = OpenTownWithHouse();
+			Object.FindObjectOfType<BuildLevel>().city2Builder.Build(Tile(0, 0), ElementType.Civic);
+			EnterHouse(building);
+			GameObject apple = Find("Apple_01");
+			Vector3 start = apple.transform.position;
+			Vector2 from = HostCommands.ScreenPointOf(apple);
+			Vector2 to = RoomPoint(3, 3);
+			HostCommands.Touch(from.x, from.y);
+			HostCommands.Move(to.x, to.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			Assert.True(Vector3.Distance(start, apple.transform.position) > 1);
 		}
 
 		[Fact]
