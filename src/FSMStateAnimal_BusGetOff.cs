@@ -40,9 +40,11 @@ public class FSMStateAnimal_BusGetOff : FSMState
 
     public override void DoBeforeLeaving()
     {
-        // Trigger and collider were off while leaving the bus and are restored here.
+        // Trigger and collider were off while leaving the bus and are restored here; the ride ends
+        // an outing, so the next visit or queue waits EnterBuildingGapTime.
         animal.EnableTrigger();
         animal.ToggleCollider(true);
+        animal.AnimalFSMHelper.EnterBuildingLastTime = Time.realtimeSinceStartup;
     }
 
     public override void Reason(GameObject npc)

@@ -307,6 +307,27 @@ namespace City2.Tests
 			}
 		}
 
+		[Fact]
+		public void ABusRiderThatGotOffWalksOnBeforeItQueuesAgain()
+		{
+			StartGame();
+			OpenTown();
+			List<City2Animal> hippos = BuildRoadWithHippos();
+			Build(4, 7, ElementType.Civic);
+			Build(7, 7, ElementType.Civic);
+
+			City2Animal hippo = WaitForAny(hippos, 1025);
+			WaitFor(hippo, CharactorState.Move);
+			Vector3 off = hippo.transform.position;
+			float offAt = Time.realtimeSinceStartup;
+			while (Time.realtimeSinceStartup - offAt < hippo.AnimalFSMHelper.EnterBuildingGapTime)
+			{
+				EngineHost.Step();
+				Assert.NotEqual(CharactorState.TrainStationQueueing, State(hippo));
+			}
+			Assert.True(Vector3.Distance(off, hippo.transform.position) > 1);
+		}
+
 		/// <summary>A road from x 3 to 8 on row 7 and a house off its corner, whose hippos walk it.</summary>
 		List<City2Animal> BuildRoadWithHippos()
 		{
