@@ -267,8 +267,7 @@ namespace City2.Tests
 			StartGame();
 			OpenTown();
 			List<City2Animal> hippos = BuildRoadWithHippos();
-			Build(4, 7, ElementType.Civic);
-			Build(7, 7, ElementType.Civic);
+			BuildBusStops();
 
 			// One queues at a stop, a bus takes it in and lets it off at a stop.
 			City2Animal hippo = WaitForAny(hippos, 1026);
@@ -291,8 +290,7 @@ namespace City2.Tests
 			StartGame();
 			OpenTown();
 			List<City2Animal> hippos = BuildRoadWithHippos();
-			Build(4, 7, ElementType.Civic);
-			Build(7, 7, ElementType.Civic);
+			BuildBusStops();
 
 			// The second rider boards at the stop on (7, 7) while the bus is still on (6, 7).
 			for (int ride = 0; ride < 2; ride++)
@@ -313,8 +311,7 @@ namespace City2.Tests
 			StartGame();
 			OpenTown();
 			List<City2Animal> hippos = BuildRoadWithHippos();
-			Build(4, 7, ElementType.Civic);
-			Build(7, 7, ElementType.Civic);
+			BuildBusStops();
 
 			City2Animal hippo = WaitForAny(hippos, 1025);
 			WaitFor(hippo, CharactorState.Move);
@@ -326,6 +323,13 @@ namespace City2.Tests
 				Assert.NotEqual(CharactorState.TrainStationQueueing, State(hippo));
 			}
 			Assert.True(Vector3.Distance(off, hippo.transform.position) > 1);
+		}
+
+		/// <summary>Bus stops on (4, 7) and (7, 7) of that road.</summary>
+		void BuildBusStops()
+		{
+			Build(4, 7, ElementType.Civic);
+			Build(7, 7, ElementType.Civic);
 		}
 
 		/// <summary>A road from x 3 to 8 on row 7 and a house off its corner, whose hippos walk it.</summary>
@@ -404,8 +408,7 @@ namespace City2.Tests
 			Assert.False(hippo.IgnoreCameraDistanceScaling);
 
 			// The bus it rides leaves the town: it is back on its feet.
-			Build(4, 7, ElementType.Civic);
-			Build(7, 7, ElementType.Civic);
+			BuildBusStops();
 			hippo = WaitForAny(hippos, 1026);
 			Pool.DisableCharactor(CharactorType.Bus, (City2Traffic)hippo.BoundCharactor);
 			EngineHost.Run(0.1f);
