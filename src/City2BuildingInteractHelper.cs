@@ -12,12 +12,16 @@ public class City2BuildingInteractHelper : MonoBehaviour
 
 	public void StartInteract(City2Animal animal, Action onFinish)
 	{
-		StartCoroutine(Interact(onFinish));
+		StartCoroutine(Interact(animal, onFinish));
 	}
 
-	private IEnumerator Interact(Action onFinish)
+	private IEnumerator Interact(City2Animal animal, Action onFinish)
 	{
 		yield return new WaitForSeconds(interactTime);
-		onFinish();
+		// Ends the play only while the animal still plays; one taken out meanwhile keeps its state.
+		if (animal.AnimalFSMHelper.FsmSystem.CurrentStateID == 1020)
+		{
+			onFinish();
+		}
 	}
 }

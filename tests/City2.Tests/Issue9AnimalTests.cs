@@ -262,6 +262,21 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AnAnimalTakenOutOfItsPlayKeepsTheStateItWasPutIn()
+		{
+			StartGame();
+			OpenTown();
+			City2Animal hippo = BuildRoadWithHippos()[0];
+			Build(5, 8, ElementType.Civic);
+
+			// Taken into a room while it plays, as the bar's drag does, before the play's time is up.
+			WaitFor(hippo, 1020);
+			hippo.AnimalFSMHelper.SetTransitionStateID(CharactorState.RPMIdle);
+			EngineHost.Run(3);
+			Assert.Equal(CharactorState.RPMIdle, State(hippo));
+		}
+
+		[Fact]
 		public void AnimalsRideTheBusFromStopToStop()
 		{
 			StartGame();
