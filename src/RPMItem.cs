@@ -86,7 +86,8 @@ public class RPMItem : MonoBehaviour, IAttachable
 	}
 
 	/// <summary>
-	/// Stops the item falling; with stop set it also loses the speed it had.
+	/// Stops the item falling; with stop set it also loses the speed it had, its body's and the
+	/// glide its drag gave it on release.
 	/// </summary>
 	public void DisablePhysics(bool stop)
 	{
@@ -98,6 +99,11 @@ public class RPMItem : MonoBehaviour, IAttachable
 			{
 				body.velocity = Vector3.zero;
 			}
+		}
+		DPDragOnPlane drag = GetComponent<DPDragOnPlane>();
+		if (stop && drag != null && drag.dragObjectLerper != null)
+		{
+			drag.dragObjectLerper.OnClamping();
 		}
 	}
 

@@ -226,9 +226,13 @@ namespace City2.Tests
 			Assert.Equal(RPMItemType.Helmet_01, animal.GetAttachedItem()[AnimalAttachPointType.Hat]);
 			Assert.Equal("Panda_Helmet_01", animal.transform.Find("AnimalModel/Body").GetComponent<Renderer>().material.GetTexture("_AddOnTex").name);
 
+			GameObject glasses = Find("Cinema3DGlasses_01");
 			DragTo("Cinema3DGlasses_01", animal.gameObject);
 			HostCommands.Wait(0.4f);
 			Assert.Equal(RPMItemType.Cinema3DGlasses_01, animal.GetAttachedItem()[AnimalAttachPointType.Eye]);
+			// Put on, the glasses stay on the eyes: the drop's glide ends there.
+			HostCommands.Wait(1);
+			Assert.True(glasses.transform.localPosition.magnitude < 0.01f);
 
 			GameObject apple = Find("Apple_01");
 			DragTo("Apple_01", animal.gameObject);
