@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 using UnityEngine;
@@ -52,8 +53,9 @@ namespace SaveData
 			try
 			{
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
-				// Allowed types come from the assembly defining T and the one defining object.
-				binaryFormatter.Binder = new SaveDataBinder(typeof(T).Assembly, typeof(object).Assembly);
+				// Allowed types come from the assembly defining T and the game's own, plus the few
+				// core-library and engine types that SaveDataBinder lists.
+				binaryFormatter.Binder = new SaveDataBinder(typeof(T).Assembly, typeof(City2SaveData).Assembly);
 				using (Stream stream = new FileStream(storageLocation,
 														FileMode.Open,
 														FileAccess.Read,
@@ -87,10 +89,21 @@ namespace SaveData
 		}
 
 		/// <summary>
-		/// Only lets the formatter create types from the save data's own assemblies.
+		/// Only lets the formatter create types from the save data's own assemblies, and from the
+		/// core library and the engine only the types that save data holds: primitives, strings,
+		/// lists and dictionaries (with their pairs and their keys' default comparers) and Vector3.
 		/// </summary>
 		sealed class SaveDataBinder : SerializationBinder
 		{
+			static readonly Type[] allowedTypes =
+			{
+				typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>),
+				EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition(),
+				EqualityComparer<DataSaveType>.Default.GetType().GetGenericTypeDefinition(),
+				EqualityComparer<object>.Default.GetType().GetGenericTypeDefinition(),
+				typeof(Vector3)
+			};
+
 			readonly Assembly[] allowedAssemblies;
 
 			public SaveDataBinder(params Assembly[] assemblies)
@@ -101,22 +114,32 @@ namespace SaveData
 			public override Type BindToType(string assemblyName, string typeName)
 			{
 				// Only simple names are compared, so a stored assembly name with a different
-				// version still binds.
+				// version still binds. The core library's types are stored under "mscorlib".
 				string name = new AssemblyName(assemblyName).Name;
-				foreach (Assembly assembly in allowedAssemblies)
+				Type type = Type.GetType(typeName + ", " + name);
+				if (type != null && IsAllowed(type))
 				{
-					if (assembly.GetName().Name == name)
-					{
-						Type type = assembly.GetType(typeName);
-						if (type != null)
-						{
-							return type;
-						}
-					}
+					return type;
 				}
 
 				// The throw is caught in LoadObjectFromFile and reported as a failed load.
 				throw new SerializationException("Type not allowed in save data: " + typeName);
+			}
+
+			bool IsAllowed(Type type)
+			{
+				if (type.IsArray)
+				{
+					return IsAllowed(type.GetElementType());
+				}
+				if (type.IsGenericType)
+				{
+					return Array.IndexOf(allowedTypes, type.GetGenericTypeDefinition()) >= 0 && Array.TrueForAll(type.GetGenericArguments(), IsAllowed);
+				}
+
+				// T's assembly is the core library when T is itself a list or a dictionary.
+				return type.IsPrimitive || type == typeof(string) || Array.IndexOf(allowedTypes, type) >= 0
+					|| (type.Assembly != typeof(object).Assembly && Array.IndexOf(allowedAssemblies, type.Assembly) >= 0);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using SaveData;
 using UnityEngine;
@@ -54,6 +55,40 @@ namespace City2.Tests
 			manager.DeleteSaveData("thing.dat");
 			Assert.False(File.Exists(manager.RootPath + "thing.dat"));
 			Assert.False(manager.ReadSaveData("thing.dat", out read));
+		}
+
+		[Fact]
+		public void Binary_ReadsATownAndListsOrDictionariesOfGameClasses_NoOtherCoreLibraryTypes()
+		{
+			SaveDataManager manager = new SaveDataManager(DataSaveType.Binary);
+			Directory.CreateDirectory(manager.RootPath);
+
+			// A town as BuildLevel saves it: a list of unlocked buildings, an animal at its place.
+			City2SaveData town = City2DataManager.GetDefaultData();
+			town.mapInfo = new City2MapInfo { ID = "Map0" };
+			town.buildingDatas = new[] { new BuildingData { buildingType = BuildingType.House, tiles = new[] { new TileIndex(8, 8) } } };
+			town.characterDatas = new[] { new CharacterData { charactorType = CharactorType.Hippo, AttachPointTypes = new AnimalAttachPointType[0], ItemTypes = new RPMItemType[0], Pos = new Vector3(85, 0, 85) } };
+			town.listUnlockBuilding = new List<BuildingType> { BuildingType.House };
+			manager.WriteSaveData(town, "Map0");
+			City2SaveData readTown;
+			Assert.True(manager.ReadSaveData("Map0", out readTown));
+			Assert.Equal(BuildingType.House, Assert.Single(readTown.listUnlockBuilding));
+			Assert.Equal(new Vector3(85, 0, 85), Assert.Single(readTown.characterDatas).Pos);
+
+			manager.WriteSaveData(new List<City2MapInfo> { new City2MapInfo { ID = "Map1" } }, "list.dat");
+			List<City2MapInfo> list;
+			Assert.True(manager.ReadSaveData("list.dat", out list));
+			Assert.Equal("Map1", Assert.Single(list).ID);
+
+			manager.WriteSaveData(new Dictionary<string, City2MapInfo> { { "a", new City2MapInfo { ID = "Map2" } } }, "dictionary.dat");
+			Dictionary<string, City2MapInfo> dictionary;
+			Assert.True(manager.ReadSaveData("dictionary.dat", out dictionary));
+			Assert.Equal("Map2", dictionary["a"].ID);
+
+			// Other core-library types stay out, collections too.
+			manager.WriteSaveData(new Queue<City2MapInfo>(list), "queue.dat");
+			Queue<City2MapInfo> queue;
+			Assert.False(manager.ReadSaveData("queue.dat", out queue));
 		}
 	}
 }
