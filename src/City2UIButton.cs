@@ -52,9 +52,9 @@ public class City2UIButton : MonoBehaviour
 	public void ShowHint(float delay)
 	{
 		if (InScreen) {
-			// Pulses between the current scale and 1.2 every 0.5 s indefinitely. It is skipped
-			// while the button is hidden. Calling it again starts another tween and keeps only the
-			// last reference.
+			// Pulses between scale 1 and 1.2 every 0.5 s indefinitely. It is skipped while the
+			// button is hidden. Calling it again stops the earlier pulse first.
+			StopHint();
 			scaleTweener = transform.DOScale(Vector3.one * 1.2f, 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo).SetDelay(delay);
 		}
 	}

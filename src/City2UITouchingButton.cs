@@ -64,14 +64,24 @@ public class City2UITouchingButton : City2UIButton
 	private void HandleOnTouchDown (ZenvoRix.DPTouch touch)
 	{
 		// Only one finger is tracked at a time. Further touch-downs are ignored until it is
-		// released.
+		// released. A hidden button starts no hold.
 		if (fingerId.HasValue == false) {
-			if (TouchOnCollider(touch.touchPosition)) {
+			if (InScreen && TouchOnCollider(touch.touchPosition)) {
 				StartTouching(touch);
 			}
 		}
 	}
 
+	public override void Hide()
+	{
+		base.Hide();
+		
+		// A hold in progress ends with the button.
+		if (fingerId.HasValue) {
+			StopTouching();
+		}
+	}
+	
 	private bool TouchOnCollider(Vector3 position)
 	{
 		bool result = false;

@@ -116,6 +116,39 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AHiddenRotateButtonTurnsNothing_HidingItEndsAHold_AHintShownTwiceStopsAtOnce()
+		{
+			StartGame();
+			OpenFinishedTown();
+			Transform cam = Camera.main.transform;
+			Vector2 rotate = At("LeftRotate");
+			City2UI.Instance.HideButton(UIButtonType.LeftRotate);
+			float angle = cam.eulerAngles.y;
+			HostCommands.Touch(rotate.x, rotate.y);
+			HostCommands.Wait(0.3f);
+			HostCommands.Release();
+			Assert.Equal(angle, cam.eulerAngles.y, 2);
+
+			City2UI.Instance.ShowButton(UIButtonType.LeftRotate);
+			HostCommands.Touch(rotate.x, rotate.y);
+			HostCommands.Wait(0.3f);
+			City2UI.Instance.HideButton(UIButtonType.LeftRotate);
+			angle = cam.eulerAngles.y;
+			HostCommands.Wait(0.3f);
+			Assert.Equal(angle, cam.eulerAngles.y, 2);
+			HostCommands.Release();
+
+			City2UIButton home = City2UI.Instance.GetButton(UIButtonType.Home);
+			City2UI.Instance.ShowButtonHint(UIButtonType.Home);
+			HostCommands.Wait(0.2f);
+			City2UI.Instance.ShowButtonHint(UIButtonType.Home);
+			HostCommands.Wait(0.2f);
+			City2UI.Instance.StopButtonHint(UIButtonType.Home);
+			HostCommands.Wait(0.3f);
+			Assert.Equal(Vector3.one, home.transform.localScale);
+		}
+
+		[Fact]
 		public void AnimalTabOverTheShownElementPanel_PushesItBack_ThenItComesUpAndBuildsAgain()
 		{
 			StartGame();
