@@ -50,7 +50,8 @@ public class TutorialAnimal {
     tutorialSaveData.AnimalState = TutorialState.finish;
     TutorialManager.Instance.SaveTutorialData();
 
-    // The mask blocks input for the whole animation and is hidden at the end of HoppaHello.
+    // The mask blocks input for the whole animation and is hidden at the end of HoppaHello (or
+    // at once when no hippo is found).
     tutorialPanel.rpmMask.gameObject.SetActive( true );
 
     List<City2Animal> allAnimalsOnMapScene = City2CharacterManager.Instance.CharactorObjectPool.GetAllEnableAnimalsOnMapScene();
@@ -63,6 +64,12 @@ public class TutorialAnimal {
         found = false;
         hoppa = allAnimalsOnMapScene[i];
       }
+    }
+
+    // With no hippo on the map there is nothing to show: the mask comes off and the tutorial ends.
+    if( hoppa == null ) {
+      tutorialPanel.rpmMask.gameObject.SetActive( false );
+      return;
     }
 
     TutorialManager.Instance.StartCoroutine( HoppaHello( hoppa ) );

@@ -139,6 +139,23 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AnAnimalTutorialWithNoHippoInTheTown_LeavesTheTownFreeAndGoesOnToTheElements()
+		{
+			SaveProgress(TutorialState.finish, TutorialState.none, TutorialState.none);
+			StartGame();
+			HostCommands.Wait(1.5f);
+			HostCommands.Tap("BtnStart");
+			WaitUntil(() => TutorialManager.Instance != null && TutorialManager.Instance.tutorialSaveData.AnimalState == TutorialState.finish, 15);
+			HostCommands.Wait(0.5f);
+
+			Assert.False(Mask.activeSelf);
+			Assert.False(HostCommands.Find("Element_Water").activeSelf);
+			Vector2 tile = TileOnScreen(8, 8);
+			HostCommands.Drag("Element_Civic", tile.x, tile.y);
+			Assert.Single(City2DataManager.BuildingRecorder.GetBuildings());
+		}
+
+		[Fact]
 		public void Job3_ElementTutorial_PulsesTheElementsToTry_EndsAfterTheStepsBuilds_Saved()
 		{
 			StartGame();
