@@ -21,8 +21,9 @@ public class City2Loader : MonoBehaviour
 	static City2Loader instance;
 
 	/// <summary>
-	/// Created on first use by any static call below. Initialize subscribes to the Loader events
-	/// once per instance.
+	/// Created on first use by any static call below, and kept across scene loads, so its Loader
+	/// event handlers outlive the load it starts. Initialize subscribes to the Loader events once
+	/// per instance.
 	/// </summary>
 	static City2Loader Instance
 	{
@@ -31,6 +32,7 @@ public class City2Loader : MonoBehaviour
 			if (instance == null)
 			{
 				GameObject go = new GameObject("City2Loader");
+				DontDestroyOnLoad(go);
 				instance = go.AddComponent<City2Loader>();
 				instance.Initialize();
 			}

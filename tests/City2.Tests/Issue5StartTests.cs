@@ -166,6 +166,43 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void EachLoadRaisesTheLoadingScreenEventsAsOftenAsTheFirst()
+		{
+			StartTitle(true, 1);
+			int raised = 0;
+			City2Loader.City2LoaderHandler count = () => raised++;
+			City2Loader.OnLoadingAnimationIn += count;
+			try
+			{
+				// The town, the title, the town, the title.
+				int[] raisedPerLoad = new int[4];
+				for (int i = 0; i < raisedPerLoad.Length; i++)
+				{
+					int before = raised;
+					if (i % 2 == 0)
+					{
+						OpenSelection();
+						HostCommands.Tap("Slot0/MapItem(Clone)");
+						HostCommands.Wait(4f);
+						Assert.NotNull(Object.FindObjectOfType<BuildLevel>());
+					}
+					else
+					{
+						HostCommands.Tap("Home");
+						HostCommands.Wait(5f);
+						Assert.Equal(Host.TitleSceneName, ActiveScene());
+					}
+					raisedPerLoad[i] = raised - before;
+				}
+				Assert.Equal(new[] { raisedPerLoad[0], raisedPerLoad[0], raisedPerLoad[0], raisedPerLoad[0] }, raisedPerLoad);
+			}
+			finally
+			{
+				City2Loader.OnLoadingAnimationIn -= count;
+			}
+		}
+
+		[Fact]
 		public void AddATownWritesItsFilesAndOpensIt()
 		{
 			StartTitle(true);
