@@ -98,11 +98,13 @@ public class City2RoadVehicleHelper : MonoBehaviour
             int trafficCount = 0;
             int maxTrafficCount = 0;
             int specialBuildingCount = City2DataManager.BuildingRecorder.GetBuildingCount(type);
-            int allSceneTrafficCount = charactorObjectPool.GetAllEnableTrafficsCountOnMapScene();
             int allSlotsCount = GetSlotsNum(allRoadList);
-            int leftSlots = allSlotsCount - allSceneTrafficCount;
             for (int i = 0; i < unlockHelper.UnlockVehicleInfoDictionary[type].Count; i++)
             {
+                // Counted again for each entry, as the entries before it may have spawned or
+                // disabled traffic.
+                int allSceneTrafficCount = charactorObjectPool.GetAllEnableTrafficsCountOnMapScene();
+                int leftSlots = allSlotsCount - allSceneTrafficCount;
                 sceneTraffic = unlockHelper.UnlockVehicleInfoDictionary[type][i].type;
                 trafficCount = charactorObjectPool.GetEnableCharactorCountOnMapScene(sceneTraffic);
                 if (City2ObjectHelper.TryGetEachCharactorMaxCountByType(sceneTraffic, out maxTrafficCount))
@@ -203,14 +205,14 @@ public class City2RoadVehicleHelper : MonoBehaviour
             CharactorType sceneTraffic = CharactorType.TrafficType_Start;
             int maxTrafficCount = 0;
             int specialBuildingCount = City2DataManager.BuildingRecorder.GetBuildingCount(type);
-            int allSceneTrafficCount = charactorObjectPool.GetAllEnableTrafficsCountOnMapScene();
             int allSlotsCount = GetSlotsNum(allRoadList);
-            int leftSlots = allSlotsCount - allSceneTrafficCount;
             for (int i = 0; i < unlockHelper.UnlockVehicleInfoDictionary[type].Count; i++)
             {
                 // When over the road slot count, cars are trimmed first instead of special
-                // vehicles. The amount is computed once, so this can repeat for each unlocked
-                // vehicle entry.
+                // vehicles. The amount is counted again for each unlocked vehicle entry, so cars
+                // trimmed for an earlier entry are not trimmed again.
+                int allSceneTrafficCount = charactorObjectPool.GetAllEnableTrafficsCountOnMapScene();
+                int leftSlots = allSlotsCount - allSceneTrafficCount;
                 if (leftSlots < 0)
                 {
                     charactorObjectPool.DisableCharactorsRandom(defaultTraffic, Mathf.Abs(leftSlots));

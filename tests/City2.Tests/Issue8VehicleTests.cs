@@ -216,6 +216,46 @@ namespace City2.Tests
 			Assert.All(Active<City2Traffic>(), car => Assert.NotNull(car.TransformHelper.TargetRoadNode));
 		}
 
+		/// <summary>Eight roads along row 8 give 6 slots; five houses beside them, five cars.</summary>
+		void BuildRoadWithFiveCars(BuildingType special, CharactorType secondVehicle)
+		{
+			LoadTown();
+			UnityEngine.Object.FindObjectOfType<City2ObjectUnlockHelper>().UnlockVehicleInfoDictionary[special].Add(new UnlockedCharactorInfo { type = secondVehicle });
+			for (int x = 2; x <= 9; x++)
+			{
+				Build(x, 8, Transport);
+			}
+			for (int x = 3; x <= 7; x++)
+			{
+				Build(x, 9, Civic);
+			}
+			Assert.Equal(5, Active<City2Traffic>().Count);
+		}
+
+		[Fact]
+		public void ASpecialBuildingWithTwoVehiclesKeepsTrafficToTheRoadSlots()
+		{
+			// An airport with a bus besides its police car: the police car takes the free slot, the bus a car's.
+			BuildRoadWithFiveCars(BuildingType.Airport, CharactorType.Bus);
+			new BuildingModelCreater().BuildBuilding(BuildingType.Airport, new[] { Tile(3, 10), Tile(4, 10), Tile(5, 10), Tile(3, 11), Tile(4, 11), Tile(5, 11) }, default(BuildingOrientation), false);
+			EngineHost.Step();
+			Assert.Equal(6, Active<City2Traffic>().Count);
+			Assert.Equal(4, Active<City2Traffic>().Count(c => c.Type == CharactorType.Car));
+		}
+
+		[Fact]
+		public void ARemovedBusStopWithTwoVehiclesTakesOffOnlyTheCarOverTheSlots()
+		{
+			BuildRoadWithFiveCars(BuildingType.BusStop, CharactorType.PoliceCar);
+			Build(8, 8, Civic);
+			Assert.Equal(6, Active<City2Traffic>().Count);
+			Assert.Equal(4, Active<City2Traffic>().Count(c => c.Type == CharactorType.Car));
+
+			// Seven roads give 5 slots: one car over them is taken off, with the stop's bus and police car.
+			Replace(8, 8, BuildingType.Pond);
+			Assert.Equal(3, Active<City2Traffic>().Count);
+		}
+
 		[Fact]
 		public void CarsQueueBehindAHaltedCarWaitAtACrossingWhileAnAnimalCrossesAndRolePlayReleasesThem()
 		{
