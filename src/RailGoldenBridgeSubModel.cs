@@ -176,8 +176,8 @@ public class RailGoldenBridgeSubModel : BuildingSubModel, IDirectionalSubModel
     protected override void UpdateModel(string info, City2Building building, City2Tile tile)
     {
         SubModel subModel;
-        // Without a rail node helper, no sub-model is attached and no nodes are rebuilt.
-        if(TryGetSubModelByInfo(tile, out subModel) && building.railNodesHelper != null)
+        // Without a rail node helper, no sub-model is made or attached and no nodes are rebuilt.
+        if(building.railNodesHelper != null && TryGetSubModelByInfo(tile, out subModel))
         {
             hasSubModel = (building as ChangeModelBuilding).UpdateSubModel(this, subModel, true);
             // Nodes are read from the new model and then rotated by its Euler angle. Resetting

@@ -180,6 +180,24 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void ABridgeWithoutRailNodesLeavesNoModelAboutWhenARailIsLaidBesideIt()
+		{
+			StartGame();
+			OpenTown();
+			for (int x = 12; x <= 14; x++)
+			{
+				Drop(x, 14, ElementType.Transport);
+				Drop(x, 14, ElementType.Transport);
+			}
+			City2Building bridge = Drop(13, 14, ElementType.Water);
+			Object.Destroy(bridge.railNodesHelper);
+			EngineHost.Step();
+			Drop(11, 14, ElementType.Transport);
+			Drop(11, 14, ElementType.Transport);
+			Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.parent == null && t.name.StartsWith("TrainBridge_"));
+		}
+
+		[Fact]
 		public void RegistryCountsUnlocksAndRailBundles()
 		{
 			StartGame();
