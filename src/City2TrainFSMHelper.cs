@@ -39,11 +39,11 @@ public class City2TrainFSMHelper : City2CharactorFSMHelper
         base.OnFixedUpdateFSM();
     }
     /// <summary>
-    /// Stores the id as PreviousStateID before the base switch runs.
+    /// Stores the id of the state being left as PreviousStateID before the base switch runs.
     /// </summary>
     public override FSMState SetTransitionStateID(int id)
     {
-        fsmSystem.PreviousStateID = id;
+        fsmSystem.PreviousStateID = fsmSystem.CurrentStateID;
         return base.SetTransitionStateID(id);
     }
 

@@ -415,6 +415,8 @@ namespace City2.Tests
 			pool.ReplaceRPMTrainWithTrain(carriage, carriage.position, carriage.localEulerAngles);
 			City2Train train = Active<City2Train>().Single();
 			Assert.True(train.TransformHelper.TargetRailNode.transform.position.x > 54);
+			// The hand-back asks for ids the train has no state for: the previous state is the one it was in.
+			Assert.Equal(2011, train.TrainFSMHelper.FsmSystem.PreviousStateID);
 
 			carriage.eulerAngles = new Vector3(0, -90, 0);
 			pool.ReplaceRPMTrainWithTrain(carriage, carriage.position, carriage.localEulerAngles);
