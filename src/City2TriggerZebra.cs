@@ -180,7 +180,9 @@ public class City2TriggerZebra : City2TriggerBase {
             bHasZebraWait = true;
           }
         } else {
-          trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
+          if( trafficsList[i] != null ) {
+            trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
+          }
           trafficsList.RemoveAt( i );
         }
       }
@@ -231,7 +233,9 @@ public class City2TriggerZebra : City2TriggerBase {
       if( trafficsList[i] != null && trafficsList[i].isActiveAndEnabled ) {
         trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.TrafficIdle );
       } else {
-        trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
+        if( trafficsList[i] != null ) {
+          trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
+        }
         trafficsList.RemoveAt( i );
       }
     }
@@ -247,7 +251,7 @@ public class City2TriggerZebra : City2TriggerBase {
   /// </summary>
   void DoOnlyTrafficsCross() {
     for( int i = 0; i < trafficsList.Count; i++ ) {
-      if( trafficsList[i].TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.TrafficStart ) {
+      if( trafficsList[i] != null && trafficsList[i].TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.TrafficStart ) {
         trafficsList[i].TrafficFSMHelper.SetTransitionStateID( CharactorState.TrafficWaitZebra );
       }
     }
@@ -265,7 +269,7 @@ public class City2TriggerZebra : City2TriggerBase {
   /// </summary>
   void ResetZebraStatus() {
     foreach( var item in trafficsList ) {
-      if( item.TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.Drive ) {
+      if( item != null && item.TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.Drive ) {
         item.TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
       }
     }
