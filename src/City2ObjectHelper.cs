@@ -228,13 +228,14 @@ public class City2ObjectHelper : MonoBehaviour
                     // Car counts shrink on weaker devices. Quality is capped at 2, and the divisor
                     // is 3 minus quality, using integer division. For example, MaxCount 30 becomes
                     // 10 at quality 0, 15 at quality 1 and 30 at quality 2 or above.
+                    int maxCount = charactorProperty.MaxCount;
                     if (charactorProperty.prefabCharactor[0].Type == CharactorType.Car)
                     {
                         int qualityLevel = (int)(QualityHelper.DeviceQuality);
                         qualityLevel = qualityLevel > 2 ? 2 : qualityLevel;
-                        charactorProperty.MaxCount /= (3 - qualityLevel);
+                        maxCount /= (3 - qualityLevel);
                     }
-                    charactorMaxCountPerTypeDictionary.Add(charactorProperty.prefabCharactor[0].Type,charactorProperty.MaxCount);
+                    charactorMaxCountPerTypeDictionary.Add(charactorProperty.prefabCharactor[0].Type,maxCount);
                 }
                 else
                 {
