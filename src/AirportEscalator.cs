@@ -61,6 +61,8 @@ public class AirportEscalator : RPMToggleAnimation
             attachPoint.TryLeave(attachPoint.AttachedObject);
             animal.ToggleInputDetection(true);
             DisableAnimal(city2Animal);
+            city2Animal.OnDragAnimalFromUI -= OnDragAnimalFromUI;
+            city2Animal = null;
             animal = null;
         }
     }

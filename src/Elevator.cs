@@ -60,6 +60,8 @@ public class Elevator : RPMTouchPlayAdditionalAnimation
 
     void SpawnAnimals()
     {
+        // The doors open: the points disabled at touch take animals again.
+        ToggleAttachPoints(true);
         if (elevatorAttachPoints.Length > 0)
         {
             for (int i = 0; i < elevatorAttachPoints.Length; i++)

@@ -401,6 +401,51 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void Fault_AnEscalatorRiderRidesOnWhenTheOneBeforeItIsPulledFromTheBar()
+		{
+			Enter(BuildingType.Airport);
+			City2Animal first = Animal("First", 0, -3);
+			City2Animal second = Animal("Second", -1, -3);
+			AttachPoint escalator = Find("Escalator").GetComponent<AttachPoint>();
+			DragTo("First", escalator.gameObject);
+			HostCommands.Wait(2.6f);
+			Assert.Null(escalator.AttachedObject);
+
+			// The second boards; then the first one's copy is pulled from the bar, which tells it so.
+			DragTo("Second", escalator.gameObject);
+			HostCommands.Wait(0.4f);
+			first.OnDragAnimalFromUI?.Invoke();
+			HostCommands.Wait(2.2f);
+			Assert.Null(escalator.AttachedObject);
+			Assert.True(second.transform.position.y > 2f);
+		}
+
+		[Fact]
+		public void Fault_TheElevatorTakesRidersAgainOnceItHasOpened()
+		{
+			OpenTownWithHouse();
+			BuildLevel level = Object.FindObjectOfType<BuildLevel>();
+			for (int x = 5; x <= 7; x++)
+			{
+				level.city2Builder.Build(Tile(x, 8), ElementType.Civic);
+				level.city2Builder.Build(Tile(x, 9), ElementType.Civic);
+			}
+			City2Animal entered = EnterHouse((RolePlayBuilding)level.city2Builder.Build(Tile(5, 8), ElementType.Transport));
+			AttachPoint spot = Find("ElevatorSpot").GetComponent<AttachPoint>();
+
+			// It closes, takes no one away, and opens again; then the animal steps in.
+			HostCommands.Tap("Elevator");
+			HostCommands.Wait(5);
+			Vector2 from = HostCommands.ScreenPointOf(entered.gameObject);
+			Vector2 to = HostCommands.ScreenPointOf(spot.gameObject);
+			HostCommands.Touch(from.x, from.y);
+			HostCommands.Move(to.x, to.y);
+			HostCommands.Release();
+			HostCommands.Wait(0.4f);
+			Assert.Same(entered.RpmAnimal, spot.AttachedObject);
+		}
+
+		[Fact]
 		public void Job4_AreasDecideWhereADroppedItemStays()
 		{
 			Enter(BuildingType.House);
