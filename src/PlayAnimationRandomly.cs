@@ -53,7 +53,8 @@ public class PlayAnimationRandomly : MonoBehaviour
 		if (startTimer)
 		{
 			currentRandomTime -= Time.deltaTime;
-			if (currentRandomTime <= 0f)
+			// While a clip runs on to the default one, the wait restarts only when it returns.
+			if (currentRandomTime <= 0f && !IsInvoking("ReturnToDefualtClip"))
 			{
 				PlayAnimation();
 			}

@@ -460,6 +460,29 @@ namespace City2.Tests
 		}
 
 		[Fact]
+		public void AClipPlayedAtRandomRunsOnBeforeItReturnsToTheDefaultClip()
+		{
+			StartGame();
+			GameObject prop = new GameObject("Prop");
+			prop.SetActive(false);
+			Animation animation = prop.AddComponent<Animation>();
+			AnimationClip wave = Host.Clip("Wave", 1f);
+			AnimationClip jump = Host.Clip("Jump", 1f);
+			animation.AddClip(wave, "Wave");
+			animation.AddClip(jump, "Jump");
+			PlayAnimationRandomly random = prop.AddComponent<PlayAnimationRandomly>();
+			Host.Set(random, "animationClips", new[] { wave, jump });
+			Host.Set(random, "returnToDefaultClip", true);
+			Host.Set(random, "minRandomTime", 0.1f);
+			Host.Set(random, "maxRandomTime", 0.1f);
+			prop.SetActive(true);
+
+			// Drawn after 0.1 s, the first clip plays on; the next one waits for the default clip's return.
+			EngineHost.Run(0.6f);
+			Assert.True(animation["Wave"].time > 0.3f);
+		}
+
+		[Fact]
 		public void TitleAnimalsWalkTheirPathsAndHoppaInItsHatWavesWhenMeeting()
 		{
 			StartGame();
