@@ -333,8 +333,12 @@ public class City2AnimalTransformHelper : MonoBehaviour
 
             // A neighbour refused for too many steps on the same or on different tiles stays as a
             // candidate, used only if nothing else qualifies.
-            if (hasExceedMaxCountOnSameWay(oldNode, rdmNum, out candidate))
+            City2EdgeNode refused;
+            if (hasExceedMaxCountOnSameWay(oldNode, rdmNum, out refused))
+            {
+                candidate = refused;
                 continue;
+            }
 
             if (oldNode.type == NodesType.Left_Up)
             {

@@ -133,10 +133,11 @@ public class City2AnimalUIHelper : MonoBehaviour
         // Moves the object back to the UI scene before parenting it under the bar slot.
         City2Loader.MoveObjectToScene(this.gameObject, "City2UI");
 
+        // Shown first, as the slot's parent and place are set only on an active object.
+        this.gameObject.SetActive(true);
         SetUIAnimalToOrignalParent();
 
         this.transform.localScale = DefaultUILocalScale;
-        this.gameObject.SetActive(true);
     }
 
     // Each time before make transform from UI to Scene, reset the new position of UIAnimal by (targetPosX, 0, 0)

@@ -373,7 +373,7 @@ public class City2CharactorObjectPool
         {
             // Pairs a UI animal with a scene animal of the same type whose index parity matches,
             // so index 0 pairs with 2 and 4, and 1 pairs with 3.
-            if (sceneAnimalType == enableUIAnimals[i].Type && enableUIAnimals[i].BoundUiOrSceneAnimal.IndexOfCurrentType % 2 == indexOfCurrentType % 2)
+            if (sceneAnimalType == enableUIAnimals[i].Type && enableUIAnimals[i].BoundUiOrSceneAnimal != null && enableUIAnimals[i].BoundUiOrSceneAnimal.IndexOfCurrentType % 2 == indexOfCurrentType % 2)
             {
                 return enableUIAnimals[i];
             }

@@ -123,6 +123,7 @@ public class FSMStateAnimal_BoatIn : FSMState
         // Returning to the bound building is the last resort when no other harbour can be reached.
         if (animal.BoundBuilding != null)
         {
+            endTileIndex = animal.BoundBuilding.Tiles[0].Index;
             if (City2GridManager.TryGetTileIndexByPosition(animal.transform.position, out currTileIndex)
              && animal.AnimalBoatPathFindingHelper.TrySetCheapestPath(currTileIndex, animal.BoundBuilding.Tiles[0].Index))
             {
