@@ -95,21 +95,32 @@ public class City2CharacterManager : MonoBehaviour {
 				
 				animalManagerHelper.Initilaize(unlockHelper,charactorObjectPool,animalsParent,mainCamera);
 				
-				// Zoom events drive animal scaling. This subscription and the two recorder ones
-				// are never removed in OnDestroy, so re-initialising adds handlers again.
+				// Zoom events drive animal scaling. Each handler is removed before it is added, so
+				// re-initialising adds none twice; OnDestroy removes them all.
+				cameraController.OnCameraZoom-=animalManagerHelper.ScaleAllEnabledAnimals;
 				cameraController.OnCameraZoom+=animalManagerHelper.ScaleAllEnabledAnimals;
 
+				City2DataManager.BuildingRecorder.OnUpdateAddActiveBuilding-=OnAddNewBuilding;
 				City2DataManager.BuildingRecorder.OnUpdateAddActiveBuilding+=OnAddNewBuilding;
 	
+				City2DataManager.BuildingRecorder.OnUpdateRemoveActiveBuilding-=OnRemoveNewBuilding;
 				City2DataManager.BuildingRecorder.OnUpdateRemoveActiveBuilding+=OnRemoveNewBuilding;
 				
+				BuildingModelCreater.OnFinshReplaceAndBuildBuilding-=OnUpdateBuildingInGame;
 				BuildingModelCreater.OnFinshReplaceAndBuildBuilding+=OnUpdateBuildingInGame;
 		}
 	
 		void OnDestroy(){
+			// Every instance takes off the handlers its set-up added.
+			BuildingModelCreater.OnFinshReplaceAndBuildBuilding-=OnUpdateBuildingInGame;
+			if(mainCamera!=null){
+				mainCamera.OnCameraZoom-=animalManagerHelper.ScaleAllEnabledAnimals;
+			}
+			if(City2DataManager.BuildingRecorder!=null){
+				City2DataManager.BuildingRecorder.OnUpdateAddActiveBuilding-=OnAddNewBuilding;
+				City2DataManager.BuildingRecorder.OnUpdateRemoveActiveBuilding-=OnRemoveNewBuilding;
+			}
 			if(instance==this){
-				// Only the building-model event is unsubscribed, and only by the live instance.
-				BuildingModelCreater.OnFinshReplaceAndBuildBuilding-=OnUpdateBuildingInGame;
 				instance=null;
 			}
 		}
