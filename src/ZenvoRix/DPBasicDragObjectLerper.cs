@@ -113,9 +113,9 @@ namespace ZenvoRix
                     // toward it forever.
                     if (vectorToTarget.magnitude > 0.01f)
                     {
-                        // Step grows with distance, e.g. fixedDeltaTime 0.02, dragSpeed 10 and
-                        // distance 2 give a step of 0.4.
-                        nextStepVector = Time.fixedDeltaTime * vectorToTarget.normalized * dragSpeed * vectorToTarget.magnitude;
+                        // Step does not depend on distance, e.g. fixedDeltaTime 0.02 and dragSpeed
+                        // 10 give a step of 0.2.
+                        nextStepVector = Time.fixedDeltaTime * vectorToTarget.normalized * dragSpeed;
                     }
                     else
                     {

@@ -59,8 +59,8 @@ namespace ZenvoRix
                 dragObjectLerper = new DPMultiSurfacesDragObjectLerper();
             dragObjectLerper.Init();
 
-            // Removed again in OnDestroy; calling Init twice adds this handler twice, which a
-            // single removal does not fully undo.
+            // Removed first, so a second Init leaves a single subscription for OnDestroy to remove.
+            collidersController.OnPointedObjectChanged -= OnPointedObjectChangedHandler;
             collidersController.OnPointedObjectChanged += OnPointedObjectChangedHandler;
         }
 
