@@ -35,8 +35,8 @@ namespace ZenvoRix
 
         public bool isMoving
         {
-            // Returns true while the rigidbody sleeps, and the setter ignores its value.
-            get { return myRigidbody.IsSleeping(); }
+            // Returns true while the rigidbody is awake, and the setter ignores its value.
+            get { return !myRigidbody.IsSleeping(); }
             set { }
         }
 
@@ -102,12 +102,19 @@ namespace ZenvoRix
         }
 
         /// <summary>
-        /// Takes effect for the next subscription; handlers already added to the old receivers stay
-        /// there.
+        /// While automatic drag is on and no finger drags, the handler moves from the old receivers
+        /// to the new one; a drag in progress subscribes the new one at its release.
         /// </summary>
         public void SetReceiver(DPRaycastReceiver receiver)
         {
+            bool resubscribe = draggingEnabled && !userDragging;
+            if (resubscribe)
+                DisableAutomaticDrag();
+
             touchReceivers = new DPRaycastReceiver[] {receiver};
+
+            if (resubscribe)
+                EnableAutomaticDrag();
         }
 
         public void ForceStopDragging()
@@ -261,11 +268,29 @@ namespace ZenvoRix
         }
 
         /// <summary>
-        /// Only ends the drag state; unlike a release it leaves the touch-sender subscriptions,
-        /// gravity and receivers unchanged.
+        /// Ends the drag as a release does, without the release hook: gravity back on if it was on,
+        /// the touch-sender handlers removed and the receivers subscribed again while automatic drag
+        /// is enabled.
         /// </summary>
         protected void CancelDrag()
         {
+            if (gravityWasActive)
+                GetComponent<Rigidbody>().useGravity = true;
+
+            // Removed first, so a cancel from the release hook, after the release subscribed them
+            // again, leaves a single subscription.
+            foreach (DPRaycastReceiver receiver in touchReceivers)
+                receiver.OnTouch -= HandleOnTouch;
+
+            if (draggingEnabled)
+            {
+                foreach (DPRaycastReceiver receiver in touchReceivers)
+                    receiver.OnTouch += HandleOnTouch;
+            }
+
+            DPTouchEventSender.Instance.OnTouching -= HandleOnTouching;
+            DPTouchEventSender.Instance.OnTouchUp -= HandleOnReleaseAnywhere;
+
             if (OnDragStop != null)
                 OnDragStop(this);
 
@@ -361,7 +386,9 @@ namespace ZenvoRix
                             receiver.OnTouch -= HandleOnTouch;
                     }
 
-                    if (DPTouchEventSender.Instance != null)
+                    // A drag in progress keeps its release handler, so the finger's release still
+                    // ends it.
+                    if (DPTouchEventSender.Instance != null && !userDragging)
                         DPTouchEventSender.Instance.OnTouchUp -= HandleOnReleaseAnywhere;
                 }
 

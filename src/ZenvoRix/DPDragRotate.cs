@@ -63,12 +63,13 @@ namespace ZenvoRix
 
         protected override void ApplySpecificBehaviourOnUpdateWhileDragging()
         {
-            // When the plane raycast misses, angle becomes 0 without the offset and is still
-            // applied.
-            if (GetAngleFromZeroToMouseInPlane(out angle))
-                angle -= angleOffset;
-
-            SetNewAngleToTransform(angle);
+            // When the plane raycast misses, the object keeps its last angle.
+            float newAngle;
+            if (GetAngleFromZeroToMouseInPlane(out newAngle))
+            {
+                angle = newAngle - angleOffset;
+                SetNewAngleToTransform(angle);
+            }
         }
 
         protected override void ApplySpecificBehaviourOnUpdateWhenNotDragged()

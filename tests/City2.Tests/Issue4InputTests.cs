@@ -344,5 +344,87 @@ namespace City2.Tests
 		{
 			return new UnityEngine.Touch { fingerId = id, position = position, deltaPosition = delta, phase = phase };
 		}
+
+		[Fact]
+		public void ADragReportsMotionEndsWhenTurnedOffMidwayAndFollowsANewReceiver()
+		{
+			OpenExample("dragonplane");
+			Transform dragged = Find("PlaneDragged");
+			DPDrag drag = dragged.GetComponent<DPDrag>();
+			Rigidbody body = dragged.GetComponent<Rigidbody>();
+			body.Sleep();
+			Assert.False(drag.isMoving);
+			body.velocity = Vector3.right;
+			Assert.True(drag.isMoving);
+			body.Sleep();
+
+			// Turned off while held, the drag still ends at the release; a touch then picks nothing up.
+			Vector2 start = HostCommands.ScreenPointOf(dragged.gameObject);
+			Vector2 target = OnScreen(new Vector3(0, 0, -1));
+			HostCommands.Touch(start.x, start.y);
+			HostCommands.Move(target.x, target.y);
+			drag.DisableAutomaticDrag();
+			HostCommands.Release();
+			Assert.False(drag.userDragging);
+			Assert.True(body.useGravity);
+			HostCommands.Wait(2);
+			Vector3 rest = dragged.position;
+			HostCommands.Drag("PlaneDragged", start.x, start.y);
+			HostCommands.Wait(1);
+			Assert.True(Vector3.Distance(rest, dragged.position) < 0.05f);
+
+			// Given another receiver, the object itself no longer takes the touch; the new one does.
+			drag.EnableAutomaticDrag();
+			GameObject handle = Host.MakeBox("DragHandle", null, new Vector3(4, 0, 3), Vector3.one);
+			drag.SetReceiver(handle.AddComponent<DPRaycastReceiver>());
+			HostCommands.Drag("PlaneDragged", start.x, start.y);
+			HostCommands.Wait(1);
+			Assert.True(Vector3.Distance(rest, dragged.position) < 0.05f);
+			Vector2 onHandle = OnScreen(handle.transform.position);
+			HostCommands.Touch(onHandle.x, onHandle.y);
+			HostCommands.Move(start.x, start.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			AssertNear(-4, dragged.position.x, 0.05f);
+		}
+
+		[Fact]
+		public void ALeverKeepsItsAngleWhenTheRayMissesItsPlaneAndTurnsAgainAfterACancel()
+		{
+			OpenExample("dragrotate");
+			Transform lever = Find("Lever");
+			DPDragRotate rotate = lever.GetComponent<DPDragRotate>();
+
+			// A quarter turn, held still, then cancelled by the lever before the finger lifts.
+			Vector2 ahead = OnScreen(lever.position + new Vector3(0, 0.2f, 0.8f));
+			Vector2 right = OnScreen(lever.position + new Vector3(0.8f, 0.2f, 0));
+			Vector2 behind = OnScreen(lever.position + new Vector3(0, 0.2f, -0.8f));
+			HostCommands.Touch(ahead.x, ahead.y);
+			HostCommands.Move(right.x, right.y);
+			HostCommands.Wait(0.5f);
+			rotate.StopDragging();
+			HostCommands.Release();
+			AssertNear(90, lever.eulerAngles.y, 2);
+
+			// Picked up again, it turns a quarter turn on.
+			HostCommands.Touch(right.x, right.y);
+			HostCommands.Move(behind.x, behind.y);
+			HostCommands.Wait(0.5f);
+			HostCommands.Release();
+			AssertNear(180, lever.eulerAngles.y, 2);
+
+			// About x, its plane stands edge-on to the camera above: a finger on the far side of the
+			// camera's axis sends a ray that misses it, and the lever keeps its angle.
+			rotate.axis = DPDragRotate.Axis.X;
+			HostCommands.Touch(behind.x, behind.y);
+			HostCommands.Move(behind.x + 60, behind.y);
+			HostCommands.Wait(0.5f);
+			Quaternion held = lever.rotation;
+			EngineHost.SetTouches(Finger(0, new Vector2(200, behind.y), new Vector2(140 - behind.x, 0), TouchPhase.Moved));
+			EngineHost.Step();
+			HostCommands.Wait(0.5f);
+			Assert.True(Quaternion.Angle(held, lever.rotation) < 1);
+			HostCommands.Release();
+		}
 	}
 }
