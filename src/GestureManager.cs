@@ -107,7 +107,10 @@ public class GestureManager
                         // changes, e.g. +12 and +20 gives +12.
                         if (firstYChange * secondYchange > 0)
                         {
-                            OnXRotate(secondYchange > firstYChange ? firstYChange : secondYchange);
+                            if (OnXRotate != null)
+                            {
+                                OnXRotate(secondYchange > firstYChange ? firstYChange : secondYchange);
+                            }
                             twoFingerMove = false;
                         }
                         // This can fire together with the tilt above in the same step.

@@ -64,6 +64,10 @@ public class RotateGesture
         if (isTwo != isTwoFinger)
         {
             isTwoFinger = isTwo;
+            if (IsTwoFingerChange != null)
+            {
+                IsTwoFingerChange(isTwo);
+            }
         }
     }
 
@@ -152,7 +156,10 @@ public class RotateGesture
                         // The lower of the two horizontal changes, divided by 10: 20 and 35 give
                         // 2.
                         float deltaMove = (secondXChange > firstXChange ? firstXChange : secondXChange) / 10;
-                        OnYRotate(yMangerMaxAngle * deltaMove, Vector2.zero);
+                        if (OnYRotate != null)
+                        {
+                            OnYRotate(yMangerMaxAngle * deltaMove, Vector2.zero);
+                        }
                     }
                     else
                     {
@@ -231,8 +238,8 @@ public class RotateGesture
     }
 
     /// <summary>
-    /// With x at 0 this returns 1, -1 or 0 by the sign of y. Otherwise it matches Mathf.Atan2(y,
-    /// x).
+    /// With x at 0 this returns π/2, -π/2 or 0 by the sign of y. Otherwise it matches
+    /// Mathf.Atan2(y, x).
     /// </summary>
     private float ClampAtan2(float y, float x)
     {
@@ -240,11 +247,11 @@ public class RotateGesture
         {
             if (y > 0)
             {
-                return 1;
+                return Mathf.PI / 2;
             }
             else if (y < 0)
             {
-                return -1;
+                return -Mathf.PI / 2;
             }
             else return 0;
         }

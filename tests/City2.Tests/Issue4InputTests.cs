@@ -426,5 +426,68 @@ namespace City2.Tests
 			Assert.True(Quaternion.Angle(held, lever.rotation) < 1);
 			HostCommands.Release();
 		}
+
+		// Gestures, UI drags, spin and scroll
+
+		static DPTouch TouchAt(int finger, float x, float y)
+		{
+			return new DPTouch { fingerId = finger, touchPosition = new Vector2(x, y) };
+		}
+
+		[Fact]
+		public void TwoFingerGesturesRaiseWhatIsListenedToWithoutTheOtherEvents()
+		{
+			// Zoom only: both fingers move up together, then up and right, spreading apart.
+			float zoom = 0;
+			RotateGesture zoomOnly = new RotateGesture();
+			zoomOnly.OnZoom += delta => zoom += delta;
+			zoomOnly.OnTouchDown(TouchAt(0, 400, 300));
+			zoomOnly.OnTouchDown(TouchAt(1, 600, 300));
+			zoomOnly.OnTouching(TouchAt(0, 400, 340));
+			zoomOnly.OnTouching(TouchAt(1, 640, 340));
+			zoomOnly.OnTouching(TouchAt(0, 420, 380));
+			zoomOnly.OnTouching(TouchAt(1, 680, 380));
+			AssertNear(-60, zoom, 0.01f);
+
+			// Tilt only: both fingers move up together.
+			float tilt = 0;
+			RotateGesture tiltOnly = new RotateGesture();
+			tiltOnly.OnXRotate += delta => tilt += delta;
+			tiltOnly.OnTouchDown(TouchAt(0, 400, 300));
+			tiltOnly.OnTouchDown(TouchAt(1, 600, 300));
+			tiltOnly.OnTouching(TouchAt(0, 400, 340));
+			tiltOnly.OnTouching(TouchAt(1, 600, 350));
+			AssertNear(8, tilt, 0.01f);
+
+			// The older gesture, checking rotation, with zoom only: both fingers move up, spreading apart.
+			zoom = 0;
+			GestureManager manager = new GestureManager(true);
+			manager.OnZoom += delta => zoom += delta;
+			manager.OnTouchDown(TouchAt(0, 400, 300));
+			manager.OnTouchDown(TouchAt(1, 600, 300));
+			manager.OnTouching(TouchAt(0, 400, 340));
+			manager.OnTouching(TouchAt(1, 640, 340));
+			AssertNear(-40, zoom, 0.01f);
+		}
+
+		[Fact]
+		public void RotateGestureTellsWhenTwoFingersStartAndEnd()
+		{
+			System.Collections.Generic.List<bool> changes = new System.Collections.Generic.List<bool>();
+			Action<bool> record = two => changes.Add(two);
+			RotateGesture.IsTwoFingerChange += record;
+			try
+			{
+				RotateGesture gesture = new RotateGesture();
+				gesture.OnTouchDown(TouchAt(0, 400, 300));
+				gesture.OnTouchDown(TouchAt(1, 600, 300));
+				gesture.OnTouchUp(TouchAt(1, 600, 300));
+				Assert.Equal(new[] { true, false }, changes);
+			}
+			finally
+			{
+				RotateGesture.IsTwoFingerChange -= record;
+			}
+		}
 	}
 }
