@@ -119,7 +119,7 @@ namespace Example
 		{
 			MakeMainCamera();
 			GameObject spinner = MakeTouchable("Spinner", new Vector3(-4, 0.5f, 1.5f), new Vector3(1.2f, 1, 1.2f));
-			spinner.AddComponent<DragToSpin>();
+			spinner.AddComponent<DragToSpin>().spinAxis = DragToSpin.SpinAxis.Y;
 			Host.Make("SpinnerMark", spinner.transform, 1, 0, 0);
 		}
 

@@ -77,13 +77,13 @@ public class DragToSpin : MonoBehaviour
 	#region Touch Event Callbacks
 	void OnTouching(DPTouch touch)
 	{
-		if(!enabled || !gameObject.activeSelf)
+		if(!enabled || !gameObject.activeSelf || touch.fingerId != fingerID)
 		{
 			return;
 		}
 		
 		// touchMove pan
-		rotateValue.y = (touch.deltaPosition.x + touch.deltaPosition.y) * sensitivity;
+		rotateValue = (spinAxis == SpinAxis.X ? Vector3.right : spinAxis == SpinAxis.Y ? Vector3.up : Vector3.forward) * (touch.deltaPosition.x + touch.deltaPosition.y) * sensitivity;
 
 		spinTransform.Rotate(-rotateValue);
 	}

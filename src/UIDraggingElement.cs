@@ -31,7 +31,7 @@ public class UIDraggingElement : MonoBehaviour
 		// OnRelease is skipped.
 		Invoke("StartDragging", 0.1f);
 		
-		// Any finger's touch-up ends the drag, not only FingerId's.
+		// Only FingerId's touch-up ends the drag.
 		ZenvoRix.DPTouchEventSender.Instance.OnTouchUp += HandleOnTouchUp;
 	}
 	
@@ -56,6 +56,9 @@ public class UIDraggingElement : MonoBehaviour
 
 	private void HandleOnTouchUp(DPTouch touch)
 	{
+		if (touch.fingerId != this.FingerId) {
+			return;
+		}
 		
 		if (IsInvoking()) {
 			CancelInvoke();

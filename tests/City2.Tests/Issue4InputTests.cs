@@ -489,5 +489,45 @@ namespace City2.Tests
 				RotateGesture.IsTwoFingerChange -= record;
 			}
 		}
+
+		[Fact]
+		public void DragToSpinTurnsAboutItsSetAxis()
+		{
+			OpenExample("dragtospin");
+			Transform spinner = Find("Spinner");
+			spinner.GetComponent<DragToSpin>().spinAxis = DragToSpin.SpinAxis.Z;
+			Vector2 start = HostCommands.ScreenPointOf(spinner.gameObject);
+			HostCommands.Drag("Spinner", start.x + 100, start.y);
+			AssertNear(310, spinner.eulerAngles.z, 0.5f);
+			AssertNear(0, spinner.eulerAngles.y, 0.5f);
+		}
+
+		[Fact]
+		public void TwoElementDragsEachEndOnlyWithTheirOwnFinger()
+		{
+			StartGame();
+			OpenFinishedTown();
+			System.Collections.Generic.List<int> released = new System.Collections.Generic.List<int>();
+			City2UI.Instance.OnElementRelease += (type, finger) => released.Add(finger);
+			Vector2 civic = HostCommands.ScreenPointOf(HostCommands.Find("Element_Civic"));
+			Vector2 transport = HostCommands.ScreenPointOf(HostCommands.Find("Element_Transport"));
+
+			EngineHost.SetTouches(Finger(0, civic, Vector2.zero, TouchPhase.Began));
+			EngineHost.Step();
+			EngineHost.SetTouches(Finger(0, civic, Vector2.zero, TouchPhase.Stationary), Finger(1, transport, Vector2.zero, TouchPhase.Began));
+			EngineHost.Step();
+			HostCommands.Wait(0.3f);
+			EngineHost.SetTouches(Finger(0, civic, Vector2.zero, TouchPhase.Stationary), Finger(1, transport, Vector2.zero, TouchPhase.Ended));
+			EngineHost.Step();
+			EngineHost.Step();
+			Assert.Equal(new[] { 1 }, released);
+			Assert.Equal(0, Assert.Single(UnityEngine.Object.FindObjectsOfType<UIDraggingElement>()).FingerId);
+
+			EngineHost.SetTouches(Finger(0, civic, Vector2.zero, TouchPhase.Ended));
+			EngineHost.Step();
+			EngineHost.Step();
+			Assert.Equal(new[] { 1, 0 }, released);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<UIDraggingElement>());
+		}
 	}
 }
