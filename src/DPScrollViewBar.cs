@@ -35,6 +35,9 @@ public class DPScrollViewBar : MonoBehaviour
 
 	void OnDestroy()
 	{
+		dpScrollView.scrollPositionUpdateNotify -= ScrollPositionUpdated;
+		dpRaycastReceiver.OnTouch -= OnTouch;
+
 		if(DPTouchEventSender.Instance == null || !isTouch)
 		{
 			return;

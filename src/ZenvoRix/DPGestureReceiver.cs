@@ -84,6 +84,7 @@ namespace ZenvoRix
 
                 // Positive when the fingers move together. E.g. 200 px apart before and 190 now
                 // gives 10, sent as 20.
+                pinchDistance = sep;
                 pinchDistanceDelta = sepDelta - sep;
                 if (Mathf.Abs(pinchDistanceDelta) > minPinchDistance)
                 {
