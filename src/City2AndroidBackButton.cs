@@ -16,9 +16,9 @@ public class City2AndroidBackButton : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				GameObject obj = new GameObject("City2AndroidBackButton");
-				DontDestroyOnLoad(obj);
-				instance = obj.AddComponent<City2AndroidBackButton>();
+				GameObject buttonObject = new GameObject("City2AndroidBackButton");
+				DontDestroyOnLoad(buttonObject);
+				instance = buttonObject.AddComponent<City2AndroidBackButton>();
 			}
 			return instance;
 		}

@@ -98,15 +98,15 @@ public class City2Loader : MonoBehaviour
 
 	public static bool GetSceneByName(string sceneName, out Scene scene)
 	{
-		bool ret = false;
+		bool found = false;
 		scene = SceneManager.GetSceneByName(sceneName);
 		// A scene that is not loaded comes back with buildIndex -1, which counts as not found.
 		if (scene.buildIndex != -1)
 		{
-			ret = true;
+			found = true;
 		}
 
-		return ret;
+		return found;
 	}
 
 	public static void MoveObjectToScene(GameObject go, string sceneName)
@@ -169,9 +169,9 @@ public class City2Loader : MonoBehaviour
 		if (sync)
 		{
 			//load the new scene
-			AsyncOperation aO = SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
+			AsyncOperation loadOperation = SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
 
-			while (!aO.isDone)
+			while (!loadOperation.isDone)
 			{
 				yield return null;
 			}

@@ -15,10 +15,10 @@ public class CombinationTableReader
 		List<CombinationTerm> terms = new List<CombinationTerm>();
 		foreach (string line in File.ReadAllLines(path))
 		{
-			string text = line.Trim();
-			if (text.Length == 0 || text.StartsWith("#"))
+			string term = line.Trim();
+			if (term.Length == 0 || term.StartsWith("#"))
 				continue;
-			string[] fields = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] fields = term.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			CombineResult result = new CombineResult(Enum.Parse<CombinationType>(fields[2]), Enum.Parse<BuildingType>(fields[3]), Enum.Parse<BuildingType>(fields[4]));
 			terms.Add(new CombinationTerm(Enum.Parse<BuildingType>(fields[0]), Enum.Parse<ElementType>(fields[1]), result));
 		}

@@ -45,7 +45,7 @@ namespace SaveData
 
 		bool LoadObjectFromFile<T>(string storageLocation, out T t)
 		{
-			bool ret = false;
+			bool loaded = false;
 
 			// Any failure (missing file, bad data, disallowed type) is logged and returns false,
 			// with t left at its default.
@@ -64,7 +64,7 @@ namespace SaveData
 					t = (T)binaryFormatter.Deserialize(stream);
 					stream.Close();
 					stream.Dispose();
-					ret = true;
+					loaded = true;
 				}
 			}
 			catch (System.Exception e)
@@ -72,7 +72,7 @@ namespace SaveData
 				Debug.LogWarning("File loading error: " + e);
 			}
 
-			return ret;
+			return loaded;
 		}
 
 		void		DeleteObjectFile(string storageLocation)

@@ -16,12 +16,12 @@ namespace SaveData
 			TryCreateFolder(path);
 
 			StreamWriter writer;
-			FileInfo fInfo = new FileInfo(path);
-			if (fInfo.Exists)
+			FileInfo fileInfo = new FileInfo(path);
+			if (fileInfo.Exists)
 			{
-				fInfo.Delete();
+				fileInfo.Delete();
 			}
-			writer = fInfo.CreateText();
+			writer = fileInfo.CreateText();
 			writer.Write(data);
 			writer.Close();
 		}

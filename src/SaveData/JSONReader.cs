@@ -15,14 +15,14 @@ namespace SaveData
 		public override bool ReadData<T>(string path, out T t)
 		{
 			t = default(T);
-			string str;
-			if (LoadFile(path, out str))
+			string json;
+			if (LoadFile(path, out json))
 			{
-				t = JsonUtility.FromJson<T>(str);
+				t = JsonUtility.FromJson<T>(json);
 			}
 			// true whenever the file was read. Invalid JSON makes FromJson throw instead of
 			// returning false.
-			return str != null;
+			return json != null;
 		}
 
 		public override void DeleteData(string path)

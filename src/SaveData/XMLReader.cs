@@ -17,15 +17,15 @@ namespace SaveData
 
 		public override bool ReadData<T>(string path, out T t)
 		{
-			string dataAsJson = null;
+			string xml = null;
 			t = default(T);
-			if (LoadFile(path, out dataAsJson))
+			if (LoadFile(path, out xml))
 			{
-				t = DeserializeObject<T>(dataAsJson);
+				t = DeserializeObject<T>(xml);
 			}
 			// true whenever the file existed. Malformed XML makes Deserialize throw rather than
 			// return false.
-			return dataAsJson != null;
+			return xml != null;
 		}
 
 		public override void DeleteData(string path)
@@ -36,40 +36,36 @@ namespace SaveData
 		string UTF8ByteArrayToString(byte[] characters)
 		{
 			UTF8Encoding encoding = new UTF8Encoding();
-			string constructedString = encoding.GetString(characters);
-			return (constructedString);
+			return encoding.GetString(characters);
 		}
 
 		byte[] StringToUTF8ByteArray(string pXmlString)
 		{
 			UTF8Encoding encoding = new UTF8Encoding();
-			byte[] byteArray = encoding.GetBytes(pXmlString);
-			return byteArray;
+			return encoding.GetBytes(pXmlString);
 		}
 
 		string SerializeObject<T>(object pObject)
 		{
-			string XmlizedString = null;
 			MemoryStream memoryStream = new MemoryStream();
 			// XmlSerializer needs a public parameterless constructor on T and writes only public
 			// fields and properties.
-			XmlSerializer xs = new XmlSerializer(typeof(T));
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
-			xs.Serialize(xmlTextWriter, pObject);
+			serializer.Serialize(xmlTextWriter, pObject);
 			memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-			XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-			return XmlizedString;
+			return UTF8ByteArrayToString(memoryStream.ToArray());
 		}
 
 		T DeserializeObject<T>(string pXmlizedString)
 		{
-			XmlSerializer xs = new XmlSerializer(typeof(T));
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
 			XmlReaderSettings settings = new XmlReaderSettings();
 			// No resolver, so DTDs or external entities named in a save file are never fetched.
 			settings.XmlResolver = null;
 			XmlReader xmlReader = XmlReader.Create(memoryStream, settings);
-			return (T)xs.Deserialize(xmlReader);
+			return (T)serializer.Deserialize(xmlReader);
 		}
 	}
 }
