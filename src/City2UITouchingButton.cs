@@ -84,7 +84,7 @@ public class City2UITouchingButton : City2UIButton
 	
 	private bool TouchOnCollider(Vector3 position)
 	{
-		bool result = false;
+		bool onThisButton = false;
 		
 		
 		
@@ -95,11 +95,11 @@ public class City2UITouchingButton : City2UIButton
 			// Only the nearest hit counts. Another collider in front of this button blocks the
 			// press.
 			if (hit.collider.GetComponent<City2UITouchingButton>() == this) {
-				result = true;
+				onThisButton = true;
 			}
 		}
 		
-		return result;
+		return onThisButton;
 	}
 	
 	private void StartTouching(ZenvoRix.DPTouch touch)

@@ -8,14 +8,14 @@ public class ElementAndAnimalTab : MonoBehaviour
 	[SerializeField]
 	private Transform[] positionReferences;
 	
-	private Vector3 tempVec;
+	private Vector3 tabPosition;
 	
 	private float highestY;
 	
 	// Use this for initialization
 	void Start ()
 	{
-		tempVec = transform.position;		
+		tabPosition = transform.position;		
 	}
 	
 	void Update()
@@ -31,9 +31,9 @@ public class ElementAndAnimalTab : MonoBehaviour
 				}
 			}
 			
-			tempVec.y = highestY;
+			tabPosition.y = highestY;
 			
-			transform.position = tempVec;
+			transform.position = tabPosition;
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class SpriteFitScreen : MonoBehaviour
 	bool adjustHeight;
 
 	// sprite component
-	SpriteRenderer sr;
+	SpriteRenderer spriteRenderer;
 	
 	// screen height and width in world space
 	float worldScreenHeight;
@@ -29,7 +29,7 @@ public class SpriteFitScreen : MonoBehaviour
 	void Awake()
 	{
 		// reference sprite component on the same object
-		this.sr = GetComponent<SpriteRenderer>();
+		this.spriteRenderer = GetComponent<SpriteRenderer>();
 		
 		// calculate the world height of the camera
 		this.worldScreenHeight = this.orthographicCamera.orthographicSize * 2f;
@@ -56,13 +56,13 @@ public class SpriteFitScreen : MonoBehaviour
 	void FitWidthAndHeight()
 	{
 		// set the scale by calutating the world width by the sprite width
-		base.transform.localScale = new Vector3(this.worldScreenWidth / sr.sprite.bounds.size.x, this.worldScreenHeight / sr.sprite.bounds.size.y, 1f);
+		base.transform.localScale = new Vector3(this.worldScreenWidth / spriteRenderer.sprite.bounds.size.x, this.worldScreenHeight / spriteRenderer.sprite.bounds.size.y, 1f);
 	}
 
 	void FitWidthAdjustHeight()
 	{
 		// set the scale by calutating the world width by the sprite width
-		float scale = this.worldScreenWidth / sr.sprite.bounds.size.x;
+		float scale = this.worldScreenWidth / spriteRenderer.sprite.bounds.size.x;
 		// Reusing the width scale for height keeps the aspect ratio; otherwise height stays at 1.
 		base.transform.localScale = new Vector3(scale, adjustHeight ? scale : 1f, 1f);
 	}
@@ -70,7 +70,7 @@ public class SpriteFitScreen : MonoBehaviour
 	void FitHeightAdjustWidth()
 	{
 		// set the scale by calutating the world height by the sprite height
-		float scale = this.worldScreenHeight / sr.sprite.bounds.size.y;
+		float scale = this.worldScreenHeight / spriteRenderer.sprite.bounds.size.y;
 		base.transform.localScale = new Vector3(adjustWidth ? scale : 1f, scale, 1f);
 	}
 }

@@ -91,9 +91,9 @@ public class UIElementButton : MonoBehaviour
 		// Selection toggles, and deselecting sends ElementType.None to the listener.
 		ToggleActive(!active);
 		
-		ElementType t = active ? this.type : ElementType.None;
+		ElementType chosenType = active ? this.type : ElementType.None;
 		if (OnElementButtonTouch != null) {
-			OnElementButtonTouch(t);
+			OnElementButtonTouch(chosenType);
 		}
 	}
 

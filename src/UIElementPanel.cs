@@ -172,12 +172,12 @@ public class UIElementPanel : UIBottomPanel
 				
 			} 
 			else  {
-				TutorialElementPulse tep = buttons [iButton].gameObject.GetComponent<TutorialElementPulse> ();
-				if (tep != null) {
+				TutorialElementPulse pulse = buttons [iButton].gameObject.GetComponent<TutorialElementPulse> ();
+				if (pulse != null) {
 					
-					tep.Clear();
+					pulse.Clear();
 					
-					Destroy(tep);
+					Destroy(pulse);
 				}
 			}
 		}
@@ -209,22 +209,22 @@ public class UIElementPanel : UIBottomPanel
 		// A null or empty types array shows every button.
 		bool showAll = types == null || types.Length == 0;
 		for (int iButton = 0; iButton < buttons.Length; ++iButton) {
-			bool LastActivate = buttons[iButton].gameObject.activeSelf;
-			int a = types == null ? -1 : System.Array.IndexOf(types, buttons [iButton].Type);
-			buttons[iButton].gameObject.SetActive(showAll || (a >= 0));
+			bool wasActive = buttons[iButton].gameObject.activeSelf;
+			int typeIndex = types == null ? -1 : System.Array.IndexOf(types, buttons [iButton].Type);
+			buttons[iButton].gameObject.SetActive(showAll || (typeIndex >= 0));
 
 			// Particles are only spawned on buttons that turn on in this call. A delay of 0 or
 			// less keeps the AutoDestroyer's default.
-			if (goParticle != null && !LastActivate && buttons[iButton].gameObject.activeSelf) 
+			if (goParticle != null && !wasActive && buttons[iButton].gameObject.activeSelf) 
 			{
 				//Instantiate
-				GameObject goParticle_Inst = Instantiate(goParticle) as GameObject;
-				AutoDestroyer auto  = goParticle_Inst.AddComponent<AutoDestroyer>();
+				GameObject particle = Instantiate(goParticle);
+				AutoDestroyer autoDestroyer  = particle.AddComponent<AutoDestroyer>();
 				if(delayTime > 0){
-					auto.DelayTime = delayTime;
+					autoDestroyer.DelayTime = delayTime;
 				}
-				goParticle_Inst.transform.parent = buttons[iButton].transform;
-				goParticle_Inst.transform.localPosition = new Vector3(0,0,-5);
+				particle.transform.parent = buttons[iButton].transform;
+				particle.transform.localPosition = new Vector3(0,0,-5);
 			}
 
 		}

@@ -37,12 +37,12 @@ public class UISoundPlayer : MonoBehaviour
 	/// </summary>
 	public static int PlaySound(string soundName)
 	{
-		int ret = -1;
+		int soundId = -1;
 		if (instance != null && instance.soundPlayer != null)
 		{
-			ret = instance.soundPlayer.Play(soundName);
+			soundId = instance.soundPlayer.Play(soundName);
 		}
 
-		return ret;
+		return soundId;
 	}
 }
