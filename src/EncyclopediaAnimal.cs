@@ -67,7 +67,7 @@ public class EncyclopediaAnimal : MonoBehaviour
 			Destroy(oldAnimal.gameObject);
 		}
 
-		GameObject animal = (GameObject)Instantiate(gameObject);
+		GameObject animal = Instantiate(gameObject);
 		animal.name = "animal";
 		animal.GetComponent<Collider>().enabled = false;
 		animal.transform.parent = this.combination.combinationAnimalPos;

@@ -66,11 +66,11 @@ public class EncyclopediaCombination : MonoBehaviour
         if (!TutorialManager.IsBMFinished)
             return;
 
-        var fxObj = (GameObject)Instantiate(instance.fxConfetti);
-        fxObj.transform.position = buildTrans.position;
-        fxObj.AddComponent<AutoDestroyer>();
-        fxObj.GetComponentInChildren<ParticleSystem>().Play(true);
-        City2Layer.SetLayerRecursively(fxObj, City2Layer.Tile);
+        var confetti = Instantiate(instance.fxConfetti);
+        confetti.transform.position = buildTrans.position;
+        confetti.AddComponent<AutoDestroyer>();
+        confetti.GetComponentInChildren<ParticleSystem>().Play(true);
+        City2Layer.SetLayerRecursively(confetti, City2Layer.Tile);
 
         // Confetti still plays for building types that have no encyclopedia model; only the flying
         // icon is skipped.
@@ -78,30 +78,30 @@ public class EncyclopediaCombination : MonoBehaviour
         if (encyclopediaBuilding == null)
             return;
 
-        GameObject buildObj = (GameObject)Instantiate(encyclopediaBuilding.gameObject);
-        City2Layer.SetLayerRecursively(buildObj, City2Layer.UI);
+        GameObject flyingIcon = Instantiate(encyclopediaBuilding.gameObject);
+        City2Layer.SetLayerRecursively(flyingIcon, City2Layer.UI);
 
-        buildObj.transform.parent = City2UI.Instance.transform;
+        flyingIcon.transform.parent = City2UI.Instance.transform;
         // Converts world position to screen space through the main camera, then back into the UI
         // camera's world, so the icon starts where the building appears on screen.
-        Vector3 renderBuildPos = Camera.main.WorldToScreenPoint(buildTrans.position);
-        buildObj.transform.position = City2UI.Instance.UICamera.ScreenToWorldPoint(renderBuildPos);
+        Vector3 screenBuildPos = Camera.main.WorldToScreenPoint(buildTrans.position);
+        flyingIcon.transform.position = City2UI.Instance.UICamera.ScreenToWorldPoint(screenBuildPos);
 
         // Flattens local z to 0 after the screen round trip, which otherwise leaves the icon at
         // the UI camera's near-plane depth.
-        buildObj.transform.localPosition = new Vector3(buildObj.transform.localPosition.x, buildObj.transform.localPosition.y, 0f);
+        flyingIcon.transform.localPosition = new Vector3(flyingIcon.transform.localPosition.x, flyingIcon.transform.localPosition.y, 0f);
 
-        EncyclopediaBuilding eb = buildObj.GetComponent<EncyclopediaBuilding>();
-        eb.UpdateMaterial(instance.singleColorMaterial);
+        EncyclopediaBuilding iconBuilding = flyingIcon.GetComponent<EncyclopediaBuilding>();
+        iconBuilding.UpdateMaterial(instance.singleColorMaterial);
 
-        GameObject bgObj = (GameObject)Instantiate(instance.flyBuilingIconBG);
-        bgObj.transform.parent = buildObj.transform;
-        bgObj.transform.localPosition = Vector3.zero;
-        bgObj.GetComponentInChildren<ParticleSystem>().Play(true);
+        GameObject iconBG = Instantiate(instance.flyBuilingIconBG);
+        iconBG.transform.parent = flyingIcon.transform;
+        iconBG.transform.localPosition = Vector3.zero;
+        iconBG.GetComponentInChildren<ParticleSystem>().Play(true);
 
         // FlyToEncyclopedia starts its flight in its own Start, so curve and target must be
         // assigned here, in the same frame as AddComponent.
-        FlyToEncyclopedia fly = buildObj.AddComponent<FlyToEncyclopedia>();
+        FlyToEncyclopedia fly = flyingIcon.AddComponent<FlyToEncyclopedia>();
         fly.flyCurve = instance.flyCurve;
         fly.flyAim = instance.flyAim;
     }
@@ -149,8 +149,8 @@ public class EncyclopediaCombination : MonoBehaviour
     /// </summary>
     public void SetCombination(BuildingType buildingType)
     {
-        CombinationTerm findCombinationTerm = CombinationManager.FindCombinationTermByResultBuilding(buildingType);
-        if (findCombinationTerm == null)
+        CombinationTerm combinationTerm = CombinationManager.FindCombinationTermByResultBuilding(buildingType);
+        if (combinationTerm == null)
         {
             return;
         }
@@ -182,48 +182,48 @@ public class EncyclopediaCombination : MonoBehaviour
         LoadModel(firstBuild.GetChild(0), buildingType, false);
 
         //2nd
-        Transform mSencondBuild = sencondBuildOne;
+        Transform secondBuild = sencondBuildOne;
         // SecondOne is the fallback when the combination type matches none of the four branches.
-        CombinationLayOut linearLayout = CombinationLayOut.SecondOne;
+        CombinationLayOut secondLayOut = CombinationLayOut.SecondOne;
 
-        if (findCombinationTerm.Result.combinationType == CombinationType.Combine2x1)
+        if (combinationTerm.Result.combinationType == CombinationType.Combine2x1)
         {
-            mSencondBuild = sencondBuildOne;
-            linearLayout = CombinationLayOut.SecondOne;
+            secondBuild = sencondBuildOne;
+            secondLayOut = CombinationLayOut.SecondOne;
         }
-        else if (findCombinationTerm.Result.combinationType == CombinationType.Combine2x2)
+        else if (combinationTerm.Result.combinationType == CombinationType.Combine2x2)
         {
-            mSencondBuild = sencondBuildTwoTwo;
-            linearLayout = CombinationLayOut.SecondTwoTwo;
+            secondBuild = sencondBuildTwoTwo;
+            secondLayOut = CombinationLayOut.SecondTwoTwo;
         }
-        else if (findCombinationTerm.Result.combinationType == CombinationType.Combine3x1)
+        else if (combinationTerm.Result.combinationType == CombinationType.Combine3x1)
         {
-            mSencondBuild = sencondBuildOneThree;
-            linearLayout = CombinationLayOut.SecondOneThree;
+            secondBuild = sencondBuildOneThree;
+            secondLayOut = CombinationLayOut.SecondOneThree;
         }
-        else if (findCombinationTerm.Result.combinationType == CombinationType.Combine3x2)
+        else if (combinationTerm.Result.combinationType == CombinationType.Combine3x2)
         {
-            mSencondBuild = sencondBuildThreeThree;
-            linearLayout = CombinationLayOut.SecondTwoThree;
+            secondBuild = sencondBuildThreeThree;
+            secondLayOut = CombinationLayOut.SecondTwoThree;
         }
 
-        for (int i = 0; i < mSencondBuild.childCount; i++)
+        for (int i = 0; i < secondBuild.childCount; i++)
         {
-            if (mSencondBuild == sencondBuildOne)
+            if (secondBuild == sencondBuildOne)
             {
                 // With no original building the result comes from the element alone, so the plus
                 // sign hides and the element sits in the equal slot.
-                if (findCombinationTerm.OriginalBuildingType == BuildingType.None
-                    || findCombinationTerm.OriginalBuildingType == BuildingType.NONE_BUILDING)
+                if (combinationTerm.OriginalBuildingType == BuildingType.None
+                    || combinationTerm.OriginalBuildingType == BuildingType.NONE_BUILDING)
                 {
                     goAdd.SetActive(false);
 
-                    SetElement(elementsEqual, findCombinationTerm.NewElementType);
+                    SetElement(elementsEqual, combinationTerm.NewElementType);
                 }
                 else
                 {
-                    SetElement(elementsAdd, findCombinationTerm.NewElementType);
-                    LoadModel(mSencondBuild.GetChild(i), findCombinationTerm.OriginalBuildingType);
+                    SetElement(elementsAdd, combinationTerm.NewElementType);
+                    LoadModel(secondBuild.GetChild(i), combinationTerm.OriginalBuildingType);
                 }
             }
             else
@@ -231,20 +231,20 @@ public class EncyclopediaCombination : MonoBehaviour
                 goAdd.SetActive(false);
                 // The plus sign and element return only when the building checked equals the
                 // original building.
-                if (findCombinationTerm.Result.buildingToCheck == findCombinationTerm.OriginalBuildingType)
+                if (combinationTerm.Result.buildingToCheck == combinationTerm.OriginalBuildingType)
                 {
                     goAdd.SetActive(true);
-                    SetElement(elementsAdd, findCombinationTerm.NewElementType);
+                    SetElement(elementsAdd, combinationTerm.NewElementType);
                 }
 
-                LoadModel(mSencondBuild.GetChild(i), findCombinationTerm.Result.buildingToCheck);
+                LoadModel(secondBuild.GetChild(i), combinationTerm.Result.buildingToCheck);
             }
         }
 
-        GetComponent<EncyclopediaCombinationLayOut>().UpdateLayOut(linearLayout, goAdd.activeSelf);
+        GetComponent<EncyclopediaCombinationLayOut>().UpdateLayOut(secondLayOut, goAdd.activeSelf);
         if (isBuildingUnlocked)
         {
-            GetComponent<EncyclopediaCombinationAnimation>().PlayAnimation(linearLayout, goAdd.activeSelf);
+            GetComponent<EncyclopediaCombinationAnimation>().PlayAnimation(secondLayOut, goAdd.activeSelf);
         }
     }
 
@@ -275,8 +275,8 @@ public class EncyclopediaCombination : MonoBehaviour
             {
                 spriteBG.gameObject.SetActive(true);
 
-                var spr = spriteBG.GetComponent<SpriteRenderer>();
-                spr.color = isBuildingUnlocked ? normalBGColor : lockedBGColor;
+                var bgRenderer = spriteBG.GetComponent<SpriteRenderer>();
+                bgRenderer.color = isBuildingUnlocked ? normalBGColor : lockedBGColor;
 
                 if (!isBuildingUnlocked)
                 {
@@ -317,14 +317,14 @@ public class EncyclopediaCombination : MonoBehaviour
         {
             if (buildingModels[i] != null && buildingModels[i].buildingType == buildingType)
             {
-                EncyclopediaBuilding encyclopedia = (EncyclopediaBuilding)Instantiate(buildingModels[i]);
-                encyclopedia.name = "building";
-                encyclopedia.GetComponent<BoxCollider>().enabled = false;
-                encyclopedia.transform.parent = buildParent;
-                encyclopedia.transform.localPosition = Vector3.zero;
-                encyclopedia.transform.localScale = Vector3.one;
-                encyclopedia.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                encyclopedia.UpdateMaterial(singleColorMaterial);
+                EncyclopediaBuilding model = Instantiate(buildingModels[i]);
+                model.name = "building";
+                model.GetComponent<BoxCollider>().enabled = false;
+                model.transform.parent = buildParent;
+                model.transform.localPosition = Vector3.zero;
+                model.transform.localScale = Vector3.one;
+                model.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                model.UpdateMaterial(singleColorMaterial);
                 break;
             }
         }
@@ -356,14 +356,14 @@ public class EncyclopediaCombination : MonoBehaviour
 
                 if (!lockMode || isBuildingUnlocked)
                 {
-                    Transform encyclopedia = (Instantiate(buildingModels[i]) as EncyclopediaBuilding).transform;
-                    EncyclopediaBuilding eb = encyclopedia.GetComponent<EncyclopediaBuilding>();
-                    encyclopedia.GetComponent<BoxCollider>().enabled = false;
-                    encyclopedia.parent = buildParent;
-                    encyclopedia.localPosition = Vector3.zero;
-                    encyclopedia.localScale = Vector3.one;
-                    encyclopedia.localRotation = Quaternion.Euler(Vector3.zero);
-                    eb.UpdateMaterial(singleColorMaterial);
+                    Transform model = Instantiate(buildingModels[i]).transform;
+                    EncyclopediaBuilding modelBuilding = model.GetComponent<EncyclopediaBuilding>();
+                    model.GetComponent<BoxCollider>().enabled = false;
+                    model.parent = buildParent;
+                    model.localPosition = Vector3.zero;
+                    model.localScale = Vector3.one;
+                    model.localRotation = Quaternion.Euler(Vector3.zero);
+                    modelBuilding.UpdateMaterial(singleColorMaterial);
                 }
 
                 break;

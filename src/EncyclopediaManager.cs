@@ -135,10 +135,10 @@ public class EncyclopediaManager : MonoBehaviour
         // the same i.
         for (int i = 0; i < this.sortLayerArray.Length; i++)
         {
-            SpriteArray tempSpriteArray = this.spriteArray[i];
-            for (int j = 0; j < tempSpriteArray.spriteArray.Length; j++)
+            SpriteArray sprites = this.spriteArray[i];
+            for (int j = 0; j < sprites.spriteArray.Length; j++)
             {
-                tempSpriteArray.spriteArray[j].sortingOrder = sortLayerArray[i];
+                sprites.spriteArray[j].sortingOrder = sortLayerArray[i];
             }
 
         }

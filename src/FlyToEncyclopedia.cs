@@ -46,8 +46,8 @@ public class FlyToEncyclopedia : MonoBehaviour
 
         // Duration scales with distance and is capped: a distance of 16 gives 2, well under the
         // cap, times 0.8 for 1.6 seconds. Any distance from 13.6 up gives the 1.36-second maximum.
-        float dis = Vector3.Distance(transform.localPosition, flyAim.localPosition) / 8;
-        float time = Mathf.Min(dis, 1.7f) * 0.8f;
+        float distance = Vector3.Distance(transform.localPosition, flyAim.localPosition) / 8;
+        float time = Mathf.Min(distance, 1.7f) * 0.8f;
 
         // The middle point is one eighth of the way to the target, raised 3 units, which lifts the
         // path into an arc.
