@@ -24,7 +24,7 @@ public class LoadingScreenExtraAnimation : MonoBehaviour
 	List<Transform>						elementParents = new List<Transform>();
 	Dictionary<int, List<LoadingScreenElement>> elementDic = new Dictionary<int, List<LoadingScreenElement>>();
 	List<LoadingScreenBuilding>	buildings = new List<LoadingScreenBuilding>();
-	int rdmIndex = -1;
+	int randomIndex = -1;
 
 	/// <summary>
 	/// The Loader events are static, so the handlers are removed to avoid calls into a destroyed
@@ -45,9 +45,9 @@ public class LoadingScreenExtraAnimation : MonoBehaviour
 		// (true) so they can be switched on later.
 		for (int i = 0; i < elementParents.Count; i++)
 		{
-			List<LoadingScreenElement> temp = new List<LoadingScreenElement>();
-			temp.AddRange(elementParents[i].GetComponentsInChildren<LoadingScreenElement>(true));
-			elementDic.Add(i, temp);
+			List<LoadingScreenElement> elements = new List<LoadingScreenElement>();
+			elements.AddRange(elementParents[i].GetComponentsInChildren<LoadingScreenElement>(true));
+			elementDic.Add(i, elements);
 		}
 
 		buildings.AddRange(buildingsParent.GetComponentsInChildren<LoadingScreenBuilding>(true));
@@ -57,15 +57,15 @@ public class LoadingScreenExtraAnimation : MonoBehaviour
 
 	void EnableValidElementsByBuilding()
 	{
-		int rdmIndex = -1;
+		int randomIndex = -1;
 		if (buildings.Count > 0)
 		{
 			// Range(0, 1000) excludes 1000; the modulo maps it onto the list. For example, with 3
 			// buildings, 0..999 % 3 gives 0, 1 or 2.
-			rdmIndex = UnityEngine.Random.Range(0, 1000) % buildings.Count;
-			if (buildings[rdmIndex] != null)
+			randomIndex = UnityEngine.Random.Range(0, 1000) % buildings.Count;
+			if (buildings[randomIndex] != null)
 			{
-				for (int i = 0; i < buildings[rdmIndex].CombinationElements.Count; i++)
+				for (int i = 0; i < buildings[randomIndex].CombinationElements.Count; i++)
 				{
 					// Combination entries with no element parent at that position are skipped.
 					// Only the first matching element per parent is activated.
@@ -73,11 +73,11 @@ public class LoadingScreenExtraAnimation : MonoBehaviour
 					{
 						for (int j = 0; j < elementDic[i].Count; j++)
 						{
-							if (elementDic[i][j].LoadingScreenElementType == buildings[rdmIndex].CombinationElements[i])
+							if (elementDic[i][j].LoadingScreenElementType == buildings[randomIndex].CombinationElements[i])
 							{
 								// The building is shown only if at least one of its elements
 								// matches.
-								buildings[rdmIndex].gameObject.SetActive(true);
+								buildings[randomIndex].gameObject.SetActive(true);
 								elementDic[i][j].gameObject.SetActive(true);
 								break;
 							}
@@ -99,20 +99,20 @@ public class LoadingScreenExtraAnimation : MonoBehaviour
 		// in that case.
 		while (animationsNamePair.Count > 0 && (animationInClip == null || animationOutClip == null))
 		{
-			rdmIndex = UnityEngine.Random.Range(0, 1000) % animationsNamePair.Count;
+			randomIndex = UnityEngine.Random.Range(0, 1000) % animationsNamePair.Count;
 			// animName[0] is the in clip and animName[1] is the out clip; both must exist on the
 			// Animation component.
-			animationInClip = extraAnimation.GetClip(animationsNamePair[rdmIndex].animName[0]);
-			animationOutClip = extraAnimation.GetClip(animationsNamePair[rdmIndex].animName[1]);
+			animationInClip = extraAnimation.GetClip(animationsNamePair[randomIndex].animName[0]);
+			animationOutClip = extraAnimation.GetClip(animationsNamePair[randomIndex].animName[1]);
 			if (animationInClip == null || animationOutClip == null)
 			{
-				animationsNamePair.RemoveAt(rdmIndex);
+				animationsNamePair.RemoveAt(randomIndex);
 				continue;
 			}
 			else
 			{
-				animationInName = animationsNamePair[rdmIndex].animName[0];
-				animationOutName = animationsNamePair[rdmIndex].animName[1];
+				animationInName = animationsNamePair[randomIndex].animName[0];
+				animationOutName = animationsNamePair[randomIndex].animName[1];
 				return true;
 			}
 		}

@@ -176,18 +176,18 @@ public class MapSelectionManager : MonoBehaviour
 					break;
 				}
 
-				var endMapItem = mapItemPos[i + 1].GetComponentInChildren<MapSelectionItem>();
-				if (endMapItem == null)
+				var nextMapItem = mapItemPos[i + 1].GetComponentInChildren<MapSelectionItem>();
+				if (nextMapItem == null)
 				{
 					break;
 				}
 
-				endMapItem.transform.parent = mapItemPos[i];
+				nextMapItem.transform.parent = mapItemPos[i];
 				// Called before isTweening is set so that only the first moved item schedules the
 				// 0.5s reset, matching the move duration.
 				RemoveMapSetTweening();
 				isTweening = true;
-				endMapItem.transform.DOLocalMove(Vector3.zero, 0.5f).SetEase(Ease.Linear);
+				nextMapItem.transform.DOLocalMove(Vector3.zero, 0.5f).SetEase(Ease.Linear);
 			}
 		}
 	}

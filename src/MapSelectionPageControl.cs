@@ -94,8 +94,8 @@ public class MapSelectionPageControl : MonoBehaviour
 			}
 		}
 
-		var devide = pageContainer.position.x - (pages[pageIndex].position.x);
-		var currPageIndexPosition = pageContainer.position.x - devide;
+		var offsetFromPage = pageContainer.position.x - (pages[pageIndex].position.x);
+		var currPageIndexPosition = pageContainer.position.x - offsetFromPage;
 		// For slow drags, the page changes only if the container moved more than 4 units from the
 		// current page; otherwise it snaps back.
 		if (Mathf.Abs(currPageIndexPosition) > 4f)
@@ -123,10 +123,10 @@ public class MapSelectionPageControl : MonoBehaviour
 
 	private void MoveToPage()
 	{
-		var pageTran = pages[pageIndex];
+		var page = pages[pageIndex];
 		// Moving the container by the page's world x brings that page to x = 0. Swiping is
 		// re-enabled only once the move completes.
-		pageContainer.DOMove(pageContainer.position - new Vector3(pageTran.position.x, 0, 0), movePageTime).SetEase(Ease.Linear).OnComplete(() =>
+		pageContainer.DOMove(pageContainer.position - new Vector3(page.position.x, 0, 0), movePageTime).SetEase(Ease.Linear).OnComplete(() =>
 		{
 			mapSelectionDots.SetSelection(pageIndex);
 			mapSelectionSwipe.enabled = true;
@@ -142,15 +142,15 @@ public class MapSelectionPageControl : MonoBehaviour
 		mapSelectionSwipe.contentBorder1.position = mapSelectionSwipe.bound1.position;
 		mapSelectionSwipe.contentBorder2.position = mapSelectionSwipe.bound2.position;
 
-		var devide = mapSelectionSwipe.bound2.position.x - mapSelectionSwipe.bound1.position.x;
+		var pageWidth = mapSelectionSwipe.bound2.position.x - mapSelectionSwipe.bound1.position.x;
 		if (pageIndex > 0)
 		{
-			mapSelectionSwipe.contentBorder1.position -= new Vector3(devide, 0, 0);
+			mapSelectionSwipe.contentBorder1.position -= new Vector3(pageWidth, 0, 0);
 		}
 
 		if (pageIndex < pageCount - 1)
 		{
-			mapSelectionSwipe.contentBorder2.position += new Vector3(devide, 0, 0);
+			mapSelectionSwipe.contentBorder2.position += new Vector3(pageWidth, 0, 0);
 		}
 	}
 

@@ -96,8 +96,8 @@ public class SplashScreenAnimal : MonoBehaviour
 		{
 			if (city2Animal.AnimalAttachPoints[i].AttachPointType == AttachPointType.Hat)
 			{
-				var hatObj = Instantiate(hoppaHatPrefab);
-				city2Animal.AnimalAttachPoints[i].TryAttachImmediatly(hatObj.GetComponent<RPMItem>());
+				var hat = Instantiate(hoppaHatPrefab);
+				city2Animal.AnimalAttachPoints[i].TryAttachImmediatly(hat.GetComponent<RPMItem>());
 			}
 		}
 		city2Animal.RenderHelper.ChangeClothTexture(RPMItemType.Helmet_01);
@@ -151,8 +151,7 @@ public class SplashScreenAnimal : MonoBehaviour
 		animalObj.transform.parent = animalContainer.transform;
 		animalObj.transform.localPosition = Vector3.zero;
 
-		var city2Animal = animalObj.GetComponent<City2Animal>();
-		return city2Animal;
+		return animalObj.GetComponent<City2Animal>();
 	}
 
 	private IEnumerator MeetAnimal(City2Animal currAnimal, City2Animal targetAnimal)
@@ -223,7 +222,7 @@ public class SplashScreenAnimal : MonoBehaviour
 
 	private IEnumerator CheckList()
 	{
-		int lasPathIndex = -1;
+		int lastPathIndex = -1;
 		while (true)
 		{
 			City2Animal city2Animal;
@@ -243,14 +242,14 @@ public class SplashScreenAnimal : MonoBehaviour
 				continue;
 			}
 
-			int nextPathIndex = lasPathIndex;
+			int nextPathIndex = lastPathIndex;
 			// Never takes the same path twice in a row. With only one path this loop would never
 			// end.
-			while (nextPathIndex == lasPathIndex)
+			while (nextPathIndex == lastPathIndex)
 			{
 				nextPathIndex = Random.Range(0, paths.Length);
 			}
-			lasPathIndex = nextPathIndex;
+			lastPathIndex = nextPathIndex;
 			var path = paths[nextPathIndex];
 			Vector3[] wps = path.wps.ToArray();
 			// Half of the runs walk the path backwards.

@@ -57,11 +57,11 @@ public class TutorialAnimal {
     List<City2Animal> allAnimalsOnMapScene = City2CharacterManager.Instance.CharactorObjectPool.GetAllEnableAnimalsOnMapScene();
 
     // Takes the first enabled hippo; if none exists, hoppa stays null.
-    bool found = true;
+    bool searching = true;
     City2Animal hoppa = null;
     for( var i = 0; i < allAnimalsOnMapScene.Count; i++ ) {
-      if( found && allAnimalsOnMapScene[i].Type == CharactorType.Hippo ) {
-        found = false;
+      if( searching && allAnimalsOnMapScene[i].Type == CharactorType.Hippo ) {
+        searching = false;
         hoppa = allAnimalsOnMapScene[i];
       }
     }
@@ -124,7 +124,7 @@ public class TutorialAnimal {
 
     RaycastHit hit;
     // If no Tile or Map is hit, the hippo keeps its tweened position.
-    if( City2Raycaster.Raycast( surfacePos.Value, out hit, (int)City2Layer.Tile | (int)City2Layer.Map ) ) {
+    if( City2Raycaster.Raycast( surfacePos.Value, out hit, City2Layer.Tile | City2Layer.Map ) ) {
       hoppa.transform.position = hit.point;
     }
 
