@@ -12,7 +12,7 @@ public class City2MusicPlayer
 	static bool day = true;
 	static int	currentMusicId = -1;
 	static MusicType currentType;
-	static AudioSource tempAudioSource;
+	static AudioSource musicAudioSource;
 
 	public static SoundPlayer Instance
 	{
@@ -37,9 +37,9 @@ public class City2MusicPlayer
 		// from 0.
 		if (currentType != MusicType.None && type != MusicType.None)
 		{
-			if (Instance.TryGetAudioSource(currentMusicId, out tempAudioSource))
+			if (Instance.TryGetAudioSource(currentMusicId, out musicAudioSource))
 			{
-				previousMusicTime = tempAudioSource.time;
+				previousMusicTime = musicAudioSource.time;
 			}
 		}
 
@@ -78,9 +78,9 @@ public class City2MusicPlayer
 	static void PlayMusic(string name, float time)
 	{
 		currentMusicId = Instance.Play(name);
-		if (Instance.TryGetAudioSource(currentMusicId, out tempAudioSource))
+		if (Instance.TryGetAudioSource(currentMusicId, out musicAudioSource))
 		{
-			tempAudioSource.time = time;
+			musicAudioSource.time = time;
 		}
 	}
 

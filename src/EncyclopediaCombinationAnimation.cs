@@ -66,8 +66,8 @@ public class EncyclopediaCombinationAnimation : MonoBehaviour
         firstPos.gameObject.SetActive(false);
         firstPos.localScale = Vector3.zero;
 
-        Transform[] sencondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
-        Transform secondContainer = sencondParents[(int)second];
+        Transform[] secondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
+        Transform secondContainer = secondParents[(int)second];
 
         // A single second slot with no plus sign is hidden by SetCombination's layout, so its
         // children are left untouched.
@@ -105,12 +105,12 @@ public class EncyclopediaCombinationAnimation : MonoBehaviour
     {
         City2Utils.StopIEnumerator(animationIEnumerator, this);
 
-        Transform[] sencondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
-        for (int i = 0; i < sencondParents.Length; i++)
+        Transform[] secondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
+        for (int i = 0; i < secondParents.Length; i++)
         {
-            for (int j = 0; j < sencondParents[i].childCount; j++)
+            for (int j = 0; j < secondParents[i].childCount; j++)
             {
-                Transform child = sencondParents[i].GetChild(j);
+                Transform child = secondParents[i].GetChild(j);
                 child.DOKill();
 
                 if (i == 0)
@@ -140,8 +140,8 @@ public class EncyclopediaCombinationAnimation : MonoBehaviour
 
         if (!skipSecond)
         {
-            Transform[] sencondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
-            Transform secondContainer = sencondParents[(int)secondLayout];
+            Transform[] secondParents = { secondOne, secondOneThree, secondTwoTwo, secondTwoThree };
+            Transform secondContainer = secondParents[(int)secondLayout];
 
             Vector3 animationScale = secondScale;
             if (secondContainer == secondOne) animationScale = secondScale * 2;

@@ -111,10 +111,10 @@ public class SplashScreenManager : MonoBehaviour
 			tileMaterial[i].SetColor("_TintColor", Color.white);
 		}
 		
-		string prefix = DPCrossPromotion.CsLanguageHelper.GetLanguage().ToString();
+		string language = DPCrossPromotion.CsLanguageHelper.GetLanguage().ToString();
 		for (int i = 0; i < logoLanguages.Length; i++)
 		{
-			if (prefix.IndexOf(logoLanguages[i].name) >= 0)
+			if (language.IndexOf(logoLanguages[i].name) >= 0)
 			{
 				currentLogoLanguage = logoLanguages[i];
 				break;
