@@ -67,7 +67,7 @@ public class City2UI : MonoBehaviour
 			}
 		}
 		
-		// Unsubscribed in OnDestroy. A copy destroyed at line 47 also runs OnDestroy and removes a
+		// Unsubscribed in OnDestroy. A second copy, destroyed above, also runs OnDestroy and removes a
 		// handler it never added, which does not affect the handler held by the live instance.
 		City2AndroidBackButton.Instance.OnAndroidBackButtonTouch += OnAndroidBackButtonTouch;
 		
