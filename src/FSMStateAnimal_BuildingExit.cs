@@ -51,13 +51,13 @@ public class FSMStateAnimal_BuildingExit : FSMState
         if (animal.TransformHelper.ExitTrans == null)
         {
             // Without an exit point the animal leaves at once.
-            animal.AnimalFSMHelper.SetTransitionStateID(1009);
+            animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
         }
         else
         {
             if (animal.TransformHelper.TryMoveToPoint(animal.TransformHelper.ExitTrans.position, Time.deltaTime))
             {
-                animal.AnimalFSMHelper.SetTransitionStateID(1009);
+                animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
             }
         }
     }

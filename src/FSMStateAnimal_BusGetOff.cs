@@ -58,24 +58,24 @@ public class FSMStateAnimal_BusGetOff : FSMState
             // With no exit point, the bus is released (2002) and the animal is set down at once.
             if ((animal.BoundCharactor as City2Traffic_Bus).TriggerBus.BusExitPoint == null)
             {
-                (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(2002);
-                animal.AnimalFSMHelper.SetTransitionStateID(1009);
+                (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(CharactorState.Drive);
+                animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
             }
             else
             {
                 // If the bus leaves 2001 before the animal is off, the animal stops following its
                 // exit point.
-                if ((animal.BoundCharactor as City2Traffic_Bus).TrafficFSMHelper.FsmSystem.CurrentStateID != 2001)
+                if ((animal.BoundCharactor as City2Traffic_Bus).TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.TrafficIdle)
                 {
-                    animal.AnimalFSMHelper.SetTransitionStateID(1009);
+                    animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
                 }
                 else
                 {
                     // The bus is released only after the animal reaches the exit.
                     if (animal.TransformHelper.TryMoveToPoint(animal.TransformHelper.ExitTrans.position, Time.deltaTime))
                     {
-                        (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(2002);
-                        animal.AnimalFSMHelper.SetTransitionStateID(1009);
+                        (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(CharactorState.Drive);
+                        animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
                     }
                 }
             }

@@ -48,13 +48,13 @@ public class FSMStateAnimal_BusGetOn : FSMState
             if ((animal.BoundCharactor as City2Traffic_Bus).TriggerBus.BusWaitPoint == null)
             {
                 // Without a wait point boarding is dropped and the animal returns to 1009.
-                animal.AnimalFSMHelper.SetTransitionStateID(1009);
+                animal.AnimalFSMHelper.SetTransitionStateID(CharactorState.Move);
             }
             else
             {
                 if (animal.TransformHelper.TryMoveToPoint(animal.TransformHelper.EnterTrans.position, Time.deltaTime))
                 {
-                    (animal.BoundCharactor as City2Traffic_Bus).TrafficFSMHelper.SetTransitionStateID(2002);
+                    (animal.BoundCharactor as City2Traffic_Bus).TrafficFSMHelper.SetTransitionStateID(CharactorState.Drive);
                     animal.AnimalFSMHelper.SetTransitionStateID(1026);
                 }
             }
@@ -72,7 +72,7 @@ public class FSMStateAnimal_BusGetOn : FSMState
         // Shrunk before reaching the wait point: the bus is released as on arrival.
         if (animal.AnimalFSMHelper.FsmSystem.CurrentStateID == 1024 && animal.BoundCharactor != null && animal.BoundCharactor.gameObject.activeSelf)
         {
-            (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(2002);
+            (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(CharactorState.Drive);
         }
 
         animal.AnimalFSMHelper.SetTransitionStateID(1026);

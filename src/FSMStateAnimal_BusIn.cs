@@ -62,12 +62,12 @@ public class FSMStateAnimal_BusIn : FSMState
             City2Tile busStopTile;
             // With a maximum of 1, the animal gets off at the first bus stop reached after a
             // different station, and only while the bus is in 2002.
-            if (currTravelStationCount >= travelStationMaxCount && (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.FsmSystem.CurrentStateID == 2002
+            if (currTravelStationCount >= travelStationMaxCount && (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.FsmSystem.CurrentStateID == CharactorState.Drive
              && City2GridManager.TryGetTile((animal.BoundCharactor as City2Traffic).TransformHelper.PreviousRoadNode.tileIndex, out busStopTile)
              && busStopTile.Building.Type == BuildingType.BusStop)
             {
                 currTravelStationCount = 0;
-                (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(2001);
+                (animal.BoundCharactor as City2Traffic).TrafficFSMHelper.SetTransitionStateID(CharactorState.TrafficIdle);
                 animal.AnimalFSMHelper.SetTransitionStateID(1025);
             }
         }
