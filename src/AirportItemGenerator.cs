@@ -7,8 +7,7 @@ public class AirportItemGenerator : RPMItemGenerator
         // Returns null once the room has reached prefabLimit.
         if(GetCurrentItemCount() < prefabLimit)
         {
-            RPMItem item = DoGenerate();
-            return item;
+            return DoGenerate();
         }
 
         return null;

@@ -18,7 +18,7 @@ public class AnimalMouseAttachPoint : DestoryItemAttachPoint
         RPMEatItem eatItem = attachable as RPMEatItem;
         if (eatItem != null)
         {
-            particleName = ((RPMEatItem)eatItem).Type.ToString();
+            particleName = eatItem.Type.ToString();
         }
 
         // The sound name is set before base.AttachItem runs, so the destroy step that follows

@@ -11,7 +11,7 @@ public class DecorationInHouseChecker : MonoBehaviour
     {
         // Looks 100 units straight down on the area checker layer; any House area hit means
         // indoors.
-        var col = Physics.RaycastAll(new Ray(transform.position, Vector3.down), 100, (int)City2Layer.AreaChecker);
+        var col = Physics.RaycastAll(new Ray(transform.position, Vector3.down), 100, City2Layer.AreaChecker);
         bool inHouse = false;
         foreach (var c in col)
         {

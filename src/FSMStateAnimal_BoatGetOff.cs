@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Placeholder state for leaving a boat; it does nothing in any step.
+/// The state for leaving a boat; it does nothing in any step.
 /// </summary>
 public class FSMStateAnimal_BoatGetOff : FSMState
 {

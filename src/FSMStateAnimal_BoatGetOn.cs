@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Placeholder state for boarding a boat; it does nothing in any step.
+/// The state for boarding a boat; it does nothing in any step.
 /// </summary>
 public class FSMStateAnimal_BoatGetOn : FSMState
 {

@@ -11,7 +11,7 @@ public class AreaCheckerRaycaster
         inHouse = false;
         isGrey = false;
         waterSurfaceHight = null;
-        int mask = (int)City2Layer.AreaChecker;
+        int mask = City2Layer.AreaChecker;
 
         RaycastHit[] hits = Physics.RaycastAll(new Ray(position, Vector3.down), 100, mask);
 
