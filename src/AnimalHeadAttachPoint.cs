@@ -27,23 +27,23 @@ public class AnimalHeadAttachPoint : AnimalAttachPoint
     /// </summary>
     private bool IsGlass()
     {
-        bool result = false;
+        bool isGlass = false;
 
         if(attachedObject == null)
         {
-            return result;
+            return isGlass;
         }
 
         foreach (var attachType in attachedObject.GetAttachPointTypes())
         {
             if(attachType == AttachPointType.Glasses)
             {
-                result = true;
+                isGlass = true;
                 break;
             }
         }
 
-        return result;
+        return isGlass;
     }
 
     protected override void AttachItemFinish()

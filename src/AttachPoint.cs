@@ -367,12 +367,12 @@ public class AttachPoint : MonoBehaviour, IAttachPoint
     {
         // GetComponents returns an empty array rather than null, so the child fallback is reached
         // only if that ever changes.
-        Collider[] cs = GetComponents<Collider>();
-        if (cs != null)
+        Collider[] colliders = GetComponents<Collider>();
+        if (colliders != null)
         {
-            for (int i = 0; i < cs.Length; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                cs[i].enabled = enable;
+                colliders[i].enabled = enable;
             }
         }
         else

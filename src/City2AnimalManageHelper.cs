@@ -29,7 +29,7 @@ public class City2AnimalManageHelper : MonoBehaviour
 	[SerializeField]
 	int AnimalMaxCountOnDifferentTile = 2;
 
-	List<CharactorType> animalTypeLlist = new List<CharactorType>();
+	List<CharactorType> animalTypeList = new List<CharactorType>();
 	
 	public DPPlaneController PlaneController{get{return planeController;}}
 	
@@ -119,7 +119,7 @@ public class City2AnimalManageHelper : MonoBehaviour
 	
 	void  DoSpecialLogicAfterSpawnUI(List<BuildingType> buildTypeList)
 	{
-		City2Animal uIAnimal=null;
+		City2Animal sceneAnimal=null;
 			
 		// With no building list nothing is unlocked or hidden here, and the bar is only re-sorted.
 		if(buildTypeList!=null)
@@ -141,7 +141,7 @@ public class City2AnimalManageHelper : MonoBehaviour
 					}
 					else
 					{
-						 	uIAnimal=SpawnAnimal(Vector3.zero,uIAnimalList[i].Type,uIAnimalList[i]);
+						 	sceneAnimal=SpawnAnimal(Vector3.zero,uIAnimalList[i].Type,uIAnimalList[i]);
 					}
 				}
 		}
@@ -157,11 +157,11 @@ public class City2AnimalManageHelper : MonoBehaviour
 	{
 		bool oldSceneAnimalAvailable=false;
 	
-		City2Animal uIAnimal=null;
+		City2Animal sceneAnimal=null;
 		
 		if(boundAnimalInUI==null)	
 		{
-				return uIAnimal;	
+				return sceneAnimal;	
 		}
 		
 		// A bar copy that already has a scene partner has that partner reused, so its type index
@@ -179,12 +179,12 @@ public class City2AnimalManageHelper : MonoBehaviour
 								
 								if(animalObject!=null)
 								{
-											uIAnimal=animalPre as City2Animal;
+											sceneAnimal=animalPre as City2Animal;
 											
 											// Scene setup must run before the UI helper, role-play
 											// and drag flags are changed, because those flags are
 											// set on the object this call configures.
-											uIAnimal.InitializeAnimalAllConfigurationInScene
+											sceneAnimal.InitializeAnimalAllConfigurationInScene
 											(
 													animalsParent,
 													pos,
@@ -195,45 +195,45 @@ public class City2AnimalManageHelper : MonoBehaviour
 													mainCamera
 											);
 									
-											uIAnimal.IsUICopy=false;
+											sceneAnimal.IsUICopy=false;
 			
-											City2UI.Instance.InitializeUIAnimal(uIAnimal);
+											City2UI.Instance.InitializeUIAnimal(sceneAnimal);
 											
-											uIAnimal.AnimalUIHelper.enabled=false;
+											sceneAnimal.AnimalUIHelper.enabled=false;
 											
-											uIAnimal.RpmAnimal.enabled=false;
+											sceneAnimal.RpmAnimal.enabled=false;
 											
-											uIAnimal.RpmAnimal.OnDestructor();
+											sceneAnimal.RpmAnimal.OnDestructor();
 										
-											uIAnimal.DpDrag.keepInitialTouchOffset=true;
+											sceneAnimal.DpDrag.keepInitialTouchOffset=true;
 											
-											uIAnimal.SetColorMode(ColorMode.Normal);
+											sceneAnimal.SetColorMode(ColorMode.Normal);
 											
-											uIAnimal.SetAnimalToOrignalParent();
+											sceneAnimal.SetAnimalToOrignalParent();
 											
 											animalObject.SetActive(true);
 
-											uIAnimal.GetComponentInChildren<City2AnimalTransformHelper>().Initialzie(mainCamera,uIAnimal);
+											sceneAnimal.GetComponentInChildren<City2AnimalTransformHelper>().Initialzie(mainCamera,sceneAnimal);
 											
-											uIAnimal.AnimalSpeechBubble.IsAllowedBubble=true;
+											sceneAnimal.AnimalSpeechBubble.IsAllowedBubble=true;
 											
 											if(!oldSceneAnimalAvailable)
 											{
-												uIAnimal.SetAnimalIndexInCurrentType(boundAnimalInUI.IndexOfCurrentType);
+												sceneAnimal.SetAnimalIndexInCurrentType(boundAnimalInUI.IndexOfCurrentType);
 											}
 											
-											uIAnimal.AnimalFSMHelper.SetTransitionStateID(City2ObjectAnimalState.AnimalSceneMoveStateID);
+											sceneAnimal.AnimalFSMHelper.SetTransitionStateID(City2ObjectAnimalState.AnimalSceneMoveStateID);
 								}
 
 								// This check runs even when the pool returns an object with no
-								// GameObject, in which case uIAnimal is still null here.
-								if(uIAnimal.BoundUiOrSceneAnimal!=null)
+								// GameObject, in which case sceneAnimal is still null here.
+								if(sceneAnimal.BoundUiOrSceneAnimal!=null)
 								{
-										uIAnimal.BoundUiOrSceneAnimal.AnimalUIStateSpriteHelper.ToggleBackgroundSpriteState(true);
+										sceneAnimal.BoundUiOrSceneAnimal.AnimalUIStateSpriteHelper.ToggleBackgroundSpriteState(true);
 								}
 		}
 		
-		return uIAnimal;
+		return sceneAnimal;
 	}
 	
 	//Restore a scene animal from the saved character data
@@ -367,18 +367,18 @@ public class City2AnimalManageHelper : MonoBehaviour
 
 			if(charactorObjectPool!=null)
 			{
-					List<City2Animal> totalCirLIst=new List<City2Animal>();
+					List<City2Animal> mapAnimals=new List<City2Animal>();
 					
-					totalCirLIst.AddRange(charactorObjectPool.GetAllEnableAnimalsOnMapScene());
+					mapAnimals.AddRange(charactorObjectPool.GetAllEnableAnimalsOnMapScene());
 					
-					totalCirLIst.AddRange(charactorObjectPool.GetAllDisableAnimalsOnMapScene());
+					mapAnimals.AddRange(charactorObjectPool.GetAllDisableAnimalsOnMapScene());
 					
-					for(int i=0;i<totalCirLIst.Count;i++)
+					for(int i=0;i<mapAnimals.Count;i++)
 					{	
-							if(totalCirLIst[i].AnimalFSMHelper.FsmSystem.CurrentStateID!=City2ObjectAnimalState.AnimalSceneInRP
-							&&	totalCirLIst[i].AnimalFSMHelper.FsmSystem.CurrentStateID!=City2ObjectAnimalState.AnimalSceneInPlantBerry)
+							if(mapAnimals[i].AnimalFSMHelper.FsmSystem.CurrentStateID!=City2ObjectAnimalState.AnimalSceneInRP
+							&&	mapAnimals[i].AnimalFSMHelper.FsmSystem.CurrentStateID!=City2ObjectAnimalState.AnimalSceneInPlantBerry)
 							{
-								updatedList.Add(totalCirLIst[i]);
+								updatedList.Add(mapAnimals[i]);
 							}
 					}
 			}

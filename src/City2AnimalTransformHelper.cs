@@ -37,7 +37,7 @@ public class City2AnimalTransformHelper : MonoBehaviour
     private float MinMoveGap = 0.3f;
     public float MoveSpeed = 3f;
 
-    private List<City2EdgeNode> validNeighborBNodes = new List<City2EdgeNode>();
+    private List<City2EdgeNode> validNeighborNodes = new List<City2EdgeNode>();
     
     private float currentCameraDistance = 10f;
     private City2CameraController camera;
@@ -80,7 +80,7 @@ public class City2AnimalTransformHelper : MonoBehaviour
         EnterTrans = null;
         ExitTrans = null;
 
-        validNeighborBNodes.Clear();
+        validNeighborNodes.Clear();
 
         ScaleAnimalByCameraDistance();
     }
@@ -277,7 +277,7 @@ public class City2AnimalTransformHelper : MonoBehaviour
         City2Tile tile;
         City2EdgeNode node = null;
 
-        float temp = float.PositiveInfinity;
+        float nearestSqrDistance = float.PositiveInfinity;
 
         if (City2GridManager.TryGetTileByPosition(position, out tile))
         {
@@ -293,10 +293,10 @@ public class City2AnimalTransformHelper : MonoBehaviour
                     {
                         // Distance is measured from this animal's own position, not from the
                         // position argument, which only selects the tile.
-                        float sqr = (building.edgeNodesHelper.Nodes[i].transform.position - transform.position).sqrMagnitude;
-                        if (sqr < temp)
+                        float sqrDistance = (building.edgeNodesHelper.Nodes[i].transform.position - transform.position).sqrMagnitude;
+                        if (sqrDistance < nearestSqrDistance)
                         {
-                            temp = sqr;
+                            nearestSqrDistance = sqrDistance;
                             node = building.edgeNodesHelper.Nodes[i];
                         }
                     }
@@ -318,23 +318,23 @@ public class City2AnimalTransformHelper : MonoBehaviour
     {
         // Chooses a neighbour of oldNode by weight; a node pointing the wrong way is dropped and
         // another is drawn until one fits or none remain.
-        int rdmNum = -1;
+        int drawnIndex = -1;
         City2EdgeNode node = null, candidate = null;
 
         CollectAllValidNeighborNodes(oldNode);
 
-        while (node == null && validNeighborBNodes.Count > 0)
+        while (node == null && validNeighborNodes.Count > 0)
         {
-            if (!TryGetRandomIndexByWeight(out rdmNum))
+            if (!TryGetRandomIndexByWeight(out drawnIndex))
             {
                 // Fallback when all weights are zero: any remaining neighbour is drawn uniformly.
-                rdmNum = Random.Range(0, 1000) % validNeighborBNodes.Count;
+                drawnIndex = Random.Range(0, 1000) % validNeighborNodes.Count;
             }
 
             // A neighbour refused for too many steps on the same or on different tiles stays as a
             // candidate, used only if nothing else qualifies.
             City2EdgeNode refused;
-            if (hasExceedMaxCountOnSameWay(oldNode, rdmNum, out refused))
+            if (hasExceedMaxCountOnSameWay(oldNode, drawnIndex, out refused))
             {
                 candidate = refused;
                 continue;
@@ -342,52 +342,52 @@ public class City2AnimalTransformHelper : MonoBehaviour
 
             if (oldNode.type == NodesType.Left_Up)
             {
-                if (validNeighborBNodes[rdmNum].type == NodesType.Left_Down || validNeighborBNodes[rdmNum].type == NodesType.Right_Up)
+                if (validNeighborNodes[drawnIndex].type == NodesType.Left_Down || validNeighborNodes[drawnIndex].type == NodesType.Right_Up)
                 {
-                    node = validNeighborBNodes[rdmNum];
+                    node = validNeighborNodes[drawnIndex];
                 }
                 else
                 {
-                    validNeighborBNodes.RemoveAt(rdmNum);
+                    validNeighborNodes.RemoveAt(drawnIndex);
                     continue;
                 }
             }
 
             if (oldNode.type == NodesType.Right_Up)
             {
-                if (validNeighborBNodes[rdmNum].type == NodesType.Left_Up || validNeighborBNodes[rdmNum].type == NodesType.Right_Down)
+                if (validNeighborNodes[drawnIndex].type == NodesType.Left_Up || validNeighborNodes[drawnIndex].type == NodesType.Right_Down)
                 {
-                    node = validNeighborBNodes[rdmNum];
+                    node = validNeighborNodes[drawnIndex];
                 }
                 else
                 {
-                    validNeighborBNodes.RemoveAt(rdmNum);
+                    validNeighborNodes.RemoveAt(drawnIndex);
                     continue;
                 }
             }
 
             if (oldNode.type == NodesType.Right_Down)
             {
-                if (validNeighborBNodes[rdmNum].type == NodesType.Right_Up || validNeighborBNodes[rdmNum].type == NodesType.Left_Down)
+                if (validNeighborNodes[drawnIndex].type == NodesType.Right_Up || validNeighborNodes[drawnIndex].type == NodesType.Left_Down)
                 {
-                    node = validNeighborBNodes[rdmNum];
+                    node = validNeighborNodes[drawnIndex];
                 }
                 else
                 {
-                    validNeighborBNodes.RemoveAt(rdmNum);
+                    validNeighborNodes.RemoveAt(drawnIndex);
                     continue;
                 }
             }
 
             if (oldNode.type == NodesType.Left_Down)
             {
-                if (validNeighborBNodes[rdmNum].type == NodesType.Right_Down || validNeighborBNodes[rdmNum].type == NodesType.Left_Up)
+                if (validNeighborNodes[drawnIndex].type == NodesType.Right_Down || validNeighborNodes[drawnIndex].type == NodesType.Left_Up)
                 {
-                    node = validNeighborBNodes[rdmNum];
+                    node = validNeighborNodes[drawnIndex];
                 }
                 else
                 {
-                    validNeighborBNodes.RemoveAt(rdmNum);
+                    validNeighborNodes.RemoveAt(drawnIndex);
                     continue;
                 }
             }
@@ -409,12 +409,12 @@ public class City2AnimalTransformHelper : MonoBehaviour
     /// </summary>
     private void CollectAllValidNeighborNodes(City2EdgeNode oldNode)
     {
-        validNeighborBNodes.Clear();
+        validNeighborNodes.Clear();
         for (int i = 0; i < oldNode.ValidNeighborsOutBuilding.Count; i++)
         {
             if (oldNode.ValidNeighborsOutBuilding[i] != null)
             {
-                validNeighborBNodes.Add(oldNode.ValidNeighborsOutBuilding[i]);
+                validNeighborNodes.Add(oldNode.ValidNeighborsOutBuilding[i]);
             }
         }
 
@@ -422,24 +422,24 @@ public class City2AnimalTransformHelper : MonoBehaviour
         {
             if (oldNode.ValidNeighborsInBuilding[i] != null)
             {
-                validNeighborBNodes.Add(oldNode.ValidNeighborsInBuilding[i]);
+                validNeighborNodes.Add(oldNode.ValidNeighborsInBuilding[i]);
             }
         }
     }
 
     //Are you in danger zone?
-    private bool hasExceedMaxCountOnSameWay(City2EdgeNode oldNode, int rdmNum, out City2EdgeNode candidate)
+    private bool hasExceedMaxCountOnSameWay(City2EdgeNode oldNode, int drawnIndex, out City2EdgeNode candidate)
     {
         // Each draw counts as a step even when the node is later refused for its direction, so the
         // counters advance per draw.
-        if (validNeighborBNodes[rdmNum].tileIndex == oldNode.tileIndex)
+        if (validNeighborNodes[drawnIndex].tileIndex == oldNode.tileIndex)
         {
             currCountOnDifferentTile = 0;
             currCountOnSameTile++;
             if (currCountOnSameTile > maxCountSameTile)
             {
-                candidate = validNeighborBNodes[rdmNum];
-                validNeighborBNodes.RemoveAt(rdmNum);
+                candidate = validNeighborNodes[drawnIndex];
+                validNeighborNodes.RemoveAt(drawnIndex);
                 return true;
             }
         }
@@ -449,8 +449,8 @@ public class City2AnimalTransformHelper : MonoBehaviour
             currCountOnDifferentTile += 1;
             if (currCountOnDifferentTile > maxCountDiffTile)
             {
-                candidate = validNeighborBNodes[rdmNum];
-                validNeighborBNodes.RemoveAt(rdmNum);
+                candidate = validNeighborNodes[drawnIndex];
+                validNeighborNodes.RemoveAt(drawnIndex);
                 return true;
             }
         }
@@ -467,7 +467,7 @@ public class City2AnimalTransformHelper : MonoBehaviour
     /// <param name="hasSwimmingTarget">If set to <c>true</c> has swimming target.</param>
     public City2WaterNode TryFindNextWaterNode(City2WaterNode oldWaterNode, bool hasSwimmingTarget)
     {
-        int rdmNum = -1;
+        int drawnIndex = -1;
         City2WaterNode waterNode = null;
 
         if (hasSwimmingTarget)
@@ -485,9 +485,9 @@ public class City2AnimalTransformHelper : MonoBehaviour
         {
             // Modulo over 0 to 999 gives a slight bias toward low indices when the count does not
             // divide 1000.
-            rdmNum = Random.Range(0, 1000) % oldWaterNode.ValidNeighboringNodes.Count;
-            waterNode = (City2WaterNode)oldWaterNode.ValidNeighboringNodes[rdmNum];
-            oldWaterNode.ValidNeighboringNodes.RemoveAt(rdmNum);
+            drawnIndex = Random.Range(0, 1000) % oldWaterNode.ValidNeighboringNodes.Count;
+            waterNode = (City2WaterNode)oldWaterNode.ValidNeighboringNodes[drawnIndex];
+            oldWaterNode.ValidNeighboringNodes.RemoveAt(drawnIndex);
         }
 
         return waterNode;
@@ -500,15 +500,15 @@ public class City2AnimalTransformHelper : MonoBehaviour
     private void SortNeighbouringNodesByWeight()
     {
         City2EdgeNode temp = null;
-        for (int i = 0; i < validNeighborBNodes.Count - 1; i++)
+        for (int i = 0; i < validNeighborNodes.Count - 1; i++)
         {
-            for (int j = 0; j < validNeighborBNodes.Count - 1 - i; j++)
+            for (int j = 0; j < validNeighborNodes.Count - 1 - i; j++)
             {
-                if (validNeighborBNodes[j].weight > validNeighborBNodes[j + 1].weight)
+                if (validNeighborNodes[j].weight > validNeighborNodes[j + 1].weight)
                 {
-                    temp = validNeighborBNodes[j];
-                    validNeighborBNodes[j] = validNeighborBNodes[j + 1];
-                    validNeighborBNodes[j + 1] = temp;
+                    temp = validNeighborNodes[j];
+                    validNeighborNodes[j] = validNeighborNodes[j + 1];
+                    validNeighborNodes[j + 1] = temp;
                 }
             }
         }
@@ -522,30 +522,30 @@ public class City2AnimalTransformHelper : MonoBehaviour
         idx = -1;
 
         SortNeighbouringNodesByWeight();
-        for (int i = 0; i < validNeighborBNodes.Count; i++)
+        for (int i = 0; i < validNeighborNodes.Count; i++)
         {
             if (i == 0)
             {
-                totals.Add(validNeighborBNodes[i].weight);
+                totals.Add(validNeighborNodes[i].weight);
             }
             else
             {
-                totals.Add(totals[totals.Count - 1] + validNeighborBNodes[i].weight);
+                totals.Add(totals[totals.Count - 1] + validNeighborNodes[i].weight);
             }
         }
 
         // Reads the last total, so the list must not be empty; the calling loop only runs with at
         // least one neighbour.
-        int randomIndex = totals[totals.Count - 1];
-        if (randomIndex > 0)
+        int totalWeight = totals[totals.Count - 1];
+        if (totalWeight > 0)
         {
-            // Random.Range's upper bound is exclusive, so rd lies between 0 and the total weight
+            // Random.Range's upper bound is exclusive, so draw lies between 0 and the total weight
             // minus one.
-            int rd = Random.Range(0, 10000) % randomIndex;
+            int draw = Random.Range(0, 10000) % totalWeight;
 
             for (int i = 0; i < totals.Count; i++)
             {
-                if (totals[i] > rd)
+                if (totals[i] > draw)
                 {
                     idx = i;
                     return true;

@@ -266,7 +266,7 @@ public class City2AnimalUIHelper : MonoBehaviour
             isSingleClick = false;
             newTouchWorldPosition = uiCamera.ScreenToWorldPoint(touch.touchPosition);
             
-            Vector3 moveDistance = newTouchWorldPosition;
+            Vector3 dragPosition = newTouchWorldPosition;
 
             switch (currStatus)
             {
@@ -280,15 +280,15 @@ public class City2AnimalUIHelper : MonoBehaviour
                 case UIAnimalState.FloatAnimal:
                     {
                         // Keeps the depth of the bar so the UI animal stays on the bar plane.
-                        moveDistance = new Vector3(moveDistance.x, moveDistance.y, uiParentTrans.position.z);
+                        dragPosition = new Vector3(dragPosition.x, dragPosition.y, uiParentTrans.position.z);
 
-                        OnDraggingUIAnimal(animal, touch, moveDistance, true,isSingleClick);
+                        OnDraggingUIAnimal(animal, touch, dragPosition, true,isSingleClick);
                     }
                     break;
 
                 case UIAnimalState.FloatBar:
                     {
-                        moveDistance = new Vector3(moveDistance.x, moveDistance.y, uiParentTrans.position.z);
+                        dragPosition = new Vector3(dragPosition.x, dragPosition.y, uiParentTrans.position.z);
 
                         // A move within 0.3 s of touch down counts as a single click.
                         if (Time.realtimeSinceStartup - lastTouchTime <= clickDuration)
@@ -296,7 +296,7 @@ public class City2AnimalUIHelper : MonoBehaviour
                             isSingleClick = true;
                         }
 
-                        OnDraggingUIAnimal(animal, touch, moveDistance, false, isSingleClick);
+                        OnDraggingUIAnimal(animal, touch, dragPosition, false, isSingleClick);
                     }
                     break;
             }
@@ -366,7 +366,7 @@ public class City2AnimalUIHelper : MonoBehaviour
         //========================================================================
         if (animal.BoundUiOrSceneAnimal == null || animal.BoundUiOrSceneAnimal.IsUICopy) return;
 
-        Dictionary<AnimalAttachPointType, RPMItemType> bindAttachedItm = animal.BoundUiOrSceneAnimal.GetAttachedItem();
+        Dictionary<AnimalAttachPointType, RPMItemType> boundAnimalItems = animal.BoundUiOrSceneAnimal.GetAttachedItem();
 
         // Keeps items whose attach point type the scene animal also uses, replaces mismatched ones
         // and removes the rest.
@@ -374,17 +374,17 @@ public class City2AnimalUIHelper : MonoBehaviour
         {
             bool clearAttachedObj = true;
 
-            foreach (KeyValuePair<AnimalAttachPointType, RPMItemType> itm in bindAttachedItm)
+            foreach (KeyValuePair<AnimalAttachPointType, RPMItemType> boundItem in boundAnimalItems)
             {
                 //Just collect type info this iteration desired
-                if (animal.AnimalAttachPoints[i].Type == itm.Key)
+                if (animal.AnimalAttachPoints[i].Type == boundItem.Key)
                 {
                      //Collect type info this iteration desired: Need attache item
-                    if (!animal.AnimalAttachPoints[i].HasItem() || ((RPMItem)animal.AnimalAttachPoints[i].AttachedObject).ItemType != itm.Value)
+                    if (!animal.AnimalAttachPoints[i].HasItem() || ((RPMItem)animal.AnimalAttachPoints[i].AttachedObject).ItemType != boundItem.Value)
                     {
                         GameObject mapItem;
 
-                        if (City2ObjectHelper.TryGetMapSceneRPMItemByType(itm.Value, out mapItem))
+                        if (City2ObjectHelper.TryGetMapSceneRPMItemByType(boundItem.Value, out mapItem))
                         {
 
                             //Clone

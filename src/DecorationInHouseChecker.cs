@@ -11,11 +11,11 @@ public class DecorationInHouseChecker : MonoBehaviour
     {
         // Looks 100 units straight down on the area checker layer; any House area hit means
         // indoors.
-        var col = Physics.RaycastAll(new Ray(transform.position, Vector3.down), 100, City2Layer.AreaChecker);
+        var hits = Physics.RaycastAll(new Ray(transform.position, Vector3.down), 100, City2Layer.AreaChecker);
         bool inHouse = false;
-        foreach (var c in col)
+        foreach (var hit in hits)
         {
-            var checker = c.collider.GetComponent<RPMAreaChecker>();
+            var checker = hit.collider.GetComponent<RPMAreaChecker>();
             if (checker != null && checker.Type == AreaType.House)
             {
                 inHouse = true;
@@ -33,13 +33,13 @@ public class DecorationInHouseChecker : MonoBehaviour
         }
     }
 
-    private void SetMaterial(Material m)
+    private void SetMaterial(Material material)
     {
         var renders = GetComponentsInChildren<Renderer>();
-        foreach (var r in renders)
+        foreach (var renderer in renders)
         {
             // Renderer.material gives each renderer its own material instance.
-            r.material = m;
+            renderer.material = material;
         }
     }
 }

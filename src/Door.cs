@@ -13,9 +13,9 @@ public class Door : RPMToggleTouchInteract
     
     protected override void  DoToggleOnInteract()
     {
-        foreach (var item in doors)
+        foreach (var door in doors)
         {
-            item.Open ();
+            door.Open ();
         }
         EnableInteract ();
         Debug.Log ("dev-------------09");
@@ -24,9 +24,9 @@ public class Door : RPMToggleTouchInteract
     
     protected override void  DoToggleOffInteract()
     {
-        foreach (var item in doors)
+        foreach (var door in doors)
         {
-            item.Close ();
+            door.Close ();
         }
         EnableInteract ();
         Debug.Log ("dev-------------08");

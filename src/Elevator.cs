@@ -40,19 +40,19 @@ public class Elevator : RPMTouchPlayAdditionalAnimation
     {
         if (elevatorAttachPoints.Length > 0)
         {
-            foreach (var item in elevatorAttachPoints)
+            foreach (var point in elevatorAttachPoints)
             {
-                if(item.AttachedObject!=null){
-                    var animal = item.AttachParent.GetComponentInChildren<City2Animal>();
+                if(point.AttachedObject!=null){
+                    var animal = point.AttachParent.GetComponentInChildren<City2Animal>();
                     // Moved far away before leaving so the leave does not show it at the door.
                     animal.transform.position = new Vector3(0,-1000,0);
-                    item.TryLeave(item.AttachedObject);
+                    point.TryLeave(point.AttachedObject);
                     animal.transform.parent = null;
                     animal.AnimalFSMHelper.SetTransitionStateID(StateID.Walking);
 
                     // Occupied points stay disabled after removal; empty ones were disabled at
                     // touch.
-                    item.ToggleEnable(false);
+                    point.ToggleEnable(false);
                 }
             }
         }

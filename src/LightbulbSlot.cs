@@ -38,17 +38,17 @@ public class LightbulbSlot : AttachPoint
 
     public override bool TryLeave(IAttachable attachable)
     {
-        bool base_TryLeave = false;
+        bool hasLeft = false;
         Lightbulb lightbulb = attachable as Lightbulb;
 
-        base_TryLeave = base.TryLeave(attachable);
+        hasLeft = base.TryLeave(attachable);
 
-        if (lightbulb != null && base_TryLeave)
+        if (lightbulb != null && hasLeft)
         {
             // A removed bulb always goes dark.
             lightbulb.ToggleLight(false);
         }
 
-        return base_TryLeave;
+        return hasLeft;
     }
 }

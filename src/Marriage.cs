@@ -11,10 +11,10 @@ public class Marriage : MonoBehaviour
     int soundId;
     void Start()
     {
-        foreach (var item in standPoints)
+        foreach (var point in standPoints)
         {
-            item.OnAttach += OnAttach;
-            item.OnDettach += OnDettach;
+            point.OnAttach += OnAttach;
+            point.OnDettach += OnDettach;
         }
     }
 
@@ -22,8 +22,8 @@ public class Marriage : MonoBehaviour
     {
         // Checked on each attach, so the sound starts only when the last point fills.
         bool marriage = true;
-        foreach (var item in standPoints) {
-            if (!item.HasItem()) {
+        foreach (var point in standPoints) {
+            if (!point.HasItem()) {
                 marriage = false;
                 break;
             }

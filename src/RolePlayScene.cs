@@ -186,10 +186,10 @@ public class RolePlayScene : MonoBehaviour
         CurrentHouse = null;
         // The first root object carrying an RPMHouse is taken as the house; any other roots with
         // one are ignored.
-        GameObject[] objs = houseScene.GetRootGameObjects();
-        for (int i = 0; i < objs.Length; i++)
+        GameObject[] roots = houseScene.GetRootGameObjects();
+        for (int i = 0; i < roots.Length; i++)
         {
-            CurrentHouse = objs[i].GetComponent<RPMHouse>();
+            CurrentHouse = roots[i].GetComponent<RPMHouse>();
             if (CurrentHouse != null)
             {
                 break;

@@ -36,13 +36,13 @@ public class RolePlaySoundHelper : MonoBehaviour
 	public static int PlaySound(string soundName)
 	{
 		// Stays -1 when there is no helper or it has no SoundPlayer.
-		int ret = -1;
+		int soundId = -1;
 		if (CanPlay())
 		{
-			ret = instance.soundPlayer.Play(soundName);
+			soundId = instance.soundPlayer.Play(soundName);
 		}
 
-		return ret;
+		return soundId;
 	}
 
 	public static void StopSound(int id)
