@@ -66,15 +66,15 @@ public class City2AnimalManageHelper : MonoBehaviour
 								// index within its type, from 0 to MaxCount - 1.
 								for(int k=0;k<City2ObjectHelper.CharactorGroups[i].propertise[j].MaxCount;k++)
 								{
-										City2Charactor uIAnimalPre=charactorObjectPool.EnableOrSpawnAnimals(animalType,true);
+										City2Charactor pooledUIAnimal=charactorObjectPool.EnableOrSpawnAnimals(animalType,true);
 									
-										if(uIAnimalPre!=null)
+										if(pooledUIAnimal!=null)
 										{		
-												GameObject uIAnimalObject=uIAnimalPre.gameObject;
+												GameObject uIAnimalObject=pooledUIAnimal.gameObject;
 											
 												if(uIAnimalObject!=null)
 												{
-														uIAnimal=uIAnimalPre as City2Animal;
+														uIAnimal=pooledUIAnimal as City2Animal;
 														
 														City2UI.Instance.InitializeUIAnimal(uIAnimal);
 														
@@ -171,15 +171,15 @@ public class City2AnimalManageHelper : MonoBehaviour
 				oldSceneAnimalAvailable=true;
 		}
 		
-		City2Charactor animalPre=charactorObjectPool.EnableOrSpawnAnimals(animalType,false,boundAnimalInUI.BoundUiOrSceneAnimal);
+		City2Charactor pooledAnimal=charactorObjectPool.EnableOrSpawnAnimals(animalType,false,boundAnimalInUI.BoundUiOrSceneAnimal);
 		
-		if(animalPre!=null)
+		if(pooledAnimal!=null)
 		{
-								GameObject animalObject=animalPre.gameObject;
+								GameObject animalObject=pooledAnimal.gameObject;
 								
 								if(animalObject!=null)
 								{
-											sceneAnimal=animalPre as City2Animal;
+											sceneAnimal=pooledAnimal as City2Animal;
 											
 											// Scene setup must run before the UI helper, role-play
 											// and drag flags are changed, because those flags are
