@@ -19,7 +19,7 @@ public class City2Raycaster
 		// units.
 		if (layerMask == -1)
 		{
-			layerMask = (int)City2Layer.Trigger;
+			layerMask = City2Layer.Trigger;
 		}
 
 		return Physics.Raycast(ray, out hit, 500f, layerMask);

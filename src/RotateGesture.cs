@@ -213,7 +213,7 @@ public class RotateGesture
                 deltaAngle += 2 * Mathf.PI;
            
             // Radians to degrees (180/π).
-            float angle = 57.29578f * deltaAngle;
+            float angle = Mathf.Rad2Deg * deltaAngle;
             OnYRotate(angle, Vector2.zero);
         }
 
@@ -276,7 +276,7 @@ public class RotateGesture
     /// <returns>The distance.</returns>
     private float FingerDistance()
     {
-        return Mathf.Abs(Vector2.Distance(secondFinger.FingerPositionScreenSpace, firstFinger.FingerPositionScreenSpace)); ;
+        return Mathf.Abs(Vector2.Distance(secondFinger.FingerPositionScreenSpace, firstFinger.FingerPositionScreenSpace));
     }
 
     private class GestureFingerInstance

@@ -45,7 +45,7 @@ namespace ZenvoRix
             pool = new List<AudioSource>();
             for(int i = 0; i < size; i++)
             {
-                AudioSource newAudioSrc = MonoBehaviour.Instantiate(prefab) as AudioSource;
+                AudioSource newAudioSrc = MonoBehaviour.Instantiate(prefab);
                 newAudioSrc.transform.parent = parent;
                 pool.Add(newAudioSrc);
             }
@@ -61,7 +61,7 @@ namespace ZenvoRix
                 pool.RemoveAt(0);
                 return inst;
             }
-            AudioSource newInst = MonoBehaviour.Instantiate(prefab) as AudioSource;
+            AudioSource newInst = MonoBehaviour.Instantiate(prefab);
             newInst.transform.parent = parent;
             return newInst;
         }
