@@ -151,14 +151,14 @@ public class RotateGesture
                         }
                         // Uses the stored previous positions. Screen y runs from the bottom, so
                         // with both fingers in the lower half the turn direction flips.
-                        int yMangerMaxAngle = (secondFinger.FingerPositionScreenSpace.y < Screen.height / 2 && firstFinger.FingerPositionScreenSpace.y < Screen.height / 2) ? -1 : 1;
+                        int yawDirection = (secondFinger.FingerPositionScreenSpace.y < Screen.height / 2 && firstFinger.FingerPositionScreenSpace.y < Screen.height / 2) ? -1 : 1;
 
                         // The lower of the two horizontal changes, divided by 10: 20 and 35 give
                         // 2.
                         float deltaMove = (secondXChange > firstXChange ? firstXChange : secondXChange) / 10;
                         if (OnYRotate != null)
                         {
-                            OnYRotate(yMangerMaxAngle * deltaMove, Vector2.zero);
+                            OnYRotate(yawDirection * deltaMove, Vector2.zero);
                         }
                     }
                     else

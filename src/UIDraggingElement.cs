@@ -12,7 +12,7 @@ public class UIDraggingElement : MonoBehaviour
 	
 	private Camera uiCamera;
 	
-	private Vector3 tempVec;
+	private Vector3 touchWorldPosition;
 
 	public void Initialize(int fingerId, Sprite sprite, System.Action<UIDraggingElement> releaseDelegate)
 	{
@@ -79,8 +79,8 @@ public class UIDraggingElement : MonoBehaviour
 
 	private void Update()
 	{
-		tempVec = uiCamera.ScreenToWorldPoint(DPInput.GetTouch(this.FingerId).touchPosition);
-		tempVec.z = transform.position.z;
-		transform.position = tempVec;
+		touchWorldPosition = uiCamera.ScreenToWorldPoint(DPInput.GetTouch(this.FingerId).touchPosition);
+		touchWorldPosition.z = transform.position.z;
+		transform.position = touchWorldPosition;
 	}
 }

@@ -145,12 +145,12 @@ namespace ZenvoRix
                 // The delta is negated so the scene follows the finger. It is applied along
                 // pointToReach's local x and y before clamping.
                 Vector3 updatedPosition = ConstrainToMoveArea((pointToReach.transform.TransformPoint(new Vector3(-touch.deltaPosition.x * onPanMoveSpeed, -touch.deltaPosition.y * onPanMoveSpeed, 0))));
-                Vector3 differencePositins = updatedPosition - pointToReach.transform.position;
+                Vector3 panOffset = updatedPosition - pointToReach.transform.position;
                 // Only the horizontal part of the clamped move is kept, so panning never changes
                 // height.
-                differencePositins.y = 0;
+                panOffset.y = 0;
 
-                pointToReach.transform.position += differencePositins;
+                pointToReach.transform.position += panOffset;
                 // The new speed takes effect from the next touch event. With zoomMax 13 the cutoff
                 // is about 8.67: nearer pans at base/1.5, farther at base*1.5.
                 if (distance < zoomMax / 1.5f)
@@ -183,8 +183,8 @@ namespace ZenvoRix
                         // the camera back. E.g. distance 8, delta 2, speed 0.5 gives 9, clamped to
                         // [zoomMin, zoomMax].
                         distance = Mathf.Clamp(distance - -deltaMagnitudeDiff * chnagePositionZoomSpeed, zoomMin, zoomMax);
-                        Vector3 desitPosion = -(transform.forward * distance) + targetPosition;
-                        pointToReach.transform.position = desitPosion;
+                        Vector3 desiredPosition = -(transform.forward * distance) + targetPosition;
+                        pointToReach.transform.position = desiredPosition;
 
                         break;
                     case PinchZoomType.ChangeCameraViewSize:

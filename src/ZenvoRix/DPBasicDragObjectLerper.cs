@@ -206,7 +206,7 @@ namespace ZenvoRix
         }
 
 
-        public void OnEndDrag(DPTouch touchScreenPos)
+        public void OnEndDrag(DPTouch releasedTouch)
         {
             float averageSpeed = 0;
             if (this.draggingProgressAverages.Count > 0)

@@ -333,13 +333,13 @@ namespace ZenvoRix
         /// </summary>
         protected bool ClampIntoScreen(ref Vector3 position, Camera cam)
         {
-            Vector3 bottomLeft = cam.WorldToViewportPoint(position);
+            Vector3 viewportPoint = cam.WorldToViewportPoint(position);
             // restrict the position to be within the viewport
-            bottomLeft.x = Mathf.Clamp01(bottomLeft.x);
-            bottomLeft.y = Mathf.Clamp01(bottomLeft.y);
+            viewportPoint.x = Mathf.Clamp01(viewportPoint.x);
+            viewportPoint.y = Mathf.Clamp01(viewportPoint.y);
 
             // take the viewport position back into world coordinates
-            Vector3 clampedPos = cam.ViewportToWorldPoint(bottomLeft);
+            Vector3 clampedPos = cam.ViewportToWorldPoint(viewportPoint);
 
             // if the position is different, it needs to be clamped
             if (Vector3.Distance(transform.position, clampedPos) > 0.1f)

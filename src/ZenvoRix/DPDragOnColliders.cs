@@ -190,9 +190,9 @@ namespace ZenvoRix
             }
         }
 
-        protected override void ApplySpecificBehaviourOnReleased(DPTouch touchScreenPos)
+        protected override void ApplySpecificBehaviourOnReleased(DPTouch releasedTouch)
         {
-            dragObjectLerper.OnEndDrag(touchScreenPos);
+            dragObjectLerper.OnEndDrag(releasedTouch);
 
             // With a factor of 1 the release stops the object at once by removing its whole
             // velocity in one VelocityChange.
@@ -227,9 +227,9 @@ namespace ZenvoRix
             if (clampIntoScreen && raycastCamera != null)
             {
                 Vector3 currentPosition = transform.position;
-                bool success = ClampIntoScreen(ref currentPosition, raycastCamera);
+                bool clamped = ClampIntoScreen(ref currentPosition, raycastCamera);
 
-                if (success)
+                if (clamped)
                 {
                     if (dragObjectLerper.usePhysics)
                         myRigidbody.Sleep();

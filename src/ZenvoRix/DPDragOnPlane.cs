@@ -262,10 +262,10 @@ namespace ZenvoRix
             }
         }
 
-        protected override void ApplySpecificBehaviourOnReleased(DPTouch touchScreenPos)
+        protected override void ApplySpecificBehaviourOnReleased(DPTouch releasedTouch)
         {
             this.targetPosition = null;
-            this.dragObjectLerper.OnEndDrag(touchScreenPos);
+            this.dragObjectLerper.OnEndDrag(releasedTouch);
         }
 
         #endregion

@@ -153,8 +153,8 @@ namespace ZenvoRix
 
             lastAngle = angle;
 
-            Vector3 newEulSet = GetEulerForPlane(angle);
-            transform.localRotation = Quaternion.Euler(newEulSet);
+            Vector3 eulerAngles = GetEulerForPlane(angle);
+            transform.localRotation = Quaternion.Euler(eulerAngles);
         }
 
         private bool GetAngleFromZeroToMouseInPlane(out float angle)
@@ -228,20 +228,20 @@ namespace ZenvoRix
 
         private Vector3 GetEulerForPlane(float angle)
         {
-            Vector3 newEulSet = Vector3.zero;
+            Vector3 eulerAngles = Vector3.zero;
             switch (axis)
             {
                 case Axis.X:
-                    newEulSet.x = angle;
+                    eulerAngles.x = angle;
                     break;
                 case Axis.Y:
-                    newEulSet.y = angle;
+                    eulerAngles.y = angle;
                     break;
                 case Axis.Z:
-                    newEulSet.z = angle;
+                    eulerAngles.z = angle;
                     break;
             }
-            return newEulSet;
+            return eulerAngles;
         }
 
         /// <summary>
@@ -255,19 +255,19 @@ namespace ZenvoRix
 
             currentAccumulatedAngle += delta;
 
-            float accumulatedDelta1 = 0;
-            float accumulatedDelta2 = 0;
+            float belowMinDelta = 0;
+            float aboveMaxDelta = 0;
 
             if (useMinMax)
             {
-                accumulatedDelta1 = minAngle - currentAccumulatedAngle;
-                accumulatedDelta1 = Mathf.Max(0, accumulatedDelta1);
+                belowMinDelta = minAngle - currentAccumulatedAngle;
+                belowMinDelta = Mathf.Max(0, belowMinDelta);
 
-                accumulatedDelta2 = maxAngle - currentAccumulatedAngle;
-                accumulatedDelta2 = Mathf.Min(accumulatedDelta2, 0);
+                aboveMaxDelta = maxAngle - currentAccumulatedAngle;
+                aboveMaxDelta = Mathf.Min(aboveMaxDelta, 0);
             }
 
-            float accumulatedDelta = accumulatedDelta1 + accumulatedDelta2;
+            float accumulatedDelta = belowMinDelta + aboveMaxDelta;
 
             float reverseDetectionDelta = Mathf.DeltaAngle(lastUnclampedAngle, angle);
 
@@ -275,11 +275,11 @@ namespace ZenvoRix
 
             // Reaching a limit locks out any further turning into it until the finger moves the
             // other way.
-            if (accumulatedDelta2 < 0 && allowedDirection == AllowedDirection.Both)
+            if (aboveMaxDelta < 0 && allowedDirection == AllowedDirection.Both)
             {
                 allowedDirection = AllowedDirection.Positive;
             }
-            else if (accumulatedDelta1 > 0 && allowedDirection == AllowedDirection.Both)
+            else if (belowMinDelta > 0 && allowedDirection == AllowedDirection.Both)
             {
                 allowedDirection = AllowedDirection.Negative;
             }

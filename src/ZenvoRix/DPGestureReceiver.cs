@@ -37,9 +37,9 @@ namespace ZenvoRix
                 // null and builds no replacement.
                 if (!initialized)
                 {
-                    var obj = new GameObject("DPGestureReceiver");
-                    DontDestroyOnLoad(obj);
-                    instance = obj.AddComponent<DPGestureReceiver>();
+                    var receiverObject = new GameObject("DPGestureReceiver");
+                    DontDestroyOnLoad(receiverObject);
+                    instance = receiverObject.AddComponent<DPGestureReceiver>();
                     initialized = true;
                 }
                 return instance;
@@ -74,18 +74,18 @@ namespace ZenvoRix
                 DPTouch touch1 = DPInput.Touches[1];
 
                 // Last frame's positions are rebuilt by subtracting this frame's movement.
-                Vector2 t0 = touch0.touchPosition - touch0.deltaPosition;
-                Vector2 t1 = touch1.touchPosition - touch1.deltaPosition;
+                Vector2 lastPosition0 = touch0.touchPosition - touch0.deltaPosition;
+                Vector2 lastPosition1 = touch1.touchPosition - touch1.deltaPosition;
 
                 // amount of separation between the two touches last frame
-                float sepDelta = (t0 - t1).magnitude;
+                float lastSeparation = (lastPosition0 - lastPosition1).magnitude;
                 // amount of separation between the two touches now
-                float sep      = (touch0.touchPosition - touch1.touchPosition).magnitude;
+                float separation = (touch0.touchPosition - touch1.touchPosition).magnitude;
 
                 // Positive when the fingers move together. E.g. 200 px apart before and 190 now
                 // gives 10, sent as 20.
-                pinchDistance = sep;
-                pinchDistanceDelta = sepDelta - sep;
+                pinchDistance = separation;
+                pinchDistanceDelta = lastSeparation - separation;
                 if (Mathf.Abs(pinchDistanceDelta) > minPinchDistance)
                 {
                     pinchDistanceDelta *= pinchRatio;
@@ -100,10 +100,10 @@ namespace ZenvoRix
                 }
 
                 turnAngle = Angle(touch0.touchPosition, touch1.touchPosition);
-                float deltaTurnAngle = Angle((touch0.touchPosition - touch0.deltaPosition), (touch1.touchPosition- touch1.deltaPosition));
+                float lastTurnAngle = Angle((touch0.touchPosition - touch0.deltaPosition), (touch1.touchPosition- touch1.deltaPosition));
 
                 // DeltaAngle wraps across 0/360: going from 350 to 10 gives 20, not -340.
-                turnAngleDelta = Mathf.DeltaAngle(deltaTurnAngle, turnAngle);
+                turnAngleDelta = Mathf.DeltaAngle(lastTurnAngle, turnAngle);
                 if (Mathf.Abs(turnAngleDelta) > minTurnAngle)
                 {
                     turnAngleDelta *= pinchTurnRatio;
@@ -128,17 +128,17 @@ namespace ZenvoRix
             Vector2 from = pos2 - pos1;
             Vector2 to = new Vector2(1, 0);
 
-            float result = Vector2.Angle(from, to);
+            float angle = Vector2.Angle(from, to);
             Vector3 cross = Vector3.Cross(from, to);
 
             // cross.z equals -from.y, so a downward line such as (0,-1) becomes 270 rather than
             // 90.
             if (cross.z > 0)
             {
-                result = 360f - result;
+                angle = 360f - angle;
             }
 
-            return result;
+            return angle;
         }
     }
 }

@@ -84,8 +84,8 @@ namespace ZenvoRix
 		{
 			foreach (DPRaycastCamera raycastCamera in activeCameras)
 			{
-				Vector2 down;
-				if (raycastCamera.downPositions.TryGetValue(touch.fingerId, out down) && Vector2.Distance(touch.touchPosition, down) / Screen.height > tapDistance)
+				Vector2 downPosition;
+				if (raycastCamera.downPositions.TryGetValue(touch.fingerId, out downPosition) && Vector2.Distance(touch.touchPosition, downPosition) / Screen.height > tapDistance)
 				{
 					raycastCamera.pending.Remove(touch.fingerId);
 					raycastCamera.downPositions.Remove(touch.fingerId);

@@ -23,9 +23,9 @@ namespace ZenvoRix
 			{
 				if (instance == null)
 				{
-					GameObject obj = new GameObject("DPTouchEventSender");
-					DontDestroyOnLoad(obj);
-					instance = obj.AddComponent<DPTouchEventSender>();
+					GameObject senderObject = new GameObject("DPTouchEventSender");
+					DontDestroyOnLoad(senderObject);
+					instance = senderObject.AddComponent<DPTouchEventSender>();
 				}
 				return instance;
 			}
