@@ -109,17 +109,17 @@ namespace ZenvoRix
         /// Clamps each axis to the collider's world-space box. Without a moveArea the point is
         /// returned unchanged.
         /// </summary>
-        public Vector3 ConstrainToMoveArea(Vector3 p)
+        public Vector3 ConstrainToMoveArea(Vector3 position)
         {
             if (moveArea != null)
             {
                 var min = moveArea.bounds.min;
                 var max = moveArea.bounds.max;
-                p.x = Mathf.Clamp(p.x, min.x, max.x);
-                p.y = Mathf.Clamp(p.y, min.y, max.y);
-                p.z = Mathf.Clamp(p.z, min.z, max.z);
+                position.x = Mathf.Clamp(position.x, min.x, max.x);
+                position.y = Mathf.Clamp(position.y, min.y, max.y);
+                position.z = Mathf.Clamp(position.z, min.z, max.z);
             }
-            return p;
+            return position;
         }
 
         private void Update()
