@@ -151,14 +151,14 @@ public class RotateGesture
                         }
                         // Uses the stored previous positions. Screen y runs from the bottom, so
                         // with both fingers in the lower half the turn direction flips.
-                        int yMangerMaxAngle = (secondFinger.FingerPositionScreenSpace.y < Screen.height / 2 && firstFinger.FingerPositionScreenSpace.y < Screen.height / 2) ? -1 : 1;
+                        int yawDirection = (secondFinger.FingerPositionScreenSpace.y < Screen.height / 2 && firstFinger.FingerPositionScreenSpace.y < Screen.height / 2) ? -1 : 1;
 
                         // The lower of the two horizontal changes, divided by 10: 20 and 35 give
                         // 2.
                         float deltaMove = (secondXChange > firstXChange ? firstXChange : secondXChange) / 10;
                         if (OnYRotate != null)
                         {
-                            OnYRotate(yMangerMaxAngle * deltaMove, Vector2.zero);
+                            OnYRotate(yawDirection * deltaMove, Vector2.zero);
                         }
                     }
                     else
@@ -213,7 +213,7 @@ public class RotateGesture
                 deltaAngle += 2 * Mathf.PI;
            
             // Radians to degrees (180/π).
-            float angle = 57.29578f * deltaAngle;
+            float angle = Mathf.Rad2Deg * deltaAngle;
             OnYRotate(angle, Vector2.zero);
         }
 
@@ -276,7 +276,7 @@ public class RotateGesture
     /// <returns>The distance.</returns>
     private float FingerDistance()
     {
-        return Mathf.Abs(Vector2.Distance(secondFinger.FingerPositionScreenSpace, firstFinger.FingerPositionScreenSpace)); ;
+        return Mathf.Abs(Vector2.Distance(secondFinger.FingerPositionScreenSpace, firstFinger.FingerPositionScreenSpace));
     }
 
     private class GestureFingerInstance
