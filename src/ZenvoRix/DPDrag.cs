@@ -26,9 +26,6 @@ namespace ZenvoRix
         [SerializeField] [Inspector(group = "Basic Settings")] [Comment(
             "If empty, will use the DPRaycastReceiver on this game object.")] protected DPRaycastReceiver[] touchReceivers;
 
-        /// <summary>
-        /// Int32.MinValue in currentTouch.fingerId marks that no finger is dragging.
-        /// </summary>
         [HideInInspector] public bool keepInitialTouchOffset;
 
         public bool isInSurface { get; set; }
@@ -40,6 +37,9 @@ namespace ZenvoRix
             set { }
         }
 
+        /// <summary>
+        /// Int32.MinValue in currentTouch.fingerId marks that no finger is dragging.
+        /// </summary>
         protected DPTouch currentTouch;
 
         public DPTouch CurrentTouch
