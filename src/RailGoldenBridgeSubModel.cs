@@ -102,20 +102,20 @@ public class RailGoldenBridgeSubModel : BuildingSubModel, IDirectionalSubModel
         totalNeighbour.AddRange(new List<TileIndex>(goldenBridge.AccessableNeighborIndexsArray));
         totalNeighbour.AddRange(new List<TileIndex>(goldenBridge.InaccessableNeighborIndexsArray));
 
-        City2Building tempBuilding;
+        City2Building nbBuilding;
         City2Tile nbTile;
         List<City2Building> removedBuilding = new List<City2Building>();
         foreach(TileIndex index in totalNeighbour)
         {
             if(City2GridManager.TryGetTile(index, out nbTile)) 
             {
-                tempBuilding = nbTile.Building;
-                if(tempBuilding != null &&
-                tempBuilding.Type == separateBuildType && 
-                removedBuilding.Contains(tempBuilding) == false &&
-                IsInaccessibleNeighboringIndex(goldenBridge, tempBuilding))
+                nbBuilding = nbTile.Building;
+                if(nbBuilding != null &&
+                nbBuilding.Type == separateBuildType && 
+                removedBuilding.Contains(nbBuilding) == false &&
+                IsInaccessibleNeighboringIndex(goldenBridge, nbBuilding))
                 {
-                    removedBuilding.Add(tempBuilding);
+                    removedBuilding.Add(nbBuilding);
                 }
             }
         }
@@ -158,16 +158,16 @@ public class RailGoldenBridgeSubModel : BuildingSubModel, IDirectionalSubModel
 
     public override string UpdateBuildingTile(ChangeModelBuilding building)
     {
-        string result = string.Empty;
+        string info = string.Empty;
         // The model is placed once for the whole building, at its first tile, and reuses that
         // building's rotation.
         UpdateModel(string.Empty, building, building.Tiles[0]);
 
         for(int i = 0; i < building.Tiles.Length; i++)
         {
-            result = TileTypeChecker.GetNeighbourInformation(building.Tiles[i].Index, this.SubType, this.checkType);
+            info = TileTypeChecker.GetNeighbourInformation(building.Tiles[i].Index, this.SubType, this.checkType);
             if(!tilesToUpdateNode.ContainsKey(building.Tiles[i]))
-                tilesToUpdateNode.Add(building.Tiles[i], result);
+                tilesToUpdateNode.Add(building.Tiles[i], info);
         }
         // This always returns empty, so callers cannot use the result as neighbour info.
         return string.Empty;
@@ -222,15 +222,15 @@ public class RailGoldenBridgeSubModel : BuildingSubModel, IDirectionalSubModel
 
     private void AddNeighborNeighborRail(TileIndex nbIndex, string nbInfo)
     {
-        City2Tile[] nbNbArr = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
-        foreach(City2Tile nbnb in nbNbArr)
+        City2Tile[] nbNeighborTiles = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
+        foreach(City2Tile nbNeighborTile in nbNeighborTiles)
         {
-            if(!railDictionary.ContainsKey(nbnb))
+            if(!railDictionary.ContainsKey(nbNeighborTile))
             {
-                string info = TileTypeChecker.GetNeighbourInformation(nbnb.Index, this.SubType, NeighbourCheckType.FourSides);
+                string info = TileTypeChecker.GetNeighbourInformation(nbNeighborTile.Index, this.SubType, NeighbourCheckType.FourSides);
                 // Neighbours are always probed with FourSides, whatever this sub-model's checkType
                 // is.
-                railDictionary.Add(nbnb, info);
+                railDictionary.Add(nbNeighborTile, info);
             }
         }
     }

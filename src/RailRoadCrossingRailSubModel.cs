@@ -91,14 +91,14 @@ public class RailRoadCrossingRailSubModel : BuildingSubModel, IDirectionalSubMod
 
     private void AddNeighborNeighborRail(TileIndex nbIndex, string nbInfo)
     {
-        City2Tile[] nbNbArr = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
-        foreach(City2Tile nbnb in nbNbArr)
+        City2Tile[] nbNeighborTiles = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
+        foreach(City2Tile nbNeighborTile in nbNeighborTiles)
         {
-            if(!railDictionary.ContainsKey(nbnb))
+            if(!railDictionary.ContainsKey(nbNeighborTile))
             {
                 // Neighbours of neighbours are always probed with FourSides.
-                string info = TileTypeChecker.GetNeighbourInformation(nbnb.Index, this.SubType, NeighbourCheckType.FourSides);
-                railDictionary.Add(nbnb, info);
+                string info = TileTypeChecker.GetNeighbourInformation(nbNeighborTile.Index, this.SubType, NeighbourCheckType.FourSides);
+                railDictionary.Add(nbNeighborTile, info);
             }
         }
     }

@@ -50,22 +50,22 @@ public class RailRoadCrossingRoadSubModel : BuildingSubModel, IDirectionalSubMod
 
     public override string UpdateBuildingTile(ChangeModelBuilding building)
     {
-        string result = string.Empty;
+        string roadInfo = string.Empty;
         string railInfo = string.Empty;
 
         for(int i = 0; i < building.Tiles.Length; i++)
         {
-            result = TileTypeChecker.GetNeighbourInformation(building.Tiles[i].Index, this.SubType, this.checkType);
+            roadInfo = TileTypeChecker.GetNeighbourInformation(building.Tiles[i].Index, this.SubType, this.checkType);
             // The road model follows the railroad neighbours, always checked with FourSides. The
             // road's own neighbour info is stored separately for node linking.
             railInfo = TileTypeChecker.GetNeighbourInformation(building.Tiles[i].Index, BuildingType.Railroad, NeighbourCheckType.FourSides);
             // Here GetPrefabIDByInfo runs once, and UpdateModel applies it again to that result.
             UpdateModel(GetPrefabIDByInfo(railInfo), building, building.Tiles[i]);
             if(!tilesToUpdateNode.ContainsKey(building.Tiles[i]))
-                tilesToUpdateNode.Add(building.Tiles[i], result);
+                tilesToUpdateNode.Add(building.Tiles[i], roadInfo);
         }
         // This returns the info for the last tile only.
-        return result;
+        return roadInfo;
     }
 
     protected override void UpdateModel(string info, City2Building building, City2Tile tile)
@@ -108,13 +108,13 @@ public class RailRoadCrossingRoadSubModel : BuildingSubModel, IDirectionalSubMod
 
     private void AddNeighborNeighborRoad(TileIndex nbIndex, string nbInfo)
     {
-        City2Tile[] nbNbArr = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
-        foreach(City2Tile nbnb in nbNbArr)
+        City2Tile[] nbNeighborTiles = TileTypeChecker.GetNeighbourTiles(nbIndex, nbInfo);
+        foreach(City2Tile nbNeighborTile in nbNeighborTiles)
         {
-            if(!roadDictionary.ContainsKey(nbnb))
+            if(!roadDictionary.ContainsKey(nbNeighborTile))
             {
-                string info = TileTypeChecker.GetNeighbourInformation(nbnb.Index, this.SubType, NeighbourCheckType.FourSides);
-                roadDictionary.Add(nbnb, info);
+                string info = TileTypeChecker.GetNeighbourInformation(nbNeighborTile.Index, this.SubType, NeighbourCheckType.FourSides);
+                roadDictionary.Add(nbNeighborTile, info);
             }
                 
         }

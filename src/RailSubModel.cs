@@ -131,41 +131,41 @@ public class RailSubModel : BuildingSubModel
             tile.Building.railNodesHelper.Initialize();
         else
             return;
-        foreach (City2RailNode c2RoadNode in tile.Building.railNodesHelper.Nodes)
+        foreach (City2RailNode c2RailNode in tile.Building.railNodesHelper.Nodes)
         {
             // Only nodes whose tileIndex is this tile are relinked; nodes of other tiles of a
             // multi-tile building are left alone.
-            if (c2RoadNode.tileIndex == tile.Index)
+            if (c2RailNode.tileIndex == tile.Index)
             {
                 // The Count > 0 check keeps slot [0] in range; a node with no outside link slot is
                 // skipped.
-                if (c2RoadNode.type == NodesType.Left_Up && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Left_Up && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[3] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, -1, 0, NodesType.Right_Up);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, -1, 0, NodesType.Right_Up);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Right_Up && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Right_Up && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[0] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 0, 1, NodesType.Right_Down);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 0, 1, NodesType.Right_Down);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Right_Down && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Right_Down && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[1] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 1, 0, NodesType.Left_Down);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 1, 0, NodesType.Left_Down);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Left_Down && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Left_Down && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[2] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 0, -1, NodesType.Left_Up);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 0, -1, NodesType.Left_Up);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
             }
         }
@@ -310,7 +310,7 @@ public class RailSubModel : BuildingSubModel
     /// </summary>
     protected virtual bool IsInaccessibleNeighboringIndex(TileIndex currIndex, City2Building separateBuilding)
     {
-        bool flag = false;
+        bool isInaccessible = false;
 
         ChangeModelGoldenBridge goldenBridge = separateBuilding as ChangeModelGoldenBridge;
         if(goldenBridge != null)
@@ -319,12 +319,12 @@ public class RailSubModel : BuildingSubModel
             {
                 if (goldenBridge.InaccessableNeighborIndexsArray[i] == currIndex)
                 {
-                    flag = true;
+                    isInaccessible = true;
                     break;
                 }
             }
         }
         
-        return flag;
+        return isInaccessible;
     }
 }

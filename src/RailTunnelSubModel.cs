@@ -44,13 +44,13 @@ public class RailTunnelSubModel : BuildingSubModel, IDirectionalSubModel
             ChangeModelBuilding building = tile.Building as ChangeModelBuilding;
             if (building != null)
             {
-                List<BuildingSubModel> directionalSubModels;
-                if (building.TryGetSubModel(SubType, out directionalSubModels))
+                List<BuildingSubModel> subModels;
+                if (building.TryGetSubModel(SubType, out subModels))
                 {
-                    for (int i = 0; i < directionalSubModels.Count; ++i)
+                    for (int i = 0; i < subModels.Count; ++i)
                     {
-                        directionalSubModels[i].UpdateBuildingTile(building);
-                        directionalSubModels[i].UpdateEdgeNodesForAllUpdatingTiles();
+                        subModels[i].UpdateBuildingTile(building);
+                        subModels[i].UpdateEdgeNodesForAllUpdatingTiles();
                     }
                 }
             }
@@ -118,37 +118,37 @@ public class RailTunnelSubModel : BuildingSubModel, IDirectionalSubModel
             tile.Building.railNodesHelper.Initialize();
         else
             return;
-        foreach (City2RailNode c2RoadNode in tile.Building.railNodesHelper.Nodes)
+        foreach (City2RailNode c2RailNode in tile.Building.railNodesHelper.Nodes)
         {
-            if (c2RoadNode.tileIndex == tile.Index)
+            if (c2RailNode.tileIndex == tile.Index)
             {
-                if (c2RoadNode.type == NodesType.Left_Up && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Left_Up && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[3] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, -1, 0, NodesType.Right_Up);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, -1, 0, NodesType.Right_Up);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Right_Up && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Right_Up && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[0] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 0, 1, NodesType.Right_Down);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 0, 1, NodesType.Right_Down);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Right_Down && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Right_Down && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[1] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 1, 0, NodesType.Left_Down);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 1, 0, NodesType.Left_Down);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
-                if (c2RoadNode.type == NodesType.Left_Down && c2RoadNode.ValidNeighborsOutBuilding.Count > 0)
+                if (c2RailNode.type == NodesType.Left_Down && c2RailNode.ValidNeighborsOutBuilding.Count > 0)
                 {
                     if (arrInfo[2] == '1')
-                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RoadNode, 0, -1, NodesType.Left_Up);
+                        tile.Building.railNodesHelper.AddValidNeighborsOutBuilding(c2RailNode, 0, -1, NodesType.Left_Up);
                     else
-                        c2RoadNode.ValidNeighborsOutBuilding[0] = null;
+                        c2RailNode.ValidNeighborsOutBuilding[0] = null;
                 }
             }
         }

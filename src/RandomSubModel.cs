@@ -20,9 +20,9 @@ public class RandomSubModel : BuildingSubModel
 
         //** In RandomSubModel mode, ID is defined here.
         List<string> subModelName = new List<string>();
-        foreach (string n in subModelDictionary.Keys)
+        foreach (string id in subModelDictionary.Keys)
         {
-            subModelName.Add(n);
+            subModelName.Add(id);
         }
 
         // Throws if the dictionary is empty, since Range(0, 0) returns 0.

@@ -291,7 +291,7 @@ public class RoadSubModel : BuildingSubModel
     /// </summary>
     protected virtual bool IsInaccessibleNeighboringIndex(TileIndex currIndex, City2Building separateBuilding)
     {
-        bool flag = false;
+        bool isInaccessible = false;
 
         ChangeModelGoldenBridge goldenBridge = separateBuilding as ChangeModelGoldenBridge;
         if (goldenBridge != null)
@@ -300,12 +300,12 @@ public class RoadSubModel : BuildingSubModel
             {
                 if (goldenBridge.InaccessableNeighborIndexsArray[i] == currIndex)
                 {
-                    flag = true;
+                    isInaccessible = true;
                     break;
                 }
             }
         }
 
-        return flag;
+        return isInaccessible;
     }
 }
