@@ -41,7 +41,7 @@ public class City2CharactorObjectPool
     /// </summary>
     public int GetEnableCharactorCountOnMapScene(CharactorType cType)
     {
-        int num = 0;
+        int sceneCount = 0;
         if (this.EnabledObjectsDictionary.ContainsKey(cType))
         {
             for (int i = this.EnabledObjectsDictionary[cType].Count - 1; i >= 0; i--)
@@ -52,11 +52,11 @@ public class City2CharactorObjectPool
                 }
                 else if (!this.EnabledObjectsDictionary[cType][i].IsUICopy)
                 {
-                    num++;
+                    sceneCount++;
                 }
             }
         }
-        return num;
+        return sceneCount;
     }
 
     /// <summary>
@@ -66,8 +66,8 @@ public class City2CharactorObjectPool
     /// </summary>
     public bool CanSpawnMoreCharactoInType(CharactorType cType)
     {
-        int num;
-        if (City2ObjectHelper.TryGetEachCharactorMaxCountByType(cType, out num) && this.GetEnableCharactorCountOnMapScene(cType) + 1 <= num)
+        int maxCount;
+        if (City2ObjectHelper.TryGetEachCharactorMaxCountByType(cType, out maxCount) && this.GetEnableCharactorCountOnMapScene(cType) + 1 <= maxCount)
         {
             return true;
         }
@@ -154,18 +154,18 @@ public class City2CharactorObjectPool
     /// </summary>
     private City2Charactor FindBMVehicle(CharactorType type)
     {
-        City2Charactor result = null;
+        City2Charactor vehicle = null;
 
         if (EnabledObjectsDictionary.ContainsKey(type) && EnabledObjectsDictionary[type].Count > 0)
         {
-            result = EnabledObjectsDictionary[type][0];
+            vehicle = EnabledObjectsDictionary[type][0];
         }
         else
         {
-            result = EnableOrSpawnTraffics(type);
+            vehicle = EnableOrSpawnTraffics(type);
         }
 
-        return result;
+        return vehicle;
     }
 
     public void ReplaceRPMBusWithBMBus(Vector3 position, Vector3 localEuler)
@@ -188,18 +188,18 @@ public class City2CharactorObjectPool
 
     public void ReplaceRPMTrainWithTrain(Transform carriageA, Vector3 position, Vector3 localEuler)
     {
-        City2Charactor train2 = FindBMVehicle(CharactorType.Train);
-        if (train2 != null)
+        City2Charactor vehicle = FindBMVehicle(CharactorType.Train);
+        if (vehicle != null)
         {
-            City2Train train3 = train2 as City2Train;
+            City2Train train = vehicle as City2Train;
             // The train is put into the destroy state before its carriages are repositioned. It is
             // only shown in the UI state if a rail node exists at the carriage position.
-            train3.TrainFSMHelper.SetTransitionStateID(StateEvent.TrainDestroy);
-            train3.TransformHelper.ResetCarriagePosition(carriageA.position, carriageA.eulerAngles);
-            bool canFoundValidNode = train3.TransformHelper.SetCurrentNodeFromPosition(carriageA.position);
+            train.TrainFSMHelper.SetTransitionStateID(StateEvent.TrainDestroy);
+            train.TransformHelper.ResetCarriagePosition(carriageA.position, carriageA.eulerAngles);
+            bool canFoundValidNode = train.TransformHelper.SetCurrentNodeFromPosition(carriageA.position);
             if (canFoundValidNode)
             {
-                train3.TrainFSMHelper.SetTransitionStateID(StateEvent.TrainEnableInUI);
+                train.TrainFSMHelper.SetTransitionStateID(StateEvent.TrainEnableInUI);
             }
         }
     }
@@ -258,42 +258,42 @@ public class City2CharactorObjectPool
     /// </summary>
     public int GetAllEnableTrafficsCountOnMapScene()
     {
-        int num = 0;
+        int trafficCount = 0;
         CharactorType cType = CharactorType.TrafficType_Start;
         for (int i = (int)cType; i < (int)CharactorType.TrafficType_End; i++)
         {
             cType = (CharactorType)i;
             if (cType != CharactorType.Train)
             {
-                num += this.GetEnableCharactorCountOnMapScene(cType);
+                trafficCount += this.GetEnableCharactorCountOnMapScene(cType);
             }
         }
-        return num;
+        return trafficCount;
     }
 
     public List<City2Train> GetAllEnableTrainsOnMapScene()
     {
-        List<City2Train> result = new List<City2Train>();
-        City2Train item = null;
+        List<City2Train> trains = new List<City2Train>();
+        City2Train train = null;
         if (this.EnabledObjectsDictionary.ContainsKey(CharactorType.Train))
         {
             for (int i = 0; i < this.EnabledObjectsDictionary[CharactorType.Train].Count; i++)
             {
                 // Entries that are not trains are skipped. Unlike the scene count, UI copies are
                 // not filtered out here.
-                item = (this.EnabledObjectsDictionary[CharactorType.Train][i] as City2Train);
-                if (item != null)
+                train = (this.EnabledObjectsDictionary[CharactorType.Train][i] as City2Train);
+                if (train != null)
                 {
-                    result.Add(item);
+                    trains.Add(train);
                 }
             }
         }
-        return result;
+        return trains;
     }
 
     public List<City2Animal> GetAllEnableAnimalsOnMapScene()
     {
-        List<City2Animal> list = new List<City2Animal>();
+        List<City2Animal> animals = new List<City2Animal>();
         CharactorType cType = CharactorType.AnimalType_Start;
         for (int i = (int)cType; i < (int)CharactorType.AnimalType_End; i++)
         {
@@ -306,17 +306,17 @@ public class City2CharactorObjectPool
                     {
                         // The cast assumes every type in the animal enum range holds City2Animal
                         // instances; anything else throws.
-                        list.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
+                        animals.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
                     }
                 }
             }
         }
-        return list;
+        return animals;
     }
 
     public List<City2Animal> GetAllDisableAnimalsOnMapScene()
     {
-        List<City2Animal> list = new List<City2Animal>();
+        List<City2Animal> animals = new List<City2Animal>();
         CharactorType cType = CharactorType.AnimalType_Start;
         for (int i = (int)cType; i < (int)CharactorType.AnimalType_End; i++)
         {
@@ -327,17 +327,17 @@ public class City2CharactorObjectPool
                 {
                     if (this.DisabledObjectsDictionary[cType][j] != null && !this.DisabledObjectsDictionary[cType][j].IsUICopy)
                     {
-                        list.Add((City2Animal)this.DisabledObjectsDictionary[cType][j]);
+                        animals.Add((City2Animal)this.DisabledObjectsDictionary[cType][j]);
                     }
                 }
             }
         }
-        return list;
+        return animals;
     }
 
     public List<City2Animal> GetAllAnimalsOnUI(bool onlyActive = true)
     {
-        List<City2Animal> list = new List<City2Animal>();
+        List<City2Animal> animals = new List<City2Animal>();
         CharactorType cType = CharactorType.AnimalType_Start;
         for (int i = (int)cType; i < (int)CharactorType.AnimalType_End; i++)
         {
@@ -352,18 +352,18 @@ public class City2CharactorObjectPool
                         {
                             if (this.EnabledObjectsDictionary[cType][j].gameObject.activeSelf)
                             {
-                                list.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
+                                animals.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
                             }
                         }
                         else
                         {
-                            list.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
+                            animals.Add((City2Animal)this.EnabledObjectsDictionary[cType][j]);
                         }
                     }
                 }
             }
         }
-        return list;
+        return animals;
     }
 
     public City2Animal TryGetBoundAnimalInUI(CharactorType sceneAnimalType, int indexOfCurrentType)
@@ -392,8 +392,8 @@ public class City2CharactorObjectPool
         enableUIAnimals = this.GetAllAnimalsOnUI(true);
         while (enableUIAnimals.Count > 0)
         {
-            int animalType_KindOfIndex = UnityEngine.Random.Range(0, enableUIAnimals.Count);
-            CharactorType sceneAnimalType = enableUIAnimals[animalType_KindOfIndex].Type;
+            int pickedIndex = UnityEngine.Random.Range(0, enableUIAnimals.Count);
+            CharactorType sceneAnimalType = enableUIAnimals[pickedIndex].Type;
             for (int j = 0; j < enableUIAnimals.Count; j++)
             {
                 if (sceneAnimalType == enableUIAnimals[j].Type)
@@ -412,7 +412,7 @@ public class City2CharactorObjectPool
             }
             // Only the sampled entry is removed, so a type with several UI animals can be sampled
             // again.
-            enableUIAnimals.RemoveAt(animalType_KindOfIndex);
+            enableUIAnimals.RemoveAt(pickedIndex);
         }
         return null;
     }

@@ -46,23 +46,23 @@ public class City2RailVehicleHelper : MonoBehaviour
         yield return null;
         if (charactor != null)
         {
-            GameObject trafficObject = charactor.gameObject;
-            if (trafficObject != null)
+            GameObject trainObject = charactor.gameObject;
+            if (trainObject != null)
             {
-                City2Train traffic = trafficObject.GetComponent<City2Train>();
-                City2TrainTransformHelper transHelper = trafficObject.GetComponentInChildren<City2TrainTransformHelper>(true);
+                City2Train train = trainObject.GetComponent<City2Train>();
+                City2TrainTransformHelper transHelper = trainObject.GetComponentInChildren<City2TrainTransformHelper>(true);
                 if (transHelper != null)
                 {
-                    trafficObject.transform.SetParent(this.trafficsParent);
+                    trainObject.transform.SetParent(this.trafficsParent);
                 }
-                traffic.TransformHelper.transform.localScale = Vector3.zero;
-                traffic.TransformHelper.CarriageTrans.localScale = Vector3.zero;
-                traffic.TransformHelper.TryFindNewRailTargetNode(targetBuilding);
-                traffic.TransformHelper.ResetTrafficPosition();
-                traffic.SetFollowRoadPathMaxCount(TrafficMaxCountOnSameTile, TrafficMaxCountOnDifferentTile);
-                traffic.IsUICopy = false;
-                trafficObject.SetActive(true);
-                traffic.LargerTraffic(1.5f);
+                train.TransformHelper.transform.localScale = Vector3.zero;
+                train.TransformHelper.CarriageTrans.localScale = Vector3.zero;
+                train.TransformHelper.TryFindNewRailTargetNode(targetBuilding);
+                train.TransformHelper.ResetTrafficPosition();
+                train.SetFollowRoadPathMaxCount(TrafficMaxCountOnSameTile, TrafficMaxCountOnDifferentTile);
+                train.IsUICopy = false;
+                trainObject.SetActive(true);
+                train.LargerTraffic(1.5f);
             }
         }
     }
@@ -133,10 +133,10 @@ public class City2RailVehicleHelper : MonoBehaviour
                 boundleCount += boundlesList[i].railsList.Count / City2DataManager.BuildingRecorder.RailRecorderHelper.MinConnectedCount;
             }
             int trainSlots = boundleCount - trainsList.Count;
-            int station = City2DataManager.BuildingRecorder.GetBuildingCount(BuildingType.TrainStation);
+            int stationCount = City2DataManager.BuildingRecorder.GetBuildingCount(BuildingType.TrainStation);
             // One extra station slot is added whenever any bundle qualifies, so a single train can
             // run with no station.
-            int stationSlots = station - trainsList.Count;
+            int stationSlots = stationCount - trainsList.Count;
             if (boundleCount > 0)
             {
                 stationSlots += 1;

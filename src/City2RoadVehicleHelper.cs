@@ -47,16 +47,16 @@ public class City2RoadVehicleHelper : MonoBehaviour
 
     public List<City2Building> GetAllRoadsList()
     {
-        List<City2Building> list = new List<City2Building>();
+        List<City2Building> roads = new List<City2Building>();
         List<City2Building> builings;
         for (int i = 0; i < unlockHelper.RoadsBuildingTypeList.Count; i++)
         {
             if (City2DataManager.BuildingRecorder.TryGetActiveBuilding(unlockHelper.RoadsBuildingTypeList[i], out builings))
             {
-                list.AddRange(builings);
+                roads.AddRange(builings);
             }
         }
-        return list;
+        return roads;
     }
 
     /// <summary>
@@ -65,8 +65,7 @@ public class City2RoadVehicleHelper : MonoBehaviour
     /// </summary>
     private int GetSlotsNum(List<City2Building> allRoadList)
     {
-        float num = Mathf.Pow((float)allRoadList.Count, 0.88f);
-        return (int)num;
+        return (int)Mathf.Pow(allRoadList.Count, 0.88f);
     }
 
     private void SpawnVehicleOnRandomRoad(List<City2Building> allRoadList, CharactorType vehicleType, int enableCount)
