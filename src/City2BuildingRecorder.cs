@@ -102,10 +102,10 @@ public class City2BuildingRecorder
     {
         int count = 0;
 
-        foreach (var dicKVP in enabledBuildingsDictionary)
+        foreach (var entry in enabledBuildingsDictionary)
         {
-            if (IsNormalBuildingTypes(dicKVP.Key))
-                count += dicKVP.Value.Count;
+            if (IsNormalBuildingTypes(entry.Key))
+                count += entry.Value.Count;
         }
         return count;
     }
@@ -128,9 +128,9 @@ public class City2BuildingRecorder
     public City2Building[] GetBuildings()
     {
         List<City2Building> buildingList = new List<City2Building>();
-        foreach (var list in enabledBuildingsDictionary.Values)
+        foreach (var buildingsOfType in enabledBuildingsDictionary.Values)
         {
-            buildingList.AddRange(list);
+            buildingList.AddRange(buildingsOfType);
         }
         return buildingList.ToArray();
     }
@@ -154,15 +154,15 @@ public class City2BuildingRecorder
 
     public List<City2Building> GetVisibleBuildings()
     {
-        List<City2Building> returnList = new List<City2Building>();
+        List<City2Building> activeBuildings = new List<City2Building>();
         // Destroyed (Unity-null) and inactive entries are left out of the result but stay in the
         // stored list.
         for (int i = 0; i < visibleBuildings.Count; i++)
         {
             if (visibleBuildings[i] != null && visibleBuildings[i].isActiveAndEnabled)
-                returnList.Add(visibleBuildings[i]);
+                activeBuildings.Add(visibleBuildings[i]);
         }
 
-        return returnList;
+        return activeBuildings;
     }
 }

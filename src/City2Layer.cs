@@ -16,7 +16,7 @@ public static class City2Layer
 	/// <summary>
 	/// Puts the object and all its children on the single layer of the given mask.
 	/// </summary>
-	public static void SetLayerRecursively(GameObject obj, int mask)
+	public static void SetLayerRecursively(GameObject root, int mask)
 	{
 		int layer = 0;
 		while (layer < 31 && (1 << layer) != mask)
@@ -24,7 +24,7 @@ public static class City2Layer
 			layer++;
 		}
 
-		SetLayer(obj.transform, layer);
+		SetLayer(root.transform, layer);
 	}
 
 	static void SetLayer(Transform target, int layer)

@@ -138,8 +138,8 @@ public class City2ObjectHelper : MonoBehaviour
 
     public static bool HasValideCharactorType(CharactorType type)
     {
-        GameObject temp;
-        return Instance.GetCharactorPrefab(type, out temp);
+        GameObject prefab;
+        return Instance.GetCharactorPrefab(type, out prefab);
     }
 
     #region Building
@@ -153,14 +153,14 @@ public class City2ObjectHelper : MonoBehaviour
             {
                 // Every prefab in a building group needs a City2Building component. The first
                 // prefab of a type wins, and later ones are only logged.
-                var target = prefab.GetComponent<City2Building>();
-                if (!buildingPrefabDictionary.ContainsKey(target.Type))
+                var building = prefab.GetComponent<City2Building>();
+                if (!buildingPrefabDictionary.ContainsKey(building.Type))
                 {
-                    buildingPrefabDictionary.Add(target.Type, prefab);
+                    buildingPrefabDictionary.Add(building.Type, prefab);
                 }
                 else
                 {
-                    Debug.LogError("City2ObjectHelper: " + target.Type + " exists in prefab dictionary!");
+                    Debug.LogError("City2ObjectHelper: " + building.Type + " exists in prefab dictionary!");
                 }
             }
         }
@@ -169,10 +169,10 @@ public class City2ObjectHelper : MonoBehaviour
     private bool GetMapSceneBuildingByType(BuildingType type, out GameObject buildingObject)
     {
         buildingObject = null;
-        GameObject temp;
-        if (GetBuildingPrefab(type, out temp))
+        GameObject prefab;
+        if (GetBuildingPrefab(type, out prefab))
         {
-            buildingObject = Instantiate(temp);
+            buildingObject = Instantiate(prefab);
         }
 
         return buildingObject != null;
@@ -270,10 +270,10 @@ public class City2ObjectHelper : MonoBehaviour
     private bool GetMapSceneCharactorByType(CharactorType type, out GameObject charactorObject)
     {
         charactorObject = null;
-        GameObject temp;
-        if (GetCharactorPrefab(type, out temp))
+        GameObject prefab;
+        if (GetCharactorPrefab(type, out prefab))
         {
-            charactorObject = Instantiate(temp);
+            charactorObject = Instantiate(prefab);
         }
 
         return charactorObject != null;
@@ -342,16 +342,16 @@ public class City2ObjectHelper : MonoBehaviour
         return (bool)prefab;
     }
 
-    private bool GetMapSceneRPMItemByType(RPMItemType type, out GameObject rmpItemObject)
+    private bool GetMapSceneRPMItemByType(RPMItemType type, out GameObject rpmItemObject)
     {
-        rmpItemObject = null;
-        GameObject temp;
-        if (GetRPMItemPrefab(type, out temp))
+        rpmItemObject = null;
+        GameObject prefab;
+        if (GetRPMItemPrefab(type, out prefab))
         {
-            rmpItemObject = Instantiate(temp);
+            rpmItemObject = Instantiate(prefab);
         }
 
-        return rmpItemObject != null;
+        return rpmItemObject != null;
     }
     #endregion
 

@@ -80,20 +80,20 @@ public class City2TrafficTransformHelper : MonoBehaviour
             return false;
         }
         targetType = targetNode.type;
-        Vector3 vmove = targetNode.transform.position - this.transform.position;
+        Vector3 moveDir = targetNode.transform.position - this.transform.position;
         // MinMoveGap is compared with the squared distance, so a gap of 0.5 means arrival within
         // about 0.71 units.
-        var isArrived = vmove.sqrMagnitude <= MinMoveGap;
+        var isArrived = moveDir.sqrMagnitude <= MinMoveGap;
         if (!isArrived)
         {
-            UpdateTrafficTransform(targetNode, vmove, intervalTime);
+            UpdateTrafficTransform(targetNode, moveDir, intervalTime);
         }
         else
         {
             // Must run before PreviousRoadNode is overwritten, because the tile-change check
             // compares the old node with the new one.
             AssignPreviousRoadNode(targetNode);
-            UpdateTrafficTransform(targetNode, vmove, intervalTime);
+            UpdateTrafficTransform(targetNode, moveDir, intervalTime);
             return true;
         }
         return false;
@@ -138,13 +138,13 @@ public class City2TrafficTransformHelper : MonoBehaviour
     {
         City2RoadNode nearestNode = null;
         City2RoadNode nextNode = null;
-        var foundIt = City2GridManager.TryGetTileByPosition(this.transform.position, out City2Tile _tile);
+        var foundIt = City2GridManager.TryGetTileByPosition(this.transform.position, out City2Tile tile);
         if (foundIt
-            && _tile.Building.roadNodesHelper != null
-            && _tile.Building.roadNodesHelper.Nodes.Count > 0)
+            && tile.Building.roadNodesHelper != null
+            && tile.Building.roadNodesHelper.Nodes.Count > 0)
         {
             float minDistance = 1000f;
-            foreach (var node in _tile.Building.roadNodesHelper.Nodes)
+            foreach (var node in tile.Building.roadNodesHelper.Nodes)
             {
                 var newDistance =Vector3.Distance(this.transform.position, node.transform.position);
                 if (newDistance < minDistance)

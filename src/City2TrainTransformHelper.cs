@@ -72,22 +72,22 @@ public class City2TrainTransformHelper : MonoBehaviour
         }
     }
 
-    public City2RailNode FindNextNode(City2RailNode oldRoadNode, bool isOutPriority)
+    public City2RailNode FindNextNode(City2RailNode oldRailNode, bool isOutPriority)
     {
         City2RailNode nextNode = null;
         City2RailNode nextInnerNode = null;
         City2RailNode candidateNode = null;
         // Same switch rules as the road helper: each call without out priority flips bSWitchOn.
-        if (oldRoadNode.HasSwitch && !isOutPriority)
+        if (oldRailNode.HasSwitch && !isOutPriority)
         {
-            oldRoadNode.bSWitchOn = !oldRoadNode.bSWitchOn;
-            nextInnerNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_In(oldRoadNode) : GetNextTargetNode_Out(oldRoadNode);
+            oldRailNode.bSWitchOn = !oldRailNode.bSWitchOn;
+            nextInnerNode = oldRailNode.bSWitchOn ? GetNextTargetNode_In(oldRailNode) : GetNextTargetNode_Out(oldRailNode);
 
             if (nextInnerNode != null)
             {
-                if (hasExceedMaxCountOnSameWay(oldRoadNode, nextInnerNode))
+                if (hasExceedMaxCountOnSameWay(oldRailNode, nextInnerNode))
                 {
-                    candidateNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_Out(oldRoadNode) : GetNextTargetNode_In(oldRoadNode);
+                    candidateNode = oldRailNode.bSWitchOn ? GetNextTargetNode_Out(oldRailNode) : GetNextTargetNode_In(oldRailNode);
                     if (candidateNode != null)
                     {
                         nextInnerNode = candidateNode;
@@ -97,34 +97,34 @@ public class City2TrainTransformHelper : MonoBehaviour
             }
             else
             {
-                nextNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_Out(oldRoadNode) : GetNextTargetNode_In(oldRoadNode);
+                nextNode = oldRailNode.bSWitchOn ? GetNextTargetNode_Out(oldRailNode) : GetNextTargetNode_In(oldRailNode);
             }
         }
         else
         {
-            nextNode = GetNextTargetNode_Out(oldRoadNode);
+            nextNode = GetNextTargetNode_Out(oldRailNode);
             if (nextNode == null)
             {
-                nextNode = GetNextTargetNode_In(oldRoadNode);
+                nextNode = GetNextTargetNode_In(oldRailNode);
             }
         }
         return nextNode;
     }
 
-    protected City2RailNode GetNextTargetNode_In(City2RailNode oldRoadNode)
+    protected City2RailNode GetNextTargetNode_In(City2RailNode oldRailNode)
     {
-        if (oldRoadNode.ValidNeighborsInBuilding.Count > 0)
+        if (oldRailNode.ValidNeighborsInBuilding.Count > 0)
         {
-            int index = Random.Range(0, 1000) % oldRoadNode.ValidNeighborsInBuilding.Count;
-            return oldRoadNode.ValidNeighborsInBuilding[index] as City2RailNode;
+            int index = Random.Range(0, 1000) % oldRailNode.ValidNeighborsInBuilding.Count;
+            return oldRailNode.ValidNeighborsInBuilding[index] as City2RailNode;
         }
         return null;
     }
-    protected City2RailNode GetNextTargetNode_Out(City2RailNode oldRoadNode)
+    protected City2RailNode GetNextTargetNode_Out(City2RailNode oldRailNode)
     {
-        if (oldRoadNode.ValidNeighborsOutBuilding.Count > 0)
+        if (oldRailNode.ValidNeighborsOutBuilding.Count > 0)
         {
-            return oldRoadNode.ValidNeighborsOutBuilding[0] as City2RailNode;
+            return oldRailNode.ValidNeighborsOutBuilding[0] as City2RailNode;
         }
         return null;
     }
@@ -206,15 +206,15 @@ public class City2TrainTransformHelper : MonoBehaviour
             return false;
         }
         targetType = targetNode.type;
-        Vector3 vmove = targetNode.transform.position - this.transform.position;
-        var isArrived = vmove.sqrMagnitude <= MinMoveGap;
+        Vector3 moveDir = targetNode.transform.position - this.transform.position;
+        var isArrived = moveDir.sqrMagnitude <= MinMoveGap;
         if (!isArrived)
         {
-            UpdateTrainTransform(targetNode, vmove, intervalTime);
+            UpdateTrainTransform(targetNode, moveDir, intervalTime);
         }
         else
         {
-            UpdateTrainTransform(targetNode, vmove, intervalTime);
+            UpdateTrainTransform(targetNode, moveDir, intervalTime);
             return true;
         }
         return false;
@@ -224,7 +224,7 @@ public class City2TrainTransformHelper : MonoBehaviour
     /// Prefers a random active rail tunnel other than the bound one, then falls back to the bound
     /// building.
     /// </summary>
-    public bool TryFindValidTunnel(City2Train traffic, out ChangeModelTunnel tunnel)
+    public bool TryFindValidTunnel(City2Train train, out ChangeModelTunnel tunnel)
     {
         tunnel = null;
         List<City2Building> validTunnels;
@@ -234,7 +234,7 @@ public class City2TrainTransformHelper : MonoBehaviour
             {
                 var index = Random.Range(0, 1000) % validTunnels.Count;
                 if (validTunnels[index] != null
-                    && validTunnels[index] != traffic.BoundBuilding)
+                    && validTunnels[index] != train.BoundBuilding)
                 {
                     tunnel = validTunnels[index] as ChangeModelTunnel;
                     if (tunnel != null)
@@ -247,7 +247,7 @@ public class City2TrainTransformHelper : MonoBehaviour
             }
             if (tunnel == null)
             {
-                tunnel = traffic.BoundBuilding as ChangeModelTunnel;
+                tunnel = train.BoundBuilding as ChangeModelTunnel;
                 if (tunnel != null)
                 {
                     return true;
@@ -274,7 +274,7 @@ public class City2TrainTransformHelper : MonoBehaviour
         return false;
     }
 
-    public bool TryFindValidRoad(City2Train traffic, out ChangeModelBuilding building)
+    public bool TryFindValidRoad(City2Train train, out ChangeModelBuilding building)
     {
         building = null;
         List<City2Building> validBuildings;
@@ -285,7 +285,7 @@ public class City2TrainTransformHelper : MonoBehaviour
             {
                 var index = Random.Range(0, 1000) % validBuildings.Count;
                 if (validBuildings[index] != null
-                    && validBuildings[index] != traffic.BoundBuilding)
+                    && validBuildings[index] != train.BoundBuilding)
                 {
                     building = validBuildings[index] as ChangeModelBuilding;
                     if (building != null)
@@ -298,15 +298,15 @@ public class City2TrainTransformHelper : MonoBehaviour
         return false;
     }
 
-    public bool TryFindNodeInRoad(ChangeModelBuilding building, out City2RailNode roadNode)
+    public bool TryFindNodeInRoad(ChangeModelBuilding building, out City2RailNode railNode)
     {
-        roadNode = null;
+        railNode = null;
         for (int i = 0; i < building.railNodesHelper.Nodes.Count; i++)
         {
             if (building.railNodesHelper.Nodes[i] != null)
             {
-                roadNode = building.railNodesHelper.Nodes[i] as City2RailNode;
-                if (roadNode != null)
+                railNode = building.railNodesHelper.Nodes[i] as City2RailNode;
+                if (railNode != null)
                 {
                     return true;
                 }
@@ -399,8 +399,8 @@ public class City2TrainTransformHelper : MonoBehaviour
                                     // The node two steps on must lie ahead of the train, in
                                     // the way it faces.
                                     Vector3 candidateDir = (candidate.transform.position - position).normalized;
-                                    float dir = Vector3.Dot(candidateDir, this.transform.forward);
-                                    if (dir > 0)
+                                    float forwardDot = Vector3.Dot(candidateDir, this.transform.forward);
+                                    if (forwardDot > 0)
                                     {
                                         nextNode = midNode;
                                         this.transform.LookAt(candidate.transform);

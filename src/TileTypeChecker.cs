@@ -27,11 +27,11 @@ public static class TileTypeChecker
 			City2Tile nbTile;
 			if (!City2GridManager.TryGetTile(nbIndex, out nbTile))
 				continue;
-			ChangeModelBuilding nb = nbTile.Building as ChangeModelBuilding;
+			ChangeModelBuilding nbBuilding = nbTile.Building as ChangeModelBuilding;
 			List<BuildingSubModel> subModels;
-			if (nb == null || !nb.TryGetSubModel(subType, out subModels))
+			if (nbBuilding == null || !nbBuilding.TryGetSubModel(subType, out subModels))
 				continue;
-			if (nb != self && (!IsAccessibleFrom(nb, index) || !IsAccessibleFrom(self, nbIndex)))
+			if (nbBuilding != self && (!IsAccessibleFrom(nbBuilding, index) || !IsAccessibleFrom(self, nbIndex)))
 				continue;
 			info[side] = '1';
 		}
@@ -49,14 +49,14 @@ public static class TileTypeChecker
 	/// </summary>
 	public static City2Tile[] GetNeighbourTiles(TileIndex index, string info)
 	{
-		List<City2Tile> result = new List<City2Tile>();
+		List<City2Tile> tiles = new List<City2Tile>();
 		for (int side = 0; side < 4 && side < info.Length; side++)
 		{
 			City2Tile tile;
 			if (info[side] == '1' && City2GridManager.TryGetTile(new TileIndex(index.x + sideX[side], index.y + sideY[side]), out tile))
-				result.Add(tile);
+				tiles.Add(tile);
 		}
-		return result.ToArray();
+		return tiles.ToArray();
 	}
 
 	/// <summary>
@@ -64,15 +64,15 @@ public static class TileTypeChecker
 	/// </summary>
 	public static List<City2Building> GetNeighbourBuildings(City2Building building)
 	{
-		List<City2Building> result = new List<City2Building>();
+		List<City2Building> buildings = new List<City2Building>();
 		foreach (City2Tile tile in building.Tiles)
 		{
 			foreach (City2Tile nbTile in GetNeighbourTiles(tile.Index, "1111"))
 			{
-				if (nbTile.Building != null && nbTile.Building != building && !result.Contains(nbTile.Building))
-					result.Add(nbTile.Building);
+				if (nbTile.Building != null && nbTile.Building != building && !buildings.Contains(nbTile.Building))
+					buildings.Add(nbTile.Building);
 			}
 		}
-		return result;
+		return buildings;
 	}
 }
