@@ -13,14 +13,14 @@ public class City2TrainFSMHelper : City2CharactorFSMHelper
     private FSMStateTrain_TunnelExit stateTunnelExit;
     private FSMStateTrain_TrainStationExit stateTrainStationExit;
 
-    public City2TrainFSMHelper(City2Train traffic) : base(traffic)
+    public City2TrainFSMHelper(City2Train train) : base(train)
     {
-        stateFollowPath = new FSMStateTrain_FollowingPath(traffic);
-        stateResetPositionOnRail = new FSMStateTrain_ResetPositionOnRail(traffic);
-        stateTunnelEnter = new FSMStateTrain_TunnelEnter(traffic);
-        stateTunnelIn = new FSMStateTrain_TunnelIn(traffic);
-        stateTunnelExit = new FSMStateTrain_TunnelExit(traffic);
-        stateTrainStationExit = new FSMStateTrain_TrainStationExit(traffic);
+        stateFollowPath = new FSMStateTrain_FollowingPath(train);
+        stateResetPositionOnRail = new FSMStateTrain_ResetPositionOnRail(train);
+        stateTunnelEnter = new FSMStateTrain_TunnelEnter(train);
+        stateTunnelIn = new FSMStateTrain_TunnelIn(train);
+        stateTunnelExit = new FSMStateTrain_TunnelExit(train);
+        stateTrainStationExit = new FSMStateTrain_TrainStationExit(train);
 
         fsmSystem.AddState(stateFollowPath);
         fsmSystem.AddState(stateResetPositionOnRail);

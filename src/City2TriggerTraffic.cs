@@ -35,7 +35,7 @@ public class City2TriggerTraffic : City2TriggerBase {
     // Only vehicle types strictly after Bus up to PoliceCar, on the Character layer, heading
     // roughly the same way as the trigger (positive dot product); oncoming cars pass through.
     if( charactorTrigger.Charactor.Type > CharactorType.Bus && charactorTrigger.Charactor.Type <= CharactorType.PoliceCar 
-      && (1 << layer == (int)City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
+      && (1 << layer == City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
 
       if( ( (City2Traffic)charactorTrigger.Charactor ).TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.TrafficStop ) {
         ( (City2Traffic)charactorTrigger.Charactor ).TrafficFSMHelper.SetTransitionStateID( CharactorState.TrafficStop );
@@ -61,10 +61,10 @@ public class City2TriggerTraffic : City2TriggerBase {
 
     var layer = collider.gameObject.layer;
     if( charactorTrigger.Charactor.Type > CharactorType.Bus && charactorTrigger.Charactor.Type <= CharactorType.PoliceCar
-      && (1 << layer == (int)City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
+      && (1 << layer == City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
       // A dot product below -0.9 means the car faces almost exactly opposite the owner, so it is
       // let drive rather than held.
-      if( Vector3.Dot( charactorTrigger.Charactor.transform.forward.normalized, traffic.transform.forward.normalized ) < 0f - 0.9f ) {
+      if( Vector3.Dot( charactorTrigger.Charactor.transform.forward.normalized, traffic.transform.forward.normalized ) < -0.9f ) {
         ( (City2Traffic)charactorTrigger.Charactor ).TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
         
       } else {
@@ -84,7 +84,7 @@ public class City2TriggerTraffic : City2TriggerBase {
 
     var layer = collider.gameObject.layer;
     if( charactorTrigger.Charactor.Type > CharactorType.Bus && charactorTrigger.Charactor.Type <= CharactorType.PoliceCar
-      && (1 << layer == (int)City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
+      && (1 << layer == City2Layer.Character) && Vector3.Dot(this.transform.forward, charactorTrigger.Charactor.transform.forward) > 0 ) {
 
       ( (City2Traffic)charactorTrigger.Charactor ).TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
       if( trafficsInCurrTraffic.Contains( (City2Traffic)charactorTrigger.Charactor ) ) {

@@ -36,7 +36,7 @@ public class City2TriggerTrain : City2TriggerBase {
     // Only animal types after Panda up to Penguin, already queueing at the station and not yet
     // bound to any vehicle, so one animal cannot be claimed twice.
     if( charactorTrigger.Charactor.Type > CharactorType.Panda && charactorTrigger.Charactor.Type <= CharactorType.Penguin
-      && ( 1 << layer == (int)City2Layer.Character ) 
+      && ( 1 << layer == City2Layer.Character ) 
       && ( (City2Animal)charactorTrigger.Charactor ).AnimalFSMHelper.FsmSystem.CurrentStateID ==  CharactorState.TrainStationQueueing
       && ( (City2Animal)charactorTrigger.Charactor ).BoundCharactor == null ) {
 

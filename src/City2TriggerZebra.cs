@@ -87,7 +87,7 @@ public class City2TriggerZebra : City2TriggerBase {
     var layer = collider.gameObject.layer;
     // Layer check compares a single-bit mask, so the Character enum value must be exactly one
     // layer bit.
-    if( (1 << layer == (int)City2Layer.Character) ) {
+    if( (1 << layer == City2Layer.Character) ) {
       // traffic
       if( charactorHelper.Charactor.Type > CharactorType.Bus && charactorHelper.Charactor.Type <= CharactorType.PoliceCar
         && charactorHelper.Charactor.Type != CharactorType.Train ) {
@@ -134,7 +134,7 @@ public class City2TriggerZebra : City2TriggerBase {
     }
 
     var layer = collider.gameObject.layer;
-    if( (1 << layer == (int)City2Layer.Character) ) {
+    if( (1 << layer == City2Layer.Character) ) {
       // traffic
       if( charactorHelper.Charactor.Type > CharactorType.Bus && charactorHelper.Charactor.Type <= CharactorType.PoliceCar ) {
         var traffic = charactorHelper.Charactor as City2Traffic;
@@ -268,22 +268,22 @@ public class City2TriggerZebra : City2TriggerBase {
   /// empties both lists.
   /// </summary>
   void ResetZebraStatus() {
-    foreach( var item in trafficsList ) {
-      if( item != null && item.TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.Drive ) {
-        item.TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
+    foreach( var traffic in trafficsList ) {
+      if( traffic != null && traffic.TrafficFSMHelper.FsmSystem.CurrentStateID != CharactorState.Drive ) {
+        traffic.TrafficFSMHelper.SetTransitionStateID( CharactorState.Drive );
       }
     }
     if( RolePlayScene.IsGameInRPM ) {
-      foreach( var item in animalsList ) {
-        if( item.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.RPMIdle
-          && item.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.RoamingBetweenWander ) {
-          item.AnimalFSMHelper.SetTransitionStateID( CharactorState.RPMIdle );
+      foreach( var animal in animalsList ) {
+        if( animal.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.RPMIdle
+          && animal.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.RoamingBetweenWander ) {
+          animal.AnimalFSMHelper.SetTransitionStateID( CharactorState.RPMIdle );
         }
       }
     } else {
-      foreach( var item in animalsList ) {
-        if( item.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.Move ) {
-          item.AnimalFSMHelper.SetTransitionStateID( CharactorState.Move );
+      foreach( var animal in animalsList ) {
+        if( animal.AnimalFSMHelper.FsmSystem.CurrentStateID != CharactorState.Move ) {
+          animal.AnimalFSMHelper.SetTransitionStateID( CharactorState.Move );
         }
       }
     }
