@@ -163,7 +163,7 @@ public class City2EnvironmentManager : MonoBehaviour
 
 		foreach (GameObject prefab in instance.particlePrefabs) {
 			if (prefab != null && prefab.name == particleName) {
-				GameObject particle = (GameObject)Instantiate(prefab);
+				GameObject particle = Instantiate(prefab);
 				particle.transform.position = position;
 				particle.transform.localScale = Vector3.one * scale;
 

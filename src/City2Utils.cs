@@ -31,14 +31,14 @@ public class City2Utils
     /// Shuffles in place: each slot swaps with a random slot at or after it, so every element lands
     /// once and an empty array is left unchanged.
     /// </summary>
-    public static void RandomArray<T>(T[] ar)
+    public static void RandomArray<T>(T[] items)
     {
-        for (var i = 0; i < ar.Length; i++)
+        for (var i = 0; i < items.Length; i++)
         {
-            var t = ar[i];
-            var r = UnityEngine.Random.Range(i, ar.Length);
-            ar[i] = ar[r];
-            ar[r] = t;
+            var current = items[i];
+            var randomIndex = UnityEngine.Random.Range(i, items.Length);
+            items[i] = items[randomIndex];
+            items[randomIndex] = current;
         }
     }
 }
