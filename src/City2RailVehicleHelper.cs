@@ -125,19 +125,19 @@ public class City2RailVehicleHelper : MonoBehaviour
                     trainsList.RemoveAt(i);
                 }
             }
-            int boundleCount = 0;
+            int railTrainCount = 0;
             for (int i = 0; i < boundlesList.Count; i++)
             {
                 // Each bundle allows one train per full MinConnectedCount rails. Example: 7 rails
                 // with a minimum of 3 gives 2.
-                boundleCount += boundlesList[i].railsList.Count / City2DataManager.BuildingRecorder.RailRecorderHelper.MinConnectedCount;
+                railTrainCount += boundlesList[i].railsList.Count / City2DataManager.BuildingRecorder.RailRecorderHelper.MinConnectedCount;
             }
-            int trainSlots = boundleCount - trainsList.Count;
+            int trainSlots = railTrainCount - trainsList.Count;
             int stationCount = City2DataManager.BuildingRecorder.GetBuildingCount(BuildingType.TrainStation);
             // One extra station slot is added whenever any bundle qualifies, so a single train can
             // run with no station.
             int stationSlots = stationCount - trainsList.Count;
-            if (boundleCount > 0)
+            if (railTrainCount > 0)
             {
                 stationSlots += 1;
             }

@@ -166,26 +166,26 @@ public class City2TrafficTransformHelper : MonoBehaviour
     public City2RoadNode FindNextNode(City2RoadNode oldRoadNode, bool isOutPriority)
     {
         City2RoadNode nextNode = null;
-        City2RoadNode nextInnerNode = null;
+        City2RoadNode switchedNode = null;
         City2RoadNode candidateNode = null;
         if (oldRoadNode.HasSwitch && !isOutPriority)
         {
             oldRoadNode.bSWitchOn = !oldRoadNode.bSWitchOn;
-            nextInnerNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_In(oldRoadNode) : GetNextTargetNode_Out(oldRoadNode);
+            switchedNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_In(oldRoadNode) : GetNextTargetNode_Out(oldRoadNode);
 
-            if (nextInnerNode != null)
+            if (switchedNode != null)
             {
                 // When the chosen way has been taken too many times in a row, the other branch is
                 // used if it exists.
-                if (hasExceedMaxCountOnSameWay(oldRoadNode, nextInnerNode))
+                if (hasExceedMaxCountOnSameWay(oldRoadNode, switchedNode))
                 {
                     candidateNode = oldRoadNode.bSWitchOn ? GetNextTargetNode_Out(oldRoadNode) : GetNextTargetNode_In(oldRoadNode);
                     if (candidateNode != null)
                     {
-                        nextInnerNode = candidateNode;
+                        switchedNode = candidateNode;
                     }
                 }
-                nextNode = nextInnerNode;
+                nextNode = switchedNode;
             }
             else
             {

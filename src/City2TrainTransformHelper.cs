@@ -75,25 +75,25 @@ public class City2TrainTransformHelper : MonoBehaviour
     public City2RailNode FindNextNode(City2RailNode oldRailNode, bool isOutPriority)
     {
         City2RailNode nextNode = null;
-        City2RailNode nextInnerNode = null;
+        City2RailNode switchedNode = null;
         City2RailNode candidateNode = null;
         // Same switch rules as the road helper: each call without out priority flips bSWitchOn.
         if (oldRailNode.HasSwitch && !isOutPriority)
         {
             oldRailNode.bSWitchOn = !oldRailNode.bSWitchOn;
-            nextInnerNode = oldRailNode.bSWitchOn ? GetNextTargetNode_In(oldRailNode) : GetNextTargetNode_Out(oldRailNode);
+            switchedNode = oldRailNode.bSWitchOn ? GetNextTargetNode_In(oldRailNode) : GetNextTargetNode_Out(oldRailNode);
 
-            if (nextInnerNode != null)
+            if (switchedNode != null)
             {
-                if (hasExceedMaxCountOnSameWay(oldRailNode, nextInnerNode))
+                if (hasExceedMaxCountOnSameWay(oldRailNode, switchedNode))
                 {
                     candidateNode = oldRailNode.bSWitchOn ? GetNextTargetNode_Out(oldRailNode) : GetNextTargetNode_In(oldRailNode);
                     if (candidateNode != null)
                     {
-                        nextInnerNode = candidateNode;
+                        switchedNode = candidateNode;
                     }
                 }
-                nextNode = nextInnerNode;
+                nextNode = switchedNode;
             }
             else
             {
