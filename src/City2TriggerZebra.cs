@@ -85,7 +85,7 @@ public class City2TriggerZebra : City2TriggerBase {
     }
 
     var layer = collider.gameObject.layer;
-    // Layer check compares a single-bit mask, so the Character enum value must be exactly one
+    // Layer check compares a single-bit mask, so City2Layer.Character must be exactly one
     // layer bit.
     if( (1 << layer == City2Layer.Character) ) {
       // traffic
