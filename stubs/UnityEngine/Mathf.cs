@@ -7,7 +7,7 @@ namespace UnityEngine
 		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
+		public const float Rad2Deg = 1f / Deg2Rad;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
