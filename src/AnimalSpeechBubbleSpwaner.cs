@@ -10,7 +10,7 @@ public class AnimalSpeechBubbleSpwaner : MonoBehaviour
     /// </summary>
     public AnimalSpeechBubble SpwanSpeechBubble()
     {
-        AnimalSpeechBubble bubble = Instantiate(speechBubblePrefab) as AnimalSpeechBubble;
+        AnimalSpeechBubble bubble = Instantiate(speechBubblePrefab);
         bubble.transform.parent = transform;
         bubble.transform.localPosition = Vector3.zero;
         bubble.transform.rotation = Quaternion.identity;
